@@ -1,0 +1,25 @@
+using System;
+
+namespace Welmetec.MT600.Configuration
+{
+    public class ProtocolButton
+    {
+        #region Свойства
+
+        /// <summary>
+        /// Button text.
+        /// </summary>
+        public String Name { get; set; }
+        public String Tip { get; set; }
+        /// <summary>
+        /// Script text kept with the button.
+        /// </summary>
+        public String ScriptText { get; set; }
+
+        #endregion
+
+        #region Общедоступные методы
+
+        #endregion
+    }
+}

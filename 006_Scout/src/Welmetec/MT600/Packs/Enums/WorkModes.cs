@@ -1,0 +1,33 @@
+namespace Welmetec.MT600.Packs.Enums
+{
+    /// <summary>
+    /// Режимы работы устройства.
+    /// </summary>
+	public enum WorkModes : byte
+	{
+        /// <summary>
+        /// Запущен программный сброс устройства.
+        /// </summary>
+		Off = 0x00,
+        /// <summary>
+        /// Ожидание команды на запуск.
+        /// </summary>
+		Cmd = 0x01,
+        /// <summary>
+        /// Рабочий процесс.
+        /// </summary>
+		Wrk = 0x02,
+        /// <summary>
+        /// Режим ретранслятора.
+        /// </summary>
+		Slv = 0x03,
+        /// <summary>
+        /// Режим калибровки.
+        /// </summary>
+		Clb = 0x04,
+        /// <summary>
+        /// Режим производственной калибровки.
+        /// </summary>
+		PClb = 0x05
+	}
+}

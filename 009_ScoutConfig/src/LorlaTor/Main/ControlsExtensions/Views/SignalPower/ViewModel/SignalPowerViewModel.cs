@@ -1,0 +1,13 @@
+namespace LorlaTor.Main.ControlsExtensions.Views.SignalPower.ViewModel
+{
+    /// <summary>
+    /// Holds no state or behaviour; the constructor does nothing.
+    /// </summary>
+    public class SignalPowerViewModel
+    {
+        public SignalPowerViewModel()
+        {
+
+        }
+    }
+}

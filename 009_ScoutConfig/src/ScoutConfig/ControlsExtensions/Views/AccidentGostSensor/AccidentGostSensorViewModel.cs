@@ -1,0 +1,20 @@
+using Scout.Common.Events;
+using Scout.MT600.Packs.DataPacks;
+using Scout.MT600.Packs.EtsmPacks;
+using ScoutConfig.Common.Services;
+using ScoutConfig.Common.MVVM;
+using ScoutConfig.Terminal;
+using Telerik.Windows.Controls.GridView;
+using DeviceTypeEnum = ScoutConfig.Terminal.TerminalDevice.DeviceTypeEnum;
+
+namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor
+{
+    /// <summary>
+    /// View model for the crash-sensor settings panel; it adds no properties or commands to
+    /// ViewModelBase.
+    /// </summary>
+    public class AccidentGostSensorViewModel : ViewModelBase
+    {
+        public AccidentGostSensorViewModel() { }
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using ScoutConfig.ControlsExtensions.Views.Retransmit.ViewModels;
+using ScoutConfig.SharedClasses;
+using ScoutConfig.Terminal;
+using Scout.MT600.Configuration;
+
+
+namespace ScoutConfig.ControlsExtensions.Views.Retransmit.Views
+{
+    /// <summary>
+    /// Interaction logic for RetransmitView.xaml
+    /// </summary>
+    public partial class RetransmitView : UserControl, INotifyPropertyChanged
+    {
+        public RetransmitViewModel ViewModel;
+
+        /// <summary>
+        /// Setting a new dictionary re-hooks its change notifications and recomputes SensorValue.
+        /// </summary>
+        public static DependencyProperty SensorValuesProperty = DependencyProperty.Register("SensorValues", typeof(ObservableDictionary<byte, SensorValues>), typeof(RetransmitView), new FrameworkPropertyMetadata(null, OnSensorValuesPropertyChanged));
+        /// <summary>
+        /// Bindings and styles call SetValue directly, so PropertyChanged here fires only when this
+        /// setter is used from code.
+        /// </summary>
+        public ObservableDictionary<byte, SensorValues> SensorValues { get { return (ObservableDictionary<byte, SensorValues>)GetValue(SensorValuesProperty); } set { SetValue(SensorValuesProperty, value); OnPropertyChanged("SensorValues"); } }
+
+        /// <summary>
+        /// Changing the sensor recomputes SensorValue from the current dictionary.
+        /// </summary>
+        public static DependencyProperty SensorProperty = DependencyProperty.Register("Sensor", typeof(Sensor), typeof(RetransmitView), new FrameworkPropertyMetadata(null, OnSensorPropertyChanged));
+        public Sensor Sensor { get { return (Sensor)GetValue(SensorProperty); } set { SetValue(SensorProperty, value); OnPropertyChanged("Sensor"); } }
+        private static void OnSensorPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { ((RetransmitView)d).UpdateSensorValue(); }
+        private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { ((RetransmitView)d).SensorValuesPropertyChanged(); }
+        protected void SensorValuesPropertyChanged()
+        {
+            if (SensorValues != null)
+            {
+                // Removing before adding keeps a single subscription when the same dictionary is
+                // assigned again, so one change never runs the handler twice.
+                SensorValues.CollectionChanged -= SensorValuesCollectionChanged;
+                SensorValues.CollectionChanged += SensorValuesCollectionChanged;
+            }
+
+            UpdateSensorValue();
+        }
+        private void SensorValuesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            // With no sensor chosen there is nothing to match, so the shown value is cleared.
+            if (Sensor == null)
+            {
+                SensorValue = null;
+                return;
+            }
+
+            // Only additions are matched; removals, replacements and resets leave SensorValue
+            // unchanged. The first added entry keyed by the sensor number wins.
+            if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null)
+            {
+                foreach (KeyValuePair<byte, SensorValues> item in e.NewItems.Cast<KeyValuePair<byte, SensorValues>>().Where(item => item.Key == Sensor.Number))
+                { SensorValue = item.Value; return; }
+            }
+        }
+        protected void UpdateSensorValue()
+        {
+            // A missing sensor, dictionary or key each yields null.
+            if (Sensor == null || SensorValues == null)
+                SensorValue = null;
+            else
+                SensorValue = SensorValues.ContainsKey(Sensor.Number) ? SensorValues[Sensor.Number] : null;
+        }
+
+        public static DependencyProperty SensorValueProperty = DependencyProperty.Register("SensorValue", typeof(SensorValues), typeof(RetransmitView));
+        public SensorValues SensorValue { get { return (SensorValues)GetValue(SensorValueProperty); } set { SetValue(SensorValueProperty, value); OnPropertyChanged("SensorValue"); } }
+
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected void OnPropertyChanged(string propertyName) { PropertyChangedEventHandler handler = PropertyChanged; if (handler != null) { handler(this, new PropertyChangedEventArgs(propertyName)); } }
+
+        public RetransmitView()
+        {
+            InitializeComponent();
+
+            ViewModel = new RetransmitViewModel();
+        }
+    }
+}
