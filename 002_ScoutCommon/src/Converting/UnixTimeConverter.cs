@@ -1,0 +1,24 @@
+using System;
+
+namespace Scout.Common.Converting
+{
+    public static class UnixTimeConverter
+    {
+        public static readonly DateTime OriginTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        public static DateTime ConvertFromUnixTimestamp(this double timestamp)
+        {
+            return OriginTime.AddSeconds(timestamp);
+        }
+
+        public static DateTime ConvertFromUnixTimestamp(this int timestamp)
+        {
+            return OriginTime.AddSeconds(timestamp);
+        }
+
+        public static double ConvertToUnixTimestamp(this DateTime date)
+        {
+            return (date - OriginTime).TotalSeconds;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Scout.Common.Data
+{
+    /// <summary>
+    /// The last data a server holds for a terminal, as the configuration service hands it on.
+    /// </summary>
+    [Serializable]
+    public class DatabasePack
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Scout.Common.PlatformClasses.Geozones
+{
+    public enum GeozoneType
+    {
+        Polygon,
+        Rectangle,
+        Ellipse,
+        Tunnel,
+        Poi
+    }
+}

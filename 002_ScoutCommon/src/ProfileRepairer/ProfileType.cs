@@ -1,0 +1,9 @@
+namespace Scout.Common.ProfileRepairer
+{
+    public enum ProfileType
+    {
+        None,
+        VehicleProfile,
+        VehicleProfileCollection
+    }
+}
