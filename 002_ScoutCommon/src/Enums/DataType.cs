@@ -77,6 +77,7 @@ namespace Scout.Common.Enums
         CrashSensorState = 0x44,
         EmergencyCallButton = 0x45,
         ExternalAudioSwitch = 0x46,
+        None = 0x47,
         VLT_ACC = 0x48,
         VLT_SUP = 0x49,
         LevelGauge = 0x4A,

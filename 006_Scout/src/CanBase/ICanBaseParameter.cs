@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using Welmetec.MT600.Configuration.CustomParameterTypes.CanBaseVersions;
+using Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions;
 
 namespace CanBase
 {

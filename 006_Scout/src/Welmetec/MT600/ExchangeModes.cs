@@ -1,4 +1,4 @@
-namespace Welmetec.MT600
+namespace Scout.MT600
 {
     /// <summary>
     /// Режим обмена данными МТ-600 с компьютером

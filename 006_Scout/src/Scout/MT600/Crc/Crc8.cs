@@ -1,4 +1,3 @@
-using Scout.Common.Crc;
 
 
 namespace Scout.MT600.Crc

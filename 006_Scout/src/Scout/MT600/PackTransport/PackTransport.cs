@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Scout.Common.Converting.Bytes;
 using Scout.Common.Libraries.Converting.HexStrings;
-using Scout.Common.Wcf;
+using Scout.MT600.Crc;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.Enums;
 

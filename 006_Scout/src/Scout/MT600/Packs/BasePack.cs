@@ -157,6 +157,27 @@ namespace Scout.MT600.Packs
         }
 
         /// <summary>
+        /// Reads a code page 1251 text up to its NUL; the NUL is consumed but not stored.
+        /// </summary>
+        protected static string ReadText(BinaryReader br)
+        {
+            var bytes = new List<byte>();
+            byte b;
+            while ((b = br.ReadByte()) != 0)
+                bytes.Add(b);
+            return Encoding.GetEncoding(1251).GetString(bytes.ToArray());
+        }
+
+        /// <summary>
+        /// Writes a text in code page 1251 followed by the NUL that ReadText stops at.
+        /// </summary>
+        protected static void WriteString(List<byte> data, string text)
+        {
+            data.AddRange(Encoding.GetEncoding(1251).GetBytes(text ?? string.Empty));
+            data.Add(0x00);
+        }
+
+        /// <summary>
         /// Builds the type word plus data, the inverse of ReadPack. It must set bit 15 from the
         /// same per-kind flags, or a pack would not read back with the same flag.
         /// </summary>

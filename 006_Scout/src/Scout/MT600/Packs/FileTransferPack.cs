@@ -150,6 +150,9 @@ namespace Scout.MT600.Packs
     /// <summary>
     /// Типы файлов пересылки
     /// </summary>
+    // Another numbering of TransferFileType, out of the build: the one the program uses stands in
+    // Welmetec/MT600/Packs/TransferFileType.cs.
+#if TRANSFER_FILE_TYPE_OTHER_VERSION
     public enum TransferFileType 
     {
         /// <summary>
@@ -165,6 +168,7 @@ namespace Scout.MT600.Packs
         TahoCardInfo = 0x08,
         OnePortSettingsObsolete = 0xFF
     }
+#endif
 
     /// <summary>
     /// Расширения для типов передаваемых файлов

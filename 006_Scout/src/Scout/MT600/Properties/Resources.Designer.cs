@@ -4008,5 +4008,455 @@ namespace Scout.MT600.Properties {
                 return ResourceManager.GetString("XmlCRC1", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Ready to work.
+        /// </summary>
+        public static string DriverActivityStates_ReadyToWork {
+            get {
+                return ResourceManager.GetString("DriverActivityStates_ReadyToWork", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Relax.
+        /// </summary>
+        public static string DriverActivityStates_Relax {
+            get {
+                return ResourceManager.GetString("DriverActivityStates_Relax", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Work control vehicle.
+        /// </summary>
+        public static string DriverActivityStates_WorkControlVehicle {
+            get {
+                return ResourceManager.GetString("DriverActivityStates_WorkControlVehicle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Work no control vehicle.
+        /// </summary>
+        public static string DriverActivityStates_WorkNoControlVehicle {
+            get {
+                return ResourceManager.GetString("DriverActivityStates_WorkNoControlVehicle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Analog measuring part error.
+        /// </summary>
+        public static string ErrorFlagsDutTypeExtensions_AnalogMeasuringPartError {
+            get {
+                return ResourceManager.GetString("ErrorFlagsDutTypeExtensions_AnalogMeasuringPartError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Difference between full and empty more than max error.
+        /// </summary>
+        public static string ErrorFlagsDutTypeExtensions_DifferenceBetweenFullAndEmptyMoreThanMaxError {
+            get {
+                return ResourceManager.GetString("ErrorFlagsDutTypeExtensions_DifferenceBetweenFullAndEmptyMoreThanMaxError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Frequency output error.
+        /// </summary>
+        public static string ErrorFlagsDutTypeExtensions_FrequencyOutputError {
+            get {
+                return ResourceManager.GetString("ErrorFlagsDutTypeExtensions_FrequencyOutputError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Incorrect upper bound.
+        /// </summary>
+        public static string ErrorFlagsDutTypeExtensions_IncorrectUpperBound {
+            get {
+                return ResourceManager.GetString("ErrorFlagsDutTypeExtensions_IncorrectUpperBound", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Indication lower than lowest error.
+        /// </summary>
+        public static string ErrorFlagsDutTypeExtensions_IndicationLowerThanLowestError {
+            get {
+                return ResourceManager.GetString("ErrorFlagsDutTypeExtensions_IndicationLowerThanLowestError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Internal temperature sensor error.
+        /// </summary>
+        public static string ErrorFlagsDutTypeExtensions_InternalTemperatureSensorError {
+            get {
+                return ResourceManager.GetString("ErrorFlagsDutTypeExtensions_InternalTemperatureSensorError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Out of bounds error.
+        /// </summary>
+        public static string ErrorFlagsDutTypeExtensions_OutOfBoundsError {
+            get {
+                return ResourceManager.GetString("ErrorFlagsDutTypeExtensions_OutOfBoundsError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Ports configuration changed error.
+        /// </summary>
+        public static string ErrorFlagsDutTypeExtensions_PortsConfigurationChangedError {
+            get {
+                return ResourceManager.GetString("ErrorFlagsDutTypeExtensions_PortsConfigurationChangedError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Name.
+        /// </summary>
+        public static string IdData_Name {
+            get {
+                return ResourceManager.GetString("IdData_Name", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Compressor configuration.
+        /// </summary>
+        public static string IqFreezeState_CompressorConfiguration {
+            get {
+                return ResourceManager.GetString("IqFreezeState_CompressorConfiguration", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Compressor speed.
+        /// </summary>
+        public static string IqFreezeState_CompressorSpeed {
+            get {
+                return ResourceManager.GetString("IqFreezeState_CompressorSpeed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Dicrete state.
+        /// </summary>
+        public static string IqFreezeState_DicreteState {
+            get {
+                return ResourceManager.GetString("IqFreezeState_DicreteState", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Door state.
+        /// </summary>
+        public static string IqFreezeState_DoorState {
+            get {
+                return ResourceManager.GetString("IqFreezeState_DoorState", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Reserv.
+        /// </summary>
+        public static string IqFreezeState_Reserv {
+            get {
+                return ResourceManager.GetString("IqFreezeState_Reserv", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на System state.
+        /// </summary>
+        public static string IqFreezeState_SystemState {
+            get {
+                return ResourceManager.GetString("IqFreezeState_SystemState", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Type code.
+        /// </summary>
+        public static string IqFreezeState_TypeCode {
+            get {
+                return ResourceManager.GetString("IqFreezeState_TypeCode", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Charge level voltage.
+        /// </summary>
+        public static string MainStrings_ChargeLevelVoltage {
+            get {
+                return ResourceManager.GetString("MainStrings_ChargeLevelVoltage", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Connect counter.
+        /// </summary>
+        public static string MainStrings_ConnectCounter {
+            get {
+                return ResourceManager.GetString("MainStrings_ConnectCounter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Date time raw.
+        /// </summary>
+        public static string MainStrings_DateTimeRaw {
+            get {
+                return ResourceManager.GetString("MainStrings_DateTimeRaw", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Error counter gsm.
+        /// </summary>
+        public static string MainStrings_ErrorCounterGSM {
+            get {
+                return ResourceManager.GetString("MainStrings_ErrorCounterGSM", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Error counter transmit.
+        /// </summary>
+        public static string MainStrings_ErrorCounterTransmit {
+            get {
+                return ResourceManager.GetString("MainStrings_ErrorCounterTransmit", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на {0}: {1}; .
+        /// </summary>
+        public static string MainStrings_FormatAppendFieldToShortString {
+            get {
+                return ResourceManager.GetString("MainStrings_FormatAppendFieldToShortString", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Next connect.
+        /// </summary>
+        public static string MainStrings_NextConnect {
+            get {
+                return ResourceManager.GetString("MainStrings_NextConnect", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Yes.
+        /// </summary>
+        public static string MainStrings_YES {
+            get {
+                return ResourceManager.GetString("MainStrings_YES", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Errors.
+        /// </summary>
+        public static string OBD2_Errors {
+            get {
+                return ResourceManager.GetString("OBD2_Errors", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Point lat.
+        /// </summary>
+        public static string PointLat {
+            get {
+                return ResourceManager.GetString("PointLat", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Point lon.
+        /// </summary>
+        public static string PointLon {
+            get {
+                return ResourceManager.GetString("PointLon", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на State power.
+        /// </summary>
+        public static string PowerStatePack_StatePower {
+            get {
+                return ResourceManager.GetString("PowerStatePack_StatePower", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Geofence uid.
+        /// </summary>
+        public static string SpeedViolationDebugPack_GeofenceUid {
+            get {
+                return ResourceManager.GetString("SpeedViolationDebugPack_GeofenceUid", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Point time.
+        /// </summary>
+        public static string SpeedViolationDebugPack_PointTime {
+            get {
+                return ResourceManager.GetString("SpeedViolationDebugPack_PointTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Speed.
+        /// </summary>
+        public static string SpeedViolationDebugPack_Speed {
+            get {
+                return ResourceManager.GetString("SpeedViolationDebugPack_Speed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Speed threshold1.
+        /// </summary>
+        public static string SpeedViolationDebugPack_SpeedThreshold1 {
+            get {
+                return ResourceManager.GetString("SpeedViolationDebugPack_SpeedThreshold1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Speed threshold2.
+        /// </summary>
+        public static string SpeedViolationDebugPack_SpeedThreshold2 {
+            get {
+                return ResourceManager.GetString("SpeedViolationDebugPack_SpeedThreshold2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Sv.
+        /// </summary>
+        public static string SpeedViolationDebugPack_Sv {
+            get {
+                return ResourceManager.GetString("SpeedViolationDebugPack_Sv", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Sv1.
+        /// </summary>
+        public static string SpeedViolationDebugPack_Sv1 {
+            get {
+                return ResourceManager.GetString("SpeedViolationDebugPack_Sv1", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Sv2.
+        /// </summary>
+        public static string SpeedViolationDebugPack_Sv2 {
+            get {
+                return ResourceManager.GetString("SpeedViolationDebugPack_Sv2", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Processing time.
+        /// </summary>
+        public static string SpeedViolationPack_ProcessingTime {
+            get {
+                return ResourceManager.GetString("SpeedViolationPack_ProcessingTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на ; .
+        /// </summary>
+        public static string StatusFlags_TypesDivider {
+            get {
+                return ResourceManager.GetString("StatusFlags_TypesDivider", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Calibration table.
+        /// </summary>
+        public static string TransferFileType_CalibrationTableCaption {
+            get {
+                return ResourceManager.GetString("TransferFileType_CalibrationTableCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Firmware.
+        /// </summary>
+        public static string TransferFileType_FirmwareCaption {
+            get {
+                return ResourceManager.GetString("TransferFileType_FirmwareCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Id list.
+        /// </summary>
+        public static string TransferFileType_IdListCaption {
+            get {
+                return ResourceManager.GetString("TransferFileType_IdListCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Main settings.
+        /// </summary>
+        public static string TransferFileType_MainSettingsCaption {
+            get {
+                return ResourceManager.GetString("TransferFileType_MainSettingsCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на One port settings.
+        /// </summary>
+        public static string TransferFileType_OnePortSettingsCaption {
+            get {
+                return ResourceManager.GetString("TransferFileType_OnePortSettingsCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на One port settings obsolete.
+        /// </summary>
+        public static string TransferFileType_OnePortSettingsObsoleteCaption {
+            get {
+                return ResourceManager.GetString("TransferFileType_OnePortSettingsObsoleteCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Wire settings.
+        /// </summary>
+        public static string TransferFileType_WireSettingsCaption {
+            get {
+                return ResourceManager.GetString("TransferFileType_WireSettingsCaption", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Поиск локализованной строки, похожей на Call status.
+        /// </summary>
+        public static string VoiceCallPack_CallStatus {
+            get {
+                return ResourceManager.GetString("VoiceCallPack_CallStatus", resourceCulture);
+            }
+        }
     }
 }

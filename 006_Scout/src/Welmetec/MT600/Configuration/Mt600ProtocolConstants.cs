@@ -1,6 +1,6 @@
 using System;
 
-namespace Welmetec.MT600.Configuration
+namespace Scout.MT600.Configuration
 {
     /// <summary>
     /// The Mt600 protocol constants class.

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 
-namespace Welmetec.MT600.Configuration
+namespace Scout.MT600.Configuration
 {
     /// <summary>
     /// Класс, хранящий информацию для создания диалогового окошка для параметра устройства,

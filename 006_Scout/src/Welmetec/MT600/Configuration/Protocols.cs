@@ -1,13 +1,13 @@
 using System;
 
-namespace Welmetec.MT600.Configuration
+namespace Scout.MT600.Configuration
 {
     [Serializable]
     public enum Protocols : byte
     {
         /// <summary>
         /// Members without an explicit value take the previous value plus one. Inserting or moving
-        /// a member therefore shifts every later code. For example, LIN is 15 and WelmetecReport is
+        /// a member therefore shifts every later code. For example, LIN is 15 and ScoutReport is
         /// 41.
         /// </summary>
         OFF = 0x00,
@@ -22,8 +22,8 @@ namespace Welmetec.MT600.Configuration
         J1939,
         GreenRoad,
         PrivaDor,
-        WelmetecData,
-        WelmetecText,
+        ScoutData,
+        ScoutText,
         OneWire,
         LIN,
         ExtPwr,
@@ -32,7 +32,7 @@ namespace Welmetec.MT600.Configuration
         Agreggate,
         FO,
         Omnicomm,
-        WelmetecRx,
+        ScoutRx,
         AO,
         PeakDetector,
         StateIndication,
@@ -51,7 +51,7 @@ namespace Welmetec.MT600.Configuration
         EraGlonass,
         KasbiDT20,
         RFID,
-        WelmetecReport,
+        ScoutReport,
         /// <summary>
         /// The explicit 45 leaves 42 to 44 unassigned. The following members count on from here, so
         /// Mobileye is 46 and DriveStyleGF is 53.
@@ -60,8 +60,8 @@ namespace Welmetec.MT600.Configuration
         Mobileye,
         OBD,
         T1,
-        WelmetecOpen2,
-        WelmetecDVR,
+        ScoutOpen2,
+        ScoutDVR,
         IQFreeze,
         OBD2,
         DriveStyleGF,

@@ -1,4 +1,4 @@
-namespace Welmetec.MT600.EventLog
+namespace Scout.MT600.EventLog
 {
     /// <summary>
     /// Уровень важности сообщения

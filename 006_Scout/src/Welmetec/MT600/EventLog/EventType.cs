@@ -1,4 +1,4 @@
-namespace Welmetec.MT600.EventLog
+namespace Scout.MT600.EventLog
 {
     /// <summary>
     /// Codes 0 to 15 are consecutive and 255 stands apart, so 16 to 254 are free for new events.

@@ -1,4 +1,4 @@
-namespace Welmetec.MT600.PackTransport
+namespace Scout.MT600.PackTransport
 {
     /// <summary>
     /// Режимы транспортирования посылок

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Welmetec.Common.Converting;
-using Welmetec.Common.Libraries.Converting.HexStrings;
-using Welmetec.MT600.Packs.Enums;
-using Welmetec.MT600.Properties;
+using Scout.Common.Converting;
+using Scout.Common.Libraries.Converting.HexStrings;
+using Scout.MT600.Packs.Enums;
+using Scout.MT600.Properties;
 
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// Reply to a sent frame: two bytes, the frame id being answered and a one-byte result code.

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Welmetec.Common.Converting.Bytes;
-using Welmetec.MT600.Packs.Enums;
-using Welmetec.MT600.Properties;
+using Scout.Common.Converting.Bytes;
+using Scout.MT600.Packs.Enums;
+using Scout.MT600.Properties;
 
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// Login payload of eight bytes: net number (1), id (4), password hash CRC (2), exchange mode

@@ -1,6 +1,6 @@
 using System;
 
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// Номер камеры

@@ -1,4 +1,4 @@
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// Eight-bit checksum over a byte array using a 256-entry lookup table.

@@ -1,8 +1,8 @@
 using System.Text;
-using Welmetec.Common.Converting.Bytes;
-using Welmetec.Common.Libraries.Converting.HexStrings;
+using Scout.Common.Converting.Bytes;
+using Scout.Common.Libraries.Converting.HexStrings;
 
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// Event pack whose dump holds text rather than binary data.

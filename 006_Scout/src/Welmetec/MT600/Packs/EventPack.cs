@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Welmetec.Common.Converting.Bytes;
-using Welmetec.Common.Libraries.Converting.HexStrings;
-using Welmetec.MT600.Properties;
+using Scout.Common.Converting.Bytes;
+using Scout.Common.Libraries.Converting.HexStrings;
+using Scout.MT600.Properties;
 
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// Base for packs carrying an address, a declared dump size and a raw dump.

@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Welmetec.Common.Converting;
-using Welmetec.Common.Converting.Bytes;
-using Welmetec.Common.Libraries.Converting.HexStrings;
+using Scout.Common.Converting;
+using Scout.Common.Converting.Bytes;
+using Scout.Common.Libraries.Converting.HexStrings;
 
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// Event log request or reply bounded by two dates stored as 32-bit Unix timestamps.

@@ -1,7 +1,7 @@
 using System;
-using Welmetec.Common.Converting.Bytes;
+using Scout.Common.Converting.Bytes;
 
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// Adds nothing to EventPack and is marked obsolete.

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using Welmetec.Common.Converting.Bytes;
-using Welmetec.MT600.Properties;
+using Scout.Common.Converting.Bytes;
+using Scout.MT600.Properties;
 
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// Firmware block: a four-byte address followed by the block bytes.

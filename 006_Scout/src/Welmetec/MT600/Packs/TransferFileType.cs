@@ -1,4 +1,4 @@
-namespace Welmetec.MT600.Packs
+namespace Scout.MT600.Packs
 {
     /// <summary>
     /// The byte codes run without gaps from 0x00 to 0x0F, so the next file kind would take 0x10.

@@ -184,7 +184,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes
             {
                 // The file next to the program wins over the built-in copy. The result is kept for
                 // the life of the process, so later edits to the file are not seen.
-                string filePath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + @"\Configuration\CustomParameterTypes\CanBaseVersions\CanBase.xml";
+                string filePath = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "Configuration", "CustomParameterTypes", "CanBaseVersions", "CanBase.xml");
 
                 _canBaseContent = File.Exists(filePath) ? File.ReadAllBytes(filePath) : System.Text.Encoding.UTF8.GetBytes(Resources.CanBase);
             }

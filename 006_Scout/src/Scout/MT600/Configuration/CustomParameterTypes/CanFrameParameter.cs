@@ -336,7 +336,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes
             if (_xmlBytesContent == null)
             {
                 // Loading additional 'car model' library from file if any found
-                string location = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\CanFramesExt.xml";
+                string location = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "CanFramesExt.xml");
 
                 _xmlBytesContent = File.Exists(location) ? System.IO.File.ReadAllBytes(location) : Encoding.UTF8.GetBytes(Properties.Resources.CanFrames);
             }

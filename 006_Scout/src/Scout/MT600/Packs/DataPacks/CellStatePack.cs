@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using Scout.Common.Cryptography;
 using Scout.Common.Converting.Bytes;
 
 namespace Scout.MT600.Packs.DataPacks {

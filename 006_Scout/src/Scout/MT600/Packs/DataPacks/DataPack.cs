@@ -30,8 +30,8 @@ namespace Scout.MT600.Packs.DataPacks
             {
                 // Rebuilds the cached caption object whenever Type no longer matches it, so a
                 // changed Type is never shown with a stale caption.
-                if (_dataType == null || (ushort) _dataType.DataType != Type)
-                    _dataType = new DataTypesWithCaption(Type);
+                if (_dataType == null || (ushort) _dataType.DataType != (ushort) Type)
+                    _dataType = new DataTypesWithCaption((Scout.Common.Enums.DataType) Type);
 
                 return _dataType;
             }
@@ -40,7 +40,7 @@ namespace Scout.MT600.Packs.DataPacks
             set
             {
                 _dataType = value;
-                Type = _dataType.DataType;
+                Type = (Enums.PackType) _dataType.DataType;
             }
         }
 

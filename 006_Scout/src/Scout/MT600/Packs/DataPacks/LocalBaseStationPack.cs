@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using Scout.Common.Converting.Bytes;
 using Scout.MT600.Packs.Enums;
-using Scout.MT600.Packs.Interfaces.Enums;
 
 namespace Scout.MT600.Packs.DataPacks
 {

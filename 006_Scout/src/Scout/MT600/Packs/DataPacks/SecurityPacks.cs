@@ -5,7 +5,7 @@ namespace Scout.MT600.Packs.DataPacks
 	using System.Globalization;
 	using System.IO;
 	using System.Text;
-	using Common.Converting.Bytes;
+	using Scout.Common.Converting.Bytes;
 	using Scout.MT600.Properties;
 
 	/// <summary>

@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text;
 using Scout.Common.Converting.Bytes;
-using Scout.Common.Extensions;
 
 namespace Scout.MT600.Packs.DataPacks
 {

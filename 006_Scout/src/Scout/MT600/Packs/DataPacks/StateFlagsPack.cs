@@ -7,7 +7,7 @@ namespace Scout.MT600.Packs.DataPacks
 
     using Scout.Common.Converting.Bytes;
 
-    using DataType = Scout.MT600.DataPacks.Scout_Packs.DataTypes.DataType;
+    using DataType = Scout.Common.Enums.DataType;
 
     /// <summary>
     /// Carries a 32-bit mask of terminal state flags; each StatusType value is the bit position of

@@ -5,7 +5,6 @@ namespace Scout.MT600.Packs.DataPacks
     using System.Text;
 
     using Scout.Common.Converting.Bytes;
-    using Scout.MT600.DataPacks.Scout_Packs.DataTypes;
 
     /// <summary>
     /// Base for packs whose payload is a single 32-bit signed state, scaled for display by the data

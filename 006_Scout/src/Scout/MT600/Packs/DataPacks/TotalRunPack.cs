@@ -1,6 +1,5 @@
 namespace Scout.MT600.Packs.DataPacks
 {
-    using Scout.MT600.DataPacks.Scout_Packs.DataTypes;
 
     /// <summary>
     /// Mileage pack; TotalRun is the raw unsigned state multiplied by the data type's Factor.

@@ -4,6 +4,9 @@ using Scout.MT600.Properties;
 
 namespace Scout.MT600.Packs.Enums
 {
+    // Another version of PackType, out of the build: the full one stands in
+    // Welmetec/MT600/Packs/Enums/PackType.cs.
+#if PACK_TYPE_SHORT_VERSION
     [SuppressMessage("ReSharper", "InconsistentNaming")]
     
     public enum PackType
@@ -30,6 +33,7 @@ namespace Scout.MT600.Packs.Enums
         FWBlock = 0x30,
         VehicleSpeed = 0x42
     }
+#endif
 
     public static class PackTypeExtensions
     {

@@ -1,6 +1,6 @@
-using Welmetec.MT600.Properties;
+using Scout.MT600.Properties;
 
-namespace Welmetec.MT600.Packs.DataPacks
+namespace Scout.MT600.Packs.DataPacks
 {
     /// <summary>
     /// Exposes the single state byte of the base pack as an ignition state.

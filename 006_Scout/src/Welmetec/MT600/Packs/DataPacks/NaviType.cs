@@ -1,4 +1,4 @@
-namespace Welmetec.MT600.Packs.DataPacks
+namespace Scout.MT600.Packs.DataPacks
 {
     /// <summary>
     /// Тип навигационной системы

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
-using Welmetec.Common.Converting.Bytes;
-using Welmetec.Common.Libraries.Converting;
+using Scout.Common.Converting.Bytes;
+using Scout.Common.Libraries.Converting;
 
-namespace Welmetec.MT600.Packs.DataPacks
+namespace Scout.MT600.Packs.DataPacks
 {
     /// <summary>
     ///     Пакет со сводкой поездки

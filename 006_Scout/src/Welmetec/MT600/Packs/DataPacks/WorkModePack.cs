@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 
-namespace Welmetec.MT600.Packs.DataPacks
+namespace Scout.MT600.Packs.DataPacks
 {
     /// <summary>
     /// Work mode flags decoded from the State byte of the base pack.

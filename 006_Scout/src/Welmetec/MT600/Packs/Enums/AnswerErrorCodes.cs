@@ -1,4 +1,4 @@
-namespace Welmetec.MT600.Packs.Enums
+namespace Scout.MT600.Packs.Enums
 {
     /// <summary>
     /// Типы ошибок для NAck-ответа.

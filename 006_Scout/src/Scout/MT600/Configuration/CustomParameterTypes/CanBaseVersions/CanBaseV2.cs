@@ -1,3 +1,4 @@
+using CanBase;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,7 +9,7 @@ using System.Xml.XPath;
 
 namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
 {
-    public class CanBaseV2 : INotifyPropertyChanged, ICanBaseVersion
+    public class CanBaseV2 : INotifyPropertyChanged, ICanBaseParameter
     {
         /// <summary>
         /// Format version served by this class. Loading keeps only XML models with version 2, and

@@ -1,3 +1,4 @@
+using CanBase;
 namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
 {
     using System;
@@ -12,7 +13,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
     /// Holds the CAN-bus models for format version 3 from the embedded catalogue, tracks the chosen
     /// one and writes or reads that choice in the device settings.
     /// </summary>
-    public class CanBaseV3 : INotifyPropertyChanged, ICanBaseVersion
+    public class CanBaseV3 : INotifyPropertyChanged, ICanBaseParameter
     {
         #region Fields
 

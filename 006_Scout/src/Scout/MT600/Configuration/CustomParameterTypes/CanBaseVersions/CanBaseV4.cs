@@ -1,4 +1,4 @@
-using Scout.MT600.Configuration.Interfaces;
+using CanBase;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -13,7 +13,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
     /// <summary>
     /// Версия обменного протокола с устройством, 4
     /// </summary>
-    public partial class CanBaseV4 : INotifyPropertyChanged, ICanBaseVersion
+    public partial class CanBaseV4 : INotifyPropertyChanged, ICanBaseParameter
     {
         /// <summary>
         /// A model as loaded from the catalogue or parsed from text. Version, identifier and name

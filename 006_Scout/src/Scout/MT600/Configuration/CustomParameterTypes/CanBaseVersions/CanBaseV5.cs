@@ -1,3 +1,4 @@
+using CanBase;
 using System.ComponentModel;
 using System.IO;
 using System.Text;
@@ -14,7 +15,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
     /// one the user picked. Property-change events let a bound view follow both the list and the
     /// selection.
     /// </summary>
-    public class CanBaseV5 : INotifyPropertyChanged, CanBaseParameter.ICanBase
+    public class CanBaseV5 : INotifyPropertyChanged, ICanBaseParameter
     {
         public CanBaseV5()
         {

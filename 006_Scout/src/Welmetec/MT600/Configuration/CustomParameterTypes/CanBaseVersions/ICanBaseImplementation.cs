@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 
-namespace Welmetec.MT600.Configuration.CustomParameterTypes.CanBaseVersions
+namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
 {
 	/// <summary>
 	/// Интерфейс, описывающий способ разбора и реализации ВСЕХ настроек устройства мониторинга для CAN-шины,

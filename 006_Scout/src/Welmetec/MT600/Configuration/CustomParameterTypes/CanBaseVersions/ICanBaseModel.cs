@@ -1,6 +1,6 @@
 using System;
 
-namespace Welmetec.MT600.Configuration.CustomParameterTypes.CanBaseVersions
+namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
 {
     /// <summary>
     /// Vehicle model from the CAN base.
