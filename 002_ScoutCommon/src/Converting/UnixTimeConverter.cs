@@ -16,9 +16,13 @@ namespace Scout.Common.Converting
             return OriginTime.AddSeconds(timestamp);
         }
 
+        /// <summary>
+        /// A local time is taken to UTC first, so it reads back through ConvertFromUnixTimestamp
+        /// and ToLocalTime as the same moment.
+        /// </summary>
         public static double ConvertToUnixTimestamp(this DateTime date)
         {
-            return (date - OriginTime).TotalSeconds;
+            return ((date.Kind == DateTimeKind.Local ? date.ToUniversalTime() : date) - OriginTime).TotalSeconds;
         }
     }
 }

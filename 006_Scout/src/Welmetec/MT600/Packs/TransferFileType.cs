@@ -1,7 +1,7 @@
 namespace Scout.MT600.Packs
 {
     /// <summary>
-    /// The byte codes run without gaps from 0x00 to 0x0F, so the next file kind would take 0x10.
+    /// The byte codes run without gaps from 0x00 to 0x14.
     /// </summary>
     public enum TransferFileType : byte
     {
@@ -23,5 +23,14 @@ namespace Scout.MT600.Packs
 
         OnePortSettingsObsolete = 0x0E,
         OnePortSettings = 0x0F,
+
+        // The kinds the program names besides: a white list is the identifier list, the others
+        // take the codes from 0x10 on.
+        WhiteList = IdList,
+        BlackList = 0x10,
+        UserCertificate = 0x11,
+        FactorySettings = 0x12,
+        LinuxPortConfig = 0x13,
+        OneWirePreferenceItem = 0x14,
     }
 }
