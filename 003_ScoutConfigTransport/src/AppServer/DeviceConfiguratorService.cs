@@ -1,6 +1,6 @@
 using System.Runtime.Serialization;
 
-[assembly: System.ServiceModel.ContractNamespaceAttribute("http://scout-gps.ru/", ClrNamespace="ScoutConfig.Transport.AppServer")]
+[assembly: System.Runtime.Serialization.ContractNamespaceAttribute("http://scout-gps.ru/", ClrNamespace="ScoutConfig.Transport.AppServer")]
 
 
 namespace ScoutConfig.Transport.AppServer {

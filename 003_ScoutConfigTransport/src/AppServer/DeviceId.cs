@@ -6,7 +6,6 @@ namespace ScoutConfig.Transport.AppServer {
     [System.SerializableAttribute()]
     [System.Runtime.Serialization.DataContractAttribute(Name="DeviceId", Namespace="http://schemas.datacontract.org/2004/07/Scout.Infrastructure.Devices")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
     public struct DeviceId : System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
         
         [System.NonSerializedAttribute()]

@@ -330,31 +330,6 @@ namespace ScoutConfig.Transport.AppServer {
         public DeviceConfiguratorServiceClient() {
         }
 
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public DeviceConfiguratorServiceClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-        
-        /// <summary>
-        /// The explicit address replaces the one in the named configuration endpoint, while the
-        /// binding and behaviours still come from configuration.
-        /// </summary>
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public DeviceConfiguratorServiceClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-        [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public DeviceConfiguratorServiceClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
         /// <summary>
         /// No configuration is read; the caller supplies both the binding and the address.
         /// </summary>

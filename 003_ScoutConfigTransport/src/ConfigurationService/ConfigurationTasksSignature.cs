@@ -3,7 +3,6 @@ namespace ScoutConfig.Transport.ConfigurationService {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
     [global::System.SerializableAttribute()]
     [global::System.Diagnostics.DebuggerStepThroughAttribute()]
-    [global::System.ComponentModel.DesignerCategoryAttribute("code")]
     [global::System.Runtime.Serialization.DataContractAttribute(Name="ConfigurationTasksSignature", Namespace="http://schemas.datacontract.org/2004/07/ScoutServer.Data.Configuration")]
     public partial struct ConfigurationTasksSignature : System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
         

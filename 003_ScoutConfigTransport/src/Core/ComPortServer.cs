@@ -18,7 +18,6 @@ using Scout.Common.Protocols.Enums;
 using Scout.MT600;
 using Scout.MT600.Configuration;
 using Scout.MT600.Crc;
-using Scout.MT600.Extenders;
 using Scout.MT600.PackTransport;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.DataPacks;
@@ -151,9 +150,9 @@ namespace ScoutConfig.Transport.Core
                 _usbDeviceWatcher.Start(1);
 
                 _transportFuunc = HandleSendingData;
-                // The sending loop runs on a thread-pool thread through BeginInvoke, and its
+                // The sending loop runs on a thread-pool thread, and its
                 // result is never collected.
-                _transportFuunc.BeginInvoke(null, this);
+                System.Threading.Tasks.Task.Run(() => _transportFuunc());
 
                 return true;
             }
@@ -206,7 +205,7 @@ namespace ScoutConfig.Transport.Core
                 _transportFuunc = HandleSendingData;
                 // Reinserting starts a new sending loop; any earlier loop has already stopped
                 // because IsConnected was false.
-                _transportFuunc.BeginInvoke(null, this);
+                System.Threading.Tasks.Task.Run(() => _transportFuunc());
             }
             catch (Exception ex)
             {

@@ -3,7 +3,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
+using Scout.Common.Libraries.Data;
+using Scout.MT600;
+using Scout.MT600.Packs.DataPacks;
+using Scout.MT600.PackTransport;
 using ScoutConfig.Transport.ConfigurationService;
 
 namespace ScoutConfig.Transport.Core
@@ -34,13 +39,55 @@ namespace ScoutConfig.Transport.Core
         /// </summary>
         public int CurrentPosition { get; set; }
         
+        /// <summary>
+        /// Loads a track recorded by the pack logger: an Int32 length and the BinaryFormatter image
+        /// of the terminal, then the packs in server framing. Each pack becomes one batch, paused by
+        /// the time to the next data pack; a missing file leaves no terminal and no events.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         public TrackEmulator(string fileName)
         {
             Speed = 1;
             _path = fileName;
-            
-            File.Exists(_path);
+            TrackEvents = new List<BaseEventWithDateTime>();
+
+            if (!File.Exists(_path))
+                return;
+
+            using (var stream = File.OpenRead(_path))
+            using (var reader = new BinaryReader(stream))
+            {
+                var length = reader.ReadInt32();
+                using (var terminalStream = new MemoryStream(reader.ReadBytes(length)))
+                    Terminal = (ConfigurationTerminalInfo) new BinaryFormatter().Deserialize(terminalStream);
+
+                var terminalId = new UniqueTerminalId(Terminal.ProtocolCode, 8, Terminal.SerialId).ToByteArray();
+                var transportInfo = new ServerPackTransportInfo(ExchangeModes.NotEncrypted, "");
+                DateTime? lastDate = null;
+                while (stream.Position < stream.Length)
+                {
+                    byte[] packData;
+                    var pack = PackTransport.ReadServerPack(new[] { reader.ReadByte(), (byte) 0 }, stream, PacksFactory.Instance, transportInfo, out packData);
+                    if (pack == null)
+                        continue;
+
+                    var dataPack = pack as DataPack;
+                    if (dataPack != null && lastDate.HasValue && TrackEvents.Count > 0 && dataPack.DateTime > lastDate.Value)
+                        TrackEvents[TrackEvents.Count - 1].Seconds = (dataPack.DateTime - lastDate.Value).TotalSeconds;
+                    if (dataPack != null)
+                        lastDate = dataPack.DateTime;
+
+                    // The recorded pack is handed on as the terminal (net number 8) sent it to the
+                    // configurator (address 9): a local frame without its markers.
+                    var local = PackTransport.PackToByteArray(pack, new LocalPackTransportInfo(8, 9));
+                    var @event = new DeviceEventInfo
+                    {
+                        Type = DeviceEventInfoType.DataPackReceived,
+                        Data = terminalId.Concat(local.Skip(1).Take(local.Length - 2)).ToArray()
+                    };
+                    TrackEvents.Add(new BaseEventWithDateTime { Event = new Queue<DeviceEventInfo>(new[] { @event }) });
+                }
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
@@ -73,7 +120,7 @@ namespace ScoutConfig.Transport.Core
             Thread.Sleep(2000);
             Transport.VoidDelegate invoker = ProcTrackEvents;
             // Runs replay on a thread-pool thread, so events arrive off the caller's thread.
-            invoker.BeginInvoke(null, this);
+            System.Threading.Tasks.Task.Run(() => invoker());
         }
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
         void ProcTrackEvents()

@@ -22,7 +22,7 @@ namespace ScoutConfig.Transport.Helpers
         /// <param name="br"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static ConfigurationTasksSignature ReadConfigurationTasksSignatureFromStream(BinaryReader br)
+        public static ConfigurationTasksSignature ReadConfigurationTasksSignatureFromStream(this BinaryReader br)
         {
             // Layout is one type byte, then the terminal id as read by
             // UniqueTerminalId.ReadFromReader, then an 8-byte DateTime.ToBinary value; FromBinary
@@ -39,7 +39,7 @@ namespace ScoutConfig.Transport.Helpers
         /// <param name="br"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static ConfigurationTaskState ReadConfigurationTaskStateFromStream(BinaryReader br)
+        public static ConfigurationTaskState ReadConfigurationTaskStateFromStream(this BinaryReader br)
         {
             // Layout is 1 + 4 + 8 + 1 = 14 bytes: try count, last frame number, progress as a
             // double, then the state byte. Any change must also be made in ToByteArray for
@@ -56,7 +56,7 @@ namespace ScoutConfig.Transport.Helpers
         /// <param name="br"></param>
         /// <returns></returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static UniqueTerminalId ReadUniqueTerminalIdFromStream(BinaryReader br)
+        public static UniqueTerminalId ReadUniqueTerminalIdFromStream(this BinaryReader br)
         {
             // Reads an Int32 protocol code, one net-number byte, then a length-prefixed string, so
             // the serial id costs its encoded bytes plus a 7-bit-encoded length.
@@ -162,6 +162,27 @@ namespace ScoutConfig.Transport.Helpers
             bw.Close();
             ms.Close();
             return res;
+        }
+
+        /// <summary>
+        /// Hash of task signature
+        /// </summary>
+        /// <param name="taskSignature"></param>
+        /// <returns>int</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static int GetSpecificHashCode(ConfigurationTasksSignature taskSignature)
+        {
+            // Built only from the fields ToByteArray writes, so a signature read back from an
+            // event hashes like the one it was written from. The struct's own GetHashCode is not
+            // used because it also covers the extension data and the event field. The terminal
+            // id hash treats a null serial id as empty, as the id's serialisation does.
+            unchecked
+            {
+                var hash = (int)taskSignature.ConfigurationTasksType;
+                hash = (hash * 397) ^ taskSignature.UniqueID.GetHashCode();
+                hash = (hash * 397) ^ taskSignature.CreateDate.Ticks.GetHashCode();
+                return hash;
+            }
         }
 
         #endregion

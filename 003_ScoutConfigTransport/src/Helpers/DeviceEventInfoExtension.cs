@@ -1,7 +1,4 @@
 using System;
-using ScoutConfig.Common.Helpers;
-using ScoutConfig.Common.Helpers.Encryption;
-using ScoutConfig.Common.Properties;
 using ScoutConfig.Transport.ConfigurationService;
 using ScoutConfig.Transport.Core;
 using ScoutConfig.Transport.Properties;

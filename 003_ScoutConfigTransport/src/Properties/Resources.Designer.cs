@@ -280,5 +280,344 @@ namespace ScoutConfig.Transport.Properties {
                 return ResourceManager.GetString("EXP_WRITE_SCOUT", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Aborted.
+        /// </summary>
+        internal static string Aborted {
+            get {
+                return ResourceManager.GetString("Aborted", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Clear password.
+        /// </summary>
+        internal static string ClearPassword {
+            get {
+                return ResourceManager.GetString("ClearPassword", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Finished.
+        /// </summary>
+        internal static string Finished {
+            get {
+                return ResourceManager.GetString("Finished", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Flashing.
+        /// </summary>
+        internal static string Flashing {
+            get {
+                return ResourceManager.GetString("Flashing", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Get debug data.
+        /// </summary>
+        internal static string GetDebugData {
+            get {
+                return ResourceManager.GetString("GetDebugData", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Get debug info.
+        /// </summary>
+        internal static string GetDebugInfo {
+            get {
+                return ResourceManager.GetString("GetDebugInfo", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Get debug messages.
+        /// </summary>
+        internal static string GetDebugMessages {
+            get {
+                return ResourceManager.GetString("GetDebugMessages", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Get events log.
+        /// </summary>
+        internal static string GetEventsLog {
+            get {
+                return ResourceManager.GetString("GetEventsLog", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Get node info.
+        /// </summary>
+        internal static string GetNodeInfo {
+            get {
+                return ResourceManager.GetString("GetNodeInfo", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Get terminal list.
+        /// </summary>
+        internal static string GetTerminalList {
+            get {
+                return ResourceManager.GetString("GetTerminalList", resourceCulture);
+            }
+        }
+
+        internal static string IT49ElUYaR {
+            get {
+                return ResourceManager.GetString("IT49ElUYaR", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Connection to the server lost.
+        /// </summary>
+        internal static string LostOfServerConnect {
+            get {
+                return ResourceManager.GetString("LostOfServerConnect", resourceCulture);
+            }
+        }
+
+        internal static string NPq9V98ACW {
+            get {
+                return ResourceManager.GetString("NPq9V98ACW", resourceCulture);
+            }
+        }
+
+        internal static string OiwLm4HWer {
+            get {
+                return ResourceManager.GetString("OiwLm4HWer", resourceCulture);
+            }
+        }
+
+        internal static string OwedbyeqL2 {
+            get {
+                return ResourceManager.GetString("OwedbyeqL2", resourceCulture);
+            }
+        }
+
+        internal static string PrQ9OwNBaO {
+            get {
+                return ResourceManager.GetString("PrQ9OwNBaO", resourceCulture);
+            }
+        }
+
+        internal static string RSW9AQRYl9 {
+            get {
+                return ResourceManager.GetString("RSW9AQRYl9", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Could not reconnect to the server.
+        /// </summary>
+        internal static string ReconnectError {
+            get {
+                return ResourceManager.GetString("ReconnectError", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Reset.
+        /// </summary>
+        internal static string Reset {
+            get {
+                return ResourceManager.GetString("Reset", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Send command.
+        /// </summary>
+        internal static string SendCommand {
+            get {
+                return ResourceManager.GetString("SendCommand", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Error logging out of the server.
+        /// </summary>
+        internal static string ServerConnectLogoutError {
+            get {
+                return ResourceManager.GetString("ServerConnectLogoutError", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Network error connecting to the server.
+        /// </summary>
+        internal static string ServerConnectNetworkError {
+            get {
+                return ResourceManager.GetString("ServerConnectNetworkError", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Set id.
+        /// </summary>
+        internal static string SetId {
+            get {
+                return ResourceManager.GetString("SetId", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Set password.
+        /// </summary>
+        internal static string SetPassword {
+            get {
+                return ResourceManager.GetString("SetPassword", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Set work mode.
+        /// </summary>
+        internal static string SetWorkMode {
+            get {
+                return ResourceManager.GetString("SetWorkMode", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Login by token.
+        /// </summary>
+        internal static string TokenLogin {
+            get {
+                return ResourceManager.GetString("TokenLogin", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Transfer file.
+        /// </summary>
+        internal static string TransferFile {
+            get {
+                return ResourceManager.GetString("TransferFile", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Unable to create the connection.
+        /// </summary>
+        internal static string UnableCreateConnection {
+            get {
+                return ResourceManager.GetString("UnableCreateConnection", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Unavailable.
+        /// </summary>
+        internal static string Unavailable {
+            get {
+                return ResourceManager.GetString("Unavailable", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Update firm ware.
+        /// </summary>
+        internal static string UpdateFirmWare {
+            get {
+                return ResourceManager.GetString("UpdateFirmWare", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Update main config.
+        /// </summary>
+        internal static string UpdateMainConfig {
+            get {
+                return ResourceManager.GetString("UpdateMainConfig", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Update wire config.
+        /// </summary>
+        internal static string UpdateWireConfig {
+            get {
+                return ResourceManager.GetString("UpdateWireConfig", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Waiting.
+        /// </summary>
+        internal static string Waiting {
+            get {
+                return ResourceManager.GetString("Waiting", resourceCulture);
+            }
+        }
+
+        internal static string YzMmV7i0F {
+            get {
+                return ResourceManager.GetString("YzMmV7i0F", resourceCulture);
+            }
+        }
+
+        internal static string bL9lxJLFHO {
+            get {
+                return ResourceManager.GetString("bL9lxJLFHO", resourceCulture);
+            }
+        }
+
+        internal static string dRc9sXtXMa {
+            get {
+                return ResourceManager.GetString("dRc9sXtXMa", resourceCulture);
+            }
+        }
+
+        internal static string db39p5er9j {
+            get {
+                return ResourceManager.GetString("db39p5er9j", resourceCulture);
+            }
+        }
+
+        internal static string gh8936nEEB {
+            get {
+                return ResourceManager.GetString("gh8936nEEB", resourceCulture);
+            }
+        }
+
+        internal static string h6c9hnM1ma {
+            get {
+                return ResourceManager.GetString("h6c9hnM1ma", resourceCulture);
+            }
+        }
+
+        internal static string jGY9luFGDG {
+            get {
+                return ResourceManager.GetString("jGY9luFGDG", resourceCulture);
+            }
+        }
+
+        internal static string wUR9oAaY00 {
+            get {
+                return ResourceManager.GetString("wUR9oAaY00", resourceCulture);
+            }
+        }
+
+        internal static string xQM9dehABM {
+            get {
+                return ResourceManager.GetString("xQM9dehABM", resourceCulture);
+            }
+        }
+
+        internal static string xem6pmWCps {
+            get {
+                return ResourceManager.GetString("xem6pmWCps", resourceCulture);
+            }
+        }
     }
 }

@@ -75,7 +75,7 @@ namespace ScoutConfig.Transport.Transport
             // Goes through the same path as SendCommand, with the pack type fixed to 32749. The
             // call returns before the table is written.
             SendCommandLogDelegate sender = DoSendCommand;
-            sender.BeginInvoke(terminalId, 32749, data, null, null);
+            System.Threading.Tasks.Task.Run(() => sender(terminalId, 32749, data));
             return true;
         }
 
@@ -212,7 +212,7 @@ namespace ScoutConfig.Transport.Transport
             {
                 // sets the task
                 ConfigurationTasksSignature taskSignature;
-                bool success = SendConfiguration(ConfigurationTasksType.StateUpdate, terminal, data, out taskSignature);
+                bool success = SendConfiguration(ConfigurationTasksType.UpdateFirmWare, terminal, data, out taskSignature);
 
                 if (success)
                 {
@@ -278,7 +278,7 @@ namespace ScoutConfig.Transport.Transport
         /// </summary>
         public bool SendWireConfig(UniqueTerminalId terminalId, byte[] data, out ConfigurationTasksSignature taskSignature)
         {
-            return SendConfiguration(ConfigurationTasksType.WireConfig, terminalId, data,
+            return SendConfiguration(ConfigurationTasksType.UpdateWireConfig, terminalId, data,
                                      out taskSignature);
         }
 
@@ -301,7 +301,7 @@ namespace ScoutConfig.Transport.Transport
         /// <param name="taskSignature">tasks signature</param>
         public bool SendMainConfig(UniqueTerminalId terminalId, byte[] data, out ConfigurationTasksSignature taskSignature)
         {
-            return SendConfiguration(ConfigurationTasksType.Config, terminalId, data,
+            return SendConfiguration(ConfigurationTasksType.UpdateMainConfig, terminalId, data,
                                      out taskSignature);
         }
 
@@ -317,7 +317,7 @@ namespace ScoutConfig.Transport.Transport
             // Background call like the others. Its result is discarded, and the fetched data
             // arrives through the event queue or server callbacks, not through this return value.
             GetEventsLogDelegate sender = DoGetDebugMessages;
-            sender.BeginInvoke(terminalId, dateFrom, dateTo, null, null);
+            System.Threading.Tasks.Task.Run(() => sender(terminalId, dateFrom, dateTo));
             return true;
         }
 
@@ -332,7 +332,7 @@ namespace ScoutConfig.Transport.Transport
         {
             // Fire-and-forget; returning true only means the request was queued.
             GetEventsLogDelegate sender = DoGetDebugInfo;
-            sender.BeginInvoke(terminalId, dateFrom, dateTo, null, null);
+            System.Threading.Tasks.Task.Run(() => sender(terminalId, dateFrom, dateTo));
             return true;
         }
 
@@ -366,7 +366,7 @@ namespace ScoutConfig.Transport.Transport
         {
             // The reset runs asynchronously. True does not mean the terminal was reset.
             ResetTerminalDelegate sender = DoTerminalReset;
-            sender.BeginInvoke(terminalId, null, null);
+            System.Threading.Tasks.Task.Run(() => sender(terminalId));
             return true;
         }
 
@@ -409,7 +409,8 @@ namespace ScoutConfig.Transport.Transport
                                  };
 
             SetWorkModeEventsDelegate sender = DoSetWorkMode;
-            sender.BeginInvoke(tasksSignature, workMode, null, null);
+            var signature = tasksSignature;
+            System.Threading.Tasks.Task.Run(() => sender(signature, workMode));
             return true;
         }
 
@@ -425,7 +426,7 @@ namespace ScoutConfig.Transport.Transport
             // The hash and the new password arrays are handed to a pool thread. Changing them
             // after this call can change what gets sent.
             SetPasswordDelegate sender = DoSetPassword;
-            sender.BeginInvoke(terminalId, oldPasswordHash, newPassword, null, null);
+            System.Threading.Tasks.Task.Run(() => sender(terminalId, oldPasswordHash, newPassword));
             return true;
         }
 
@@ -440,7 +441,7 @@ namespace ScoutConfig.Transport.Transport
         {
             // Asynchronous; the outcome is reported only through OnError on failure.
             SetIdDelegate sender = DoSetId;
-            sender.BeginInvoke(terminalId, oldPasswordHash, newId, null, null);
+            System.Threading.Tasks.Task.Run(() => sender(terminalId, oldPasswordHash, newId));
             return true;
         }
 
@@ -455,7 +456,7 @@ namespace ScoutConfig.Transport.Transport
         {
             // Same pattern as GetDebugMessages: the request is queued and always returns true.
             GetEventsLogDelegate sender = DoGetEventsLog;
-            sender.BeginInvoke(terminalId, dateFrom, dateTo, null, null);
+            System.Threading.Tasks.Task.Run(() => sender(terminalId, dateFrom, dateTo));
             return true;
         }
 
@@ -469,7 +470,7 @@ namespace ScoutConfig.Transport.Transport
         {
             // The address range is passed on unchecked; any validation is left to the server.
             GetDebugDataDelegate sender = DoGetDebugData;
-            sender.BeginInvoke(terminalId, startAddress, endAddress, null, null);
+            System.Threading.Tasks.Task.Run(() => sender(terminalId, startAddress, endAddress));
             return true;
         }
 
@@ -481,7 +482,7 @@ namespace ScoutConfig.Transport.Transport
             VoidDelegate sender = DoGetValidTerminals;
             // There is no callback, and this object is passed as the async state. Errors surface
             // through DoGetValidTerminals and OnError.
-            sender.BeginInvoke(null, this);
+            System.Threading.Tasks.Task.Run(() => sender());
         }
 
         public bool AskWorkMode(byte netNumber)
@@ -496,7 +497,7 @@ namespace ScoutConfig.Transport.Transport
             // packType is passed through as given. SendCalibrationTable reuses this path with a
             // fixed value.
             SendCommandLogDelegate sender = DoSendCommand;
-            sender.BeginInvoke(terminalId, packType, data, null, null);
+            System.Threading.Tasks.Task.Run(() => sender(terminalId, packType, data));
             return true;
         }
 
@@ -519,11 +520,12 @@ namespace ScoutConfig.Transport.Transport
                                     UniqueID = terminalId
                                 };
 
-            // The send runs on a thread-pool thread through the delegate's BeginInvoke. The method
+            // The send runs on a thread-pool thread. The method
             // returns before the port is touched, and the result of DoSendConfiguration is never
             // read. Failures reach the caller only through OnError, raised on that pool thread.
             SendConfigurationDelegate sender = DoSendConfiguration;
-            sender.BeginInvoke(taskSignature, data, null, null);
+            var signature = taskSignature;
+            System.Threading.Tasks.Task.Run(() => sender(signature, data));
             // True means queued, not delivered.
             return true;
         }

@@ -238,7 +238,7 @@ namespace ScoutConfig.Transport.Transport
                 // Registers the key with a null state before polling starts. State-change events
                 // only update keys that already exist, so a task must be registered here or its
                 // progress is ignored. A leftover state under the same key is reset to null.
-                _configurationTaskStates.AddOrUpdate(key, null, (existingKey, oldValue) => null);
+                _configurationTaskStates.AddOrUpdate(key, (ConfigurationTaskState)null, (existingKey, oldValue) => null);
 
                 while (!cToken.IsCancellationRequested)
                 {
@@ -527,14 +527,14 @@ namespace ScoutConfig.Transport.Transport
                 }
                 else
                     if (pack is MainSettingsDataPack &&
-                        pack.Type == (int)NetQueryCommandsCode.RemoteSettingsRead)
+                        (int)pack.Type == (int)NetQueryCommandsCode.RemoteSettingsRead)
                     {
                         OnGetMainSettingsPack((MainSettingsDataPack)pack);
                         return;
                     }
                     else
                         if (pack is WireSettingsDataPack &&
-                            pack.Type == (int)NetQueryCommandsCode.RemoteWiresSettingsRead)
+                            (int)pack.Type == (int)NetQueryCommandsCode.RemoteWiresSettingsRead)
                         {
                             OnGetWireSettingsPack((WireSettingsDataPack)pack);
                         }

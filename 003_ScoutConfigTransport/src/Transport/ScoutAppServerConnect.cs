@@ -389,7 +389,7 @@ namespace ScoutConfig.Transport.Transport {
 		public bool SendWireConfig(UniqueTerminalId terminalId, byte[] data, out ConfigurationTasksSignature taskSignature)
 		{
 			Dictionary<UniqueTerminalId, ConfigurationTasksSignature> taskSignatures;
-			var task = GetTaskForCreateConfigurationTask(ConfigurationTasksType.ReceivingWireConfiguration,
+			var task = GetTaskForCreateConfigurationTask(ConfigurationTasksType.UpdateWireConfig,
 				new[] {terminalId}, data, out taskSignatures);
 			task.Start();
 			taskSignature = taskSignatures.ContainsKey(terminalId) ? taskSignatures[terminalId] : default(ConfigurationTasksSignature);
@@ -405,7 +405,7 @@ namespace ScoutConfig.Transport.Transport {
 		public bool SendMainConfig(UniqueTerminalId terminalId, byte[] data, out ConfigurationTasksSignature taskSignature)
 		{
 			Dictionary<UniqueTerminalId, ConfigurationTasksSignature> taskSignatures;
-			var task = GetTaskForCreateConfigurationTask(ConfigurationTasksType.SendMainConfiguration,
+			var task = GetTaskForCreateConfigurationTask(ConfigurationTasksType.UpdateMainConfig,
 				new[] {terminalId}, data, out taskSignatures);
 			task.Start();
 			taskSignature = taskSignatures.ContainsKey(terminalId) ? taskSignatures[terminalId] : default(ConfigurationTasksSignature);
@@ -491,7 +491,7 @@ namespace ScoutConfig.Transport.Transport {
 					{
 						monitorDeviceId = null;
 						// Создадим данные для подпискм на получение пакоыв
-						var Id = new DeviceId {SerialId = terminalId.SerialId, Protocol = terminalId.ProtocolId};
+						var Id = new DeviceId {SerialId = terminalId.SerialId, Protocol = (ObsoleteDeviceProtocolCode)terminalId.ProtocolId};
 
 						// попробуем подписаться
 						if (service.CreateDeviceDataNotifikation(Id, token))
@@ -836,7 +836,7 @@ namespace ScoutConfig.Transport.Transport {
 		{
             return new DeviceId
             {
-				Protocol = terminalId.ProtocolId,
+				Protocol = (ObsoleteDeviceProtocolCode)terminalId.ProtocolId,
 				SerialId = terminalId.SerialId
             };
         }
@@ -1369,7 +1369,7 @@ namespace ScoutConfig.Transport.Transport {
         /// <param name="data">Данные для задачи</param>
         private void CreateConfigurationTask(UniqueTerminalId terminalId, ConfigurationTasksSignature signature, byte[] data)
 		{
-			var deviceId = new DeviceId {SerialId = terminalId.SerialId, Protocol = terminalId.ProtocolId};
+			var deviceId = new DeviceId {SerialId = terminalId.SerialId, Protocol = (ObsoleteDeviceProtocolCode)terminalId.ProtocolId};
 			var type = ToDeviceConfigurationTaskType(signature.ConfigurationTasksType);
 			service.CreateDeviceConfigurationTaskV2(deviceId, ConvertHelper.ToByteArray(signature), data,
 				type, token);
@@ -1383,7 +1383,7 @@ namespace ScoutConfig.Transport.Transport {
         /// <param name="parametersList">Данные для задачи</param>
         private void CreateConfigurationTask(ConfigurationTasksSignature signature, byte[] parametersList)
         {
-            var deviceId = new DeviceId { SerialId = signature.UniqueID.SerialId, Protocol = signature.UniqueID.ProtocolId };
+            var deviceId = new DeviceId { SerialId = signature.UniqueID.SerialId, Protocol = (ObsoleteDeviceProtocolCode)signature.UniqueID.ProtocolId };
             var taskType = ToDeviceConfigurationTaskType(signature.ConfigurationTasksType);
             service.CreateDeviceConfigurationTaskV2(deviceId, ConvertHelper.ToByteArray(signature), parametersList,
                 taskType, token);

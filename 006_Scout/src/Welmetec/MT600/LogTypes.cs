@@ -48,6 +48,8 @@ namespace Scout.MT600
         /// <summary>
         /// Сообщение-ответ от блока
         /// </summary>
-        Answer = 0x0A
+        Answer = 0x0A,
+        Full = 0x0B,
+        FullError = 0x0C
     }
 }

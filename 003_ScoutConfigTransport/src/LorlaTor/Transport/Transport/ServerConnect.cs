@@ -6,16 +6,16 @@ using System.ServiceModel;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
-using LorlaTor.Transport.ConfigurationService;
-using LorlaTor.Transport.Transport.ServerSettings;
-using LorlaTor.Transport.Informator;
-using LorlaTor.Transport.Properties;
+using ScoutConfig.Transport.ConfigurationService;
+using ScoutConfig.Transport.Transport.ServerSettings;
+using ScoutConfig.Transport.Informator;
+using ScoutConfig.Transport.Properties;
 using Scout.Common.Libraries.Data;
 using System.Timers;
 using System.Net.NetworkInformation;
 using System.ServiceModel.Channels;
 
-namespace LorlaTor.Transport.Transport
+namespace ScoutConfig.Transport.Transport
 {
     public class ServerConnect: IConfigurationTransport, IDisposable
     {
@@ -324,7 +324,7 @@ namespace LorlaTor.Transport.Transport
         public bool LogOut()
         {
             LogInOutDelegate logOutMethod = new LogInOutDelegate(LogOutProc);
-            logOutMethod.BeginInvoke(null, null);
+            System.Threading.Tasks.Task.Run(() => logOutMethod());
             return true;
         }
 
@@ -490,7 +490,7 @@ namespace LorlaTor.Transport.Transport
         public bool SendCalibrationTable(UniqueTerminalId terminalId, byte[] data)
         {
             SendCommandLogDelegate writeMethod = new SendCommandLogDelegate(InternalSendCommand);
-            writeMethod.BeginInvoke(terminalId, (ushort)32749, data, null, null);
+            System.Threading.Tasks.Task.Run(() => writeMethod(terminalId, (ushort)32749, data));
             return true;
         }
         
@@ -502,7 +502,7 @@ namespace LorlaTor.Transport.Transport
         public void SubscribeTerminalToDataEvents(UniqueTerminalId terminalId)
         {
             SubscribeTerminalToDataDelegate terminalToDataDelegate = new SubscribeTerminalToDataDelegate(InternalSubscribeTerminalToData);
-            terminalToDataDelegate.BeginInvoke(terminalId, null, null);
+            System.Threading.Tasks.Task.Run(() => terminalToDataDelegate(terminalId));
         }
 
         /// <summary>
@@ -513,7 +513,7 @@ namespace LorlaTor.Transport.Transport
         public void GetValidTerminals()
         {
             VoidDelegate method = new VoidDelegate(InternalGetValidVoid);
-            method.BeginInvoke(null, this);
+            System.Threading.Tasks.Task.Run(() => method());
         }
         /// <summary>
         /// send request to server for receiving info about the client state,
@@ -539,7 +539,7 @@ namespace LorlaTor.Transport.Transport
         public void UnsubscribeTerminalToDataEvents(UniqueTerminalId terminalId)
         {
             SubscribeTerminalToDataDelegate terminalTodataMethod = new SubscribeTerminalToDataDelegate(InternalUnsubscribeTerminalToData);
-            terminalTodataMethod.BeginInvoke(terminalId, null, null);
+            System.Threading.Tasks.Task.Run(() => terminalTodataMethod(terminalId));
         }
 
         /// <summary>
@@ -570,7 +570,8 @@ namespace LorlaTor.Transport.Transport
                 UniqueID = terminalId
             };
             SetWorkModeEventsDelegate method = new SetWorkModeEventsDelegate(InternalSetWorkMode);
-            method.BeginInvoke(tasksSignature, workMode, null, null);
+            var signature = tasksSignature;
+            System.Threading.Tasks.Task.Run(() => method(signature, workMode));
             return true;
         }
 
@@ -584,7 +585,7 @@ namespace LorlaTor.Transport.Transport
         public bool SetPassword(UniqueTerminalId terminalId, byte[] oldPasswordHash, byte[] newPassword)
         {
             SetPasswordDelegate method = new SetPasswordDelegate(InternalSetPassword);
-            method.BeginInvoke(terminalId, oldPasswordHash, newPassword, null, null);
+            System.Threading.Tasks.Task.Run(() => method(terminalId, oldPasswordHash, newPassword));
             return true;
         }
 
@@ -598,7 +599,7 @@ namespace LorlaTor.Transport.Transport
         public bool SetId(UniqueTerminalId terminalId, byte[] oldPasswordHash, uint newId)
         {
             SetIdDelegate method = new SetIdDelegate(InternalSetId);
-            method.BeginInvoke(terminalId, oldPasswordHash, newId, null, null);
+            System.Threading.Tasks.Task.Run(() => method(terminalId, oldPasswordHash, newId));
             return true;
         }
 
@@ -612,7 +613,7 @@ namespace LorlaTor.Transport.Transport
         public bool GetEventsLog(UniqueTerminalId terminalId, DateTime dateFrom, DateTime dateTo)
         {
             GetEventsLogDelegate method = new GetEventsLogDelegate(InternalGetEventsLog);
-            method.BeginInvoke(terminalId, dateFrom, dateTo, null, null);
+            System.Threading.Tasks.Task.Run(() => method(terminalId, dateFrom, dateTo));
             return true;
         }
 
@@ -626,7 +627,7 @@ namespace LorlaTor.Transport.Transport
         public bool GetDebugMessages(UniqueTerminalId terminalId, DateTime dateFrom, DateTime dateTo)
         {
             GetEventsLogDelegate method = new GetEventsLogDelegate(InternalGetDebugMessages);
-            method.BeginInvoke(terminalId, dateFrom, dateTo, null, null);
+            System.Threading.Tasks.Task.Run(() => method(terminalId, dateFrom, dateTo));
             return true;
         }
 
@@ -653,7 +654,7 @@ namespace LorlaTor.Transport.Transport
         public bool GetDebugData(UniqueTerminalId terminalId, uint startAddress, uint endAddress)
         {
             GetDebugDataDelegate method = new GetDebugDataDelegate(InternalGetDebugData);
-            method.BeginInvoke(terminalId, startAddress, endAddress, null, null);
+            System.Threading.Tasks.Task.Run(() => method(terminalId, startAddress, endAddress));
             return true;
         }
 
@@ -665,21 +666,21 @@ namespace LorlaTor.Transport.Transport
         public bool TerminalReset(UniqueTerminalId terminalId)
         {
             ResetTerminalDelegate method = new ResetTerminalDelegate(InternalResetTerminal);
-            method.BeginInvoke(terminalId, null, null);
+            System.Threading.Tasks.Task.Run(() => method(terminalId));
             return true;
         }
        
         public bool SendCommand(UniqueTerminalId terminalId, ushort packType, byte[] data)
         {
             SendCommandLogDelegate writeMethod = new SendCommandLogDelegate(InternalSendCommand);
-            writeMethod.BeginInvoke(terminalId, packType, data, null, null);
+            System.Threading.Tasks.Task.Run(() => writeMethod(terminalId, packType, data));
             return true;
         }
 
         public bool AbortTask(ConfigurationTasksSignature configurationTask)
         {
             AbortTaskDelegate writeMethod = new AbortTaskDelegate(InternalAbortTask);
-            writeMethod.BeginInvoke(configurationTask, null, null);
+            System.Threading.Tasks.Task.Run(() => writeMethod(configurationTask));
             return true;
         }
 
@@ -688,7 +689,7 @@ namespace LorlaTor.Transport.Transport
         private bool InternalSendConfigData(ConfigurationTasksSignature configurationTask, byte[] data)
         {
             SendConfigurationDelegate method = new SendConfigurationDelegate(DoSendConfigurationProc);
-            method.BeginInvoke(configurationTask, data, null, null);
+            System.Threading.Tasks.Task.Run(() => method(configurationTask, data));
             return true;
         }
         #region proc

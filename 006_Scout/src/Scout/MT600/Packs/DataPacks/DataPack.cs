@@ -64,6 +64,14 @@ namespace Scout.MT600.Packs.DataPacks
         /// </summary>
         public DateTime DateTime { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+        /// <summary>
+        /// The same time marked as UTC, so ToLocalTime converts it.
+        /// </summary>
+        public DateTime DateTimeFixed
+        {
+            get { return DateTime.SpecifyKind(DateTime, DateTimeKind.Utc); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void ReadFromBinaryReader(BinaryReader br, int size)
         {

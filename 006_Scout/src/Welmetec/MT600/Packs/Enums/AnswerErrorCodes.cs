@@ -57,6 +57,13 @@ namespace Scout.MT600.Packs.Enums
         /// <summary>
         /// This is the last defined code, so a new error code would take 0x0D.
         /// </summary>
-        UnknownFileType = 0x0C
+        UnknownFileType = 0x0C,
+
+        // The names the serial transport checks answers by: accepted, a bad pack or block
+        // checksum, and a setting the terminal refuses for now.
+        Ok = Ask,
+        BadChecksum = 0x0D,
+        BadBlockCrc = 0x0E,
+        SetupDenied = 0x0F
     }
 }

@@ -622,6 +622,22 @@ namespace Scout.MT600.Packs.Enums
         /// <summary>
         /// Ошибка
         /// </summary>
-        Hit = 0x81
+        Hit = 0x81,
+
+        // The names the serial transport gives the command packs it sends and answers.
+        AccsessCode = Auth,
+        MainSettingsData = Settings,
+        WireSettingsData = WiresSettings,
+        SetId = SetID,
+        GetNetInfo = Node,
+        SetWorkModel = SetWorkMode,
+        ResetPack = Reset,
+        Reset2 = FwUpdate,
+        FirmwareData = FWBlock,
+        TransferFile = FileTransfer,
+        MultiPack = MLT,
+        // A file request of the firmware, and a placeholder pack that is no answer to anything.
+        GetFirmWareFile = 0x7FCE,
+        StubPack = 0x7FCD
     }
 }

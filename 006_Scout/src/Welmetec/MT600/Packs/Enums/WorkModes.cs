@@ -28,6 +28,16 @@ namespace Scout.MT600.Packs.Enums
         /// <summary>
         /// Режим производственной калибровки.
         /// </summary>
-		PClb = 0x05
+		PClb = 0x05,
+
+		// The names the serial transport gives the modes it sets: normal work (also its "no
+		// change" mark), the command mode that writes need, the data mode of live readings, the
+		// waiting state after a node is first heard, and the two firmware-update modes.
+		Default = Wrk,
+		PackTransportMode = Cmd,
+		Scanning = Slv,
+		PreloadResetWaving = Off,
+		StartFirmwareUpdate = 0x06,
+		StopFirmwareUpdate = 0x07
 	}
 }

@@ -543,8 +543,8 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                         sb.Append(SplitChar);
 
                         bool requestHas = option.RequestId != null && option.RequestData != null;
-                        // The request flag is written as the word "true" or "false".
-                        string requestHasText = requestHas ? "true" : "false";
+                        // The request flag is written as 1 or 0, the byte ParseModelFromString reads.
+                        string requestHasText = requestHas ? "1" : "0";
                         sb.Append(requestHasText);
                         sb.Append(SplitChar);
 
