@@ -577,7 +577,7 @@ namespace ScoutConfig.Transport.Transport {
 				configurations = service.GetDevicesConfigurations(devicesHashSet.ToArray(), privousConfigurationChangeDate, token);
 				foreach (var config1 in configurations)
 				{
-					this.configurations.AddOrUpdate(config1.DeviceId.GetHashCode(), config1.Configuration, (oldId, oldValue) => config1.Configuration);
+					this.configurations.AddOrUpdate(config1.DeviceId.GetDeviceHashCode(), config1.Configuration, (oldId, oldValue) => config1.Configuration);
 
 					if (config1.ChangeDate > privousConfigurationChangeDate)
 						privousConfigurationChangeDate = config1.ChangeDate;
@@ -615,7 +615,7 @@ namespace ScoutConfig.Transport.Transport {
                         privousStateChangeDate = state1.ChangeDate;
 
                     DeviceState state2;
-                    var configurationPackCode = state1.DeviceId.GetHashCode();
+                    var configurationPackCode = state1.DeviceId.GetDeviceHashCode();
                     if (devicesStates.ContainsKey(configurationPackCode) &&
                         devicesStates.TryGetValue(configurationPackCode, out state2))
                         if (isNotify)
@@ -658,7 +658,7 @@ namespace ScoutConfig.Transport.Transport {
                                 AddToNotifyQueue(q);
                         }
 
-                    devicesStates.AddOrUpdate(state1.DeviceId.GetHashCode(), state1, (oldId, oldValue) => state1);
+                    devicesStates.AddOrUpdate(state1.DeviceId.GetDeviceHashCode(), state1, (oldId, oldValue) => state1);
                 }
                 options--;
             } while (states.Length != 0 && options != 0 && devicesHashSet.Count > 1);
@@ -1225,7 +1225,7 @@ namespace ScoutConfig.Transport.Transport {
                 // ид конфигурации
                 var hashCode =
 					new DeviceId {SerialId = deviceInfo.SerialId, Protocol = (ObsoleteDeviceProtocolCode)(uint)deviceInfo.ProtocolCode}.
-                        GetHashCode();
+                        GetDeviceHashCode();
 
 				// попробуем получить конфигурацию
 				var terminalConfiguration = new ConfigurationTerminalInfo
