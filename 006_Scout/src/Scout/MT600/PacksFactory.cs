@@ -393,10 +393,13 @@ namespace Scout.MT600
                     res = new Packs.DebugDataPack();
                     break;
 
-                // Both event log codes decode with the same class.
                 case PackType.EventsLog:
-                case PackType.EventsLog1:
                     res = new Packs.EventsLogPack();
+                    break;
+
+                // The second event log code carries a date range and has its own class.
+                case PackType.EventsLog1:
+                    res = new Packs.EventsLog1Pack();
                     break;
 
                 case PackType.BlockXML:

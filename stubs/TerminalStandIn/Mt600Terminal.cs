@@ -1,0 +1,285 @@
+// Stand-in for an MT-600 terminal on a serial line. It opens one end of a pty pair, reads the
+// local packs that the configurator (address 9) sends to its net number and answers them from what
+// it holds in memory: what it was sent, and the log and memory a test gives it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Ports;
+using System.Linq;
+using System.Text;
+using Scout.Common.Converting;
+using Scout.Common.Converting.Bytes;
+using Scout.MT600;
+using Scout.MT600.Crc;
+using Scout.MT600.EventLog;
+using Scout.MT600.PackTransport;
+using Scout.MT600.Packs;
+using Scout.MT600.Packs.Enums;
+
+namespace TerminalStandIn
+{
+    public class Mt600Terminal : IDisposable
+    {
+        /// <summary>
+        /// Debug data is answered in pieces of at most this many bytes; the transport asks for the
+        /// rest.
+        /// </summary>
+        public const int DebugDataPiece = 256;
+
+        private readonly PacksFactory _factory = PacksFactory.Instance;
+        private readonly SerialPort _port;
+        private readonly List<byte> _received = new List<byte>();
+        private readonly MemoryStream _firmware = new MemoryStream();
+
+        public Mt600Terminal(string portName, byte netNumber, uint id, string password = "")
+        {
+            NetNumber = netNumber;
+            Id = id;
+            Password = password;
+            Mode = WorkModes.Default;
+            _port = new SerialPort(portName, 115200);
+            _port.DataReceived += (sender, e) => Receive();
+        }
+
+        public byte NetNumber { get; private set; }
+        public uint Id { get; private set; }
+        public string Password { get; private set; }
+        public WorkModes Mode { get; private set; }
+        public int Resets { get; private set; }
+        public byte[] Settings { get; private set; } = new byte[0];
+        public byte[] WireSettings { get; private set; } = new byte[0];
+        public byte[] CalibrationTable { get; private set; } = new byte[0];
+
+        /// <summary>
+        /// The firmware image put together from the blocks received.
+        /// </summary>
+        public byte[] Firmware
+        {
+            get { lock (_firmware) return _firmware.ToArray(); }
+        }
+
+        /// <summary>
+        /// The event log answered to EventsLog1 requests, and the memory read by DebugData ones.
+        /// </summary>
+        public List<EventInfo> EventsLog { get; } = new List<EventInfo>();
+        public byte[] Memory { get; set; } = new byte[0];
+
+        public void Open()
+        {
+            _port.Open();
+        }
+
+        public void Dispose()
+        {
+            _port.Dispose();
+        }
+
+        /// <summary>
+        /// Local packs stand between 0xFD and 0xFE; the bytes of an unfinished pack wait for the
+        /// next read.
+        /// </summary>
+        private void Receive()
+        {
+            lock (_received)
+            {
+                var data = new byte[_port.BytesToRead];
+                if (data.Length == 0)
+                {
+                    return;
+                }
+                _received.AddRange(data.Take(_port.Read(data, 0, data.Length)));
+                int end;
+                while ((end = _received.IndexOf(0xFE)) >= 0)
+                {
+                    var start = _received.LastIndexOf(0xFD, end);
+                    var frame = start < 0 ? null : _received.GetRange(start + 1, end - start - 1).ToArray();
+                    _received.RemoveRange(0, end + 1);
+                    if (frame != null)
+                    {
+                        Handle(frame);
+                    }
+                }
+            }
+        }
+
+        private void Handle(byte[] frame)
+        {
+            try
+            {
+                var request = PackTransport.ReadLocalPack(frame, _factory);
+                if (request.LocalReceiver != NetNumber)
+                {
+                    return;
+                }
+                var answer = request.CalculateCrc() == request.TransportInfo.Crc
+                    ? Answer(request)
+                    : Reply(request, AnswerErrorCodes.BadChecksum);
+                if (answer == null)
+                {
+                    return;
+                }
+                answer.TransportInfo = new LocalPackTransportInfo(NetNumber, request.LocalSender.Value);
+                var bytes = answer.ToByteArray();
+                _port.Write(bytes, 0, bytes.Length);
+            }
+            catch (Exception ex)
+            {
+                // A pack type unknown to the factory, or one too short to read: no answer.
+                Console.Error.WriteLine("MT-600 stand-in: " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// A clear pack (type word only) asks for what the terminal holds; a pack with data sets it.
+        /// </summary>
+        private BasePack Answer(BasePack request)
+        {
+            switch (request.Type)
+            {
+                case PackType.Node:
+                    return new NodePack
+                    {
+                        Type = PackType.Node, NetNumber = NetNumber, DeviceType = 1, HardwareVersion = 1,
+                        BootloaderVersion = 1, FirmwareVersion = 1, SettingsCrc = Crc16.Calculate(Settings),
+                        WireSettingsCrc = Crc16.Calculate(WireSettings), CalibrationTableCrc = Crc16.Calculate(CalibrationTable)
+                    };
+                case PackType.SetWorkMode:
+                    if (!request.IsClearPack)
+                    {
+                        Mode = ((SetWorkModePack)request).WorkMode;
+                    }
+                    return new SetWorkModePack { Type = PackType.SetWorkMode, WorkMode = Mode };
+                case PackType.SetID:
+                    var setId = (SetIdPack)request;
+                    return request.IsClearPack
+                        ? new SetIdPack { Type = PackType.SetID, PasswordHash = new byte[16], NewId = Id }
+                        : Command(request, setId.PasswordHash, () => Id = setId.NewId);
+                case PackType.SetPassword:
+                    var password = (SetPasswordPack)request;
+                    // The new password comes encrypted with the old one as the key.
+                    return Command(request, password.PasswordHash, () => Password = Encoding.ASCII.GetString(
+                        CryptoHelper.DecryptorBytesWithAes(new byte[16], Password.PadRight(16, '\0').ToByteArray(), password.NewPassword)).TrimEnd('\0'));
+                case PackType.Settings:
+                    var settings = (MainSettingsDataPack)request;
+                    return request.IsClearPack
+                        ? new MainSettingsDataPack { Type = PackType.Settings, PasswordHash = new byte[16], Dump = Settings }
+                        : Command(request, settings.PasswordHash, () => Settings = settings.Dump);
+                case PackType.WiresSettings:
+                    var wires = (WireSettingsDataPack)request;
+                    return request.IsClearPack
+                        ? new WireSettingsDataPack { Type = PackType.WiresSettings, Dump = WireSettings }
+                        : Command(request, null, () => WireSettings = wires.Dump);
+                case PackType.CalibrationTable:
+                    var table = (CalibrationTablePack)request;
+                    if (request.IsClearPack)
+                    {
+                        return new CalibrationTablePack { Type = PackType.CalibrationTable, Dump = CalibrationTable };
+                    }
+                    CalibrationTable = table.Dump;
+                    return Reply(request, AnswerErrorCodes.Ok);
+                case PackType.FWBlock:
+                    var block = (FwBlockPack)request;
+                    return Command(request, null, () =>
+                    {
+                        lock (_firmware)
+                        {
+                            if (block.Address == 0)
+                            {
+                                _firmware.SetLength(0);
+                            }
+                            _firmware.Position = block.Address;
+                            _firmware.Write(block.Dump, 0, block.Dump.Length);
+                        }
+                    });
+                case PackType.FwUpdate:
+                    return Command(request, null, null);
+                case PackType.Reset:
+                    // A reset is not answered; the terminal starts again in normal work.
+                    Resets++;
+                    Mode = WorkModes.Default;
+                    return null;
+                case PackType.EventsLog1:
+                    return EventsLogAnswer(request);
+                case PackType.DebugData:
+                    var asked = (EventPack)request;
+                    if (asked.Address + asked.DumpSize > Memory.Length)
+                    {
+                        return Reply(request, AnswerErrorCodes.Invalidparams);
+                    }
+                    var size = Math.Min((int)asked.DumpSize, DebugDataPiece);
+                    return new DebugDataPack
+                    {
+                        Type = PackType.DebugData, Address = asked.Address, DumpSize = (ushort)size,
+                        Dump = Memory.Skip((int)asked.Address).Take(size).ToArray()
+                    };
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>
+        /// The request holds two Unix dates (EventsLog1Pack). PacksFactory reads this type as the
+        /// older EventsLogPack, so its data bytes are read again here.
+        /// </summary>
+        private BasePack EventsLogAnswer(BasePack request)
+        {
+            var data = request.IsClearPack ? new byte[0] : request.GetDataBytes().ToArray();
+            if (data.Length < 8)
+            {
+                return Reply(request, AnswerErrorCodes.Invalidparams);
+            }
+            var asked = new EventsLog1Pack();
+            using (var reader = new BytesReader(data))
+            {
+                asked.ReadFromBinaryReader(reader, data.Length);
+            }
+            var from = asked.DateFrom.ConvertToUnixTimestamp();
+            var to = asked.DateTo.ConvertToUnixTimestamp();
+            using (var dump = new MemoryStream())
+            using (var writer = new BinaryWriter(dump))
+            {
+                foreach (var info in EventsLog.Where(e => e.EventDate.ConvertToUnixTimestamp() >= from && e.EventDate.ConvertToUnixTimestamp() <= to))
+                {
+                    info.WriteToStream(writer);
+                }
+                writer.Flush();
+                return new EventsLog1Pack { Type = PackType.EventsLog1, DateFrom = asked.DateFrom, DateTo = asked.DateTo, Dump = dump.ToArray() };
+            }
+        }
+
+        /// <summary>
+        /// Writes are taken only in command mode, which the transport sets first, and where the
+        /// pack carries a password hash, only with the hash of the current password and id.
+        /// </summary>
+        private AnswerPack Command(BasePack request, byte[] passwordHash, Action apply)
+        {
+            if (Mode != WorkModes.PackTransportMode)
+            {
+                return Reply(request, AnswerErrorCodes.UnknownState);
+            }
+            if (passwordHash != null && !passwordHash.SequenceEqual(CryptoHelper.CreateDevicePasswordHash(Password, Id)))
+            {
+                return Reply(request, AnswerErrorCodes.WrongPassword);
+            }
+            if (apply != null)
+            {
+                apply();
+            }
+            return Reply(request, AnswerErrorCodes.Ok);
+        }
+
+        /// <summary>
+        /// The answer names the request by its CRC (FrameId).
+        /// </summary>
+        private AnswerPack Reply(BasePack request, AnswerErrorCodes code)
+        {
+            var answer = _factory.CreateAnswer(request);
+            answer.ErrCode = code;
+            if (code != AnswerErrorCodes.Ok)
+            {
+                answer.Type = PackType.NAck;
+            }
+            return answer;
+        }
+    }
+}
