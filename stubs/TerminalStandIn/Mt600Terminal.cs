@@ -218,21 +218,15 @@ namespace TerminalStandIn
         }
 
         /// <summary>
-        /// The request holds two Unix dates (EventsLog1Pack). PacksFactory reads this type as the
-        /// older EventsLogPack, so its data bytes are read again here.
+        /// The request holds the date range; the answer carries the records that fall in it.
         /// </summary>
         private BasePack EventsLogAnswer(BasePack request)
         {
-            var data = request.IsClearPack ? new byte[0] : request.GetDataBytes().ToArray();
-            if (data.Length < 8)
+            if (request.IsClearPack)
             {
                 return Reply(request, AnswerErrorCodes.Invalidparams);
             }
-            var asked = new EventsLog1Pack();
-            using (var reader = new BytesReader(data))
-            {
-                asked.ReadFromBinaryReader(reader, data.Length);
-            }
+            var asked = (EventsLog1Pack)request;
             var from = asked.DateFrom.ConvertToUnixTimestamp();
             var to = asked.DateTo.ConvertToUnixTimestamp();
             using (var dump = new MemoryStream())

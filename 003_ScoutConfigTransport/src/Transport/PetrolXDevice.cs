@@ -12,24 +12,18 @@ namespace ScoutConfig.Transport.Transport
     /// <summary>
     /// A fuel-level sensor found on the bus: its node info, its id and the settings read from it.
     /// The capability that describes the settings layout is looked up in the capabilities
-    /// database from the type and versions, once, and again after one of them changes.
+    /// database from the type and versions.
     /// </summary>
     public class PetrolXDevice
     {
-        private byte _deviceType;
-        private byte _hardwareVersion;
-        private byte _firmwareVersion;
-        private DeviceCapability _deviceCapability;
-        private bool _isCapabilitySearched;
-
         public PetrolXDevice(byte netNumber, byte deviceType, byte hardwareVersion, byte bootloaderVersion,
                              byte firmwareVersion, byte buildNumber)
         {
             NetNumber = netNumber;
-            _deviceType = deviceType;
-            _hardwareVersion = hardwareVersion;
+            DeviceType = deviceType;
+            HardwareVersion = hardwareVersion;
             BootloaderVersion = bootloaderVersion;
-            _firmwareVersion = firmwareVersion;
+            FirmwareVersion = firmwareVersion;
             BuildNumber = buildNumber;
         }
 
@@ -38,46 +32,13 @@ namespace ScoutConfig.Transport.Transport
         /// </summary>
         public byte NetNumber { get; private set; }
 
-        public byte DeviceType
-        {
-            get { return _deviceType; }
-            set
-            {
-                if (_deviceType != value)
-                {
-                    _deviceType = value;
-                    _isCapabilitySearched = false;
-                }
-            }
-        }
+        public byte DeviceType { get; set; }
 
-        public byte HardwareVersion
-        {
-            get { return _hardwareVersion; }
-            set
-            {
-                if (_hardwareVersion != value)
-                {
-                    _hardwareVersion = value;
-                    _isCapabilitySearched = false;
-                }
-            }
-        }
+        public byte HardwareVersion { get; set; }
 
         public byte BootloaderVersion { get; set; }
 
-        public byte FirmwareVersion
-        {
-            get { return _firmwareVersion; }
-            set
-            {
-                if (_firmwareVersion != value)
-                {
-                    _firmwareVersion = value;
-                    _isCapabilitySearched = false;
-                }
-            }
-        }
+        public byte FirmwareVersion { get; set; }
 
         public byte BuildNumber { get; set; }
 
@@ -103,20 +64,15 @@ namespace ScoutConfig.Transport.Transport
         {
             get
             {
-                if (!_isCapabilitySearched)
+                try
                 {
-                    try
-                    {
-                        _deviceCapability = CapabilityDevicesList.Instance.GetDevice(DeviceType, FirmwareVersion,
-                            HardwareVersion == 0 ? (byte)1 : HardwareVersion);
-                    }
-                    catch (Exception)
-                    {
-                        _deviceCapability = null;
-                    }
-                    _isCapabilitySearched = true;
+                    return CapabilityDevicesList.Instance.GetDevice(DeviceType, FirmwareVersion,
+                        HardwareVersion == 0 ? (byte)1 : HardwareVersion);
                 }
-                return _deviceCapability;
+                catch (Exception)
+                {
+                    return null;
+                }
             }
         }
 
@@ -138,8 +94,6 @@ namespace ScoutConfig.Transport.Transport
         {
             var clone = new PetrolXDevice(NetNumber, DeviceType, HardwareVersion, BootloaderVersion, FirmwareVersion, BuildNumber);
             clone.DeviceId = DeviceId;
-            clone._deviceCapability = _deviceCapability;
-            clone._isCapabilitySearched = _isCapabilitySearched;
             if (MainPreferences != null)
             {
                 clone.MainPreferences = MainPreferences.Select(preference => preference.Clone()).ToList();

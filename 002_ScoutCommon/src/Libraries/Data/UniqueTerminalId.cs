@@ -81,10 +81,5 @@ namespace Scout.Common.Libraries.Data
         {
             return !a.Equals(b);
         }
-
-        public override string ToString()
-        {
-            return SerialId + " (" + NetNumber + ", " + ProtocolId + ")";
-        }
     }
 }
