@@ -23,6 +23,9 @@ namespace Scout.Tests.Transport
     /// <summary>
     /// socat joins two ptys; the MT-600 stand-in runs on one end and LocalConnect on the other.
     /// Login and GetValidTerminals run once here, since every job needs the node they find.
+    /// ComPortServer leaves a write task for a net number it has not found waiting until it is
+    /// aborted, and its scan gives each net number one answer timeout, so a scan whose answer came
+    /// late (a slow first answer) is run again, as a user would, before any test goes on.
     /// </summary>
     public sealed class SerialTerminalFixture : IDisposable
     {
@@ -34,6 +37,17 @@ namespace Scout.Tests.Transport
         public readonly List<BasePack> Packs = new List<BasePack>();
         public readonly List<byte> Modes = new List<byte>();
         public ConfigurationTerminalInfo[] TerminalList;
+        /// <summary>
+        /// Tasks the transport has reported and not yet finished or removed, by type, date and net number.
+        /// </summary>
+        private readonly HashSet<Tuple<ConfigurationTasksType, DateTime, byte>> _open = new HashSet<Tuple<ConfigurationTasksType, DateTime, byte>>();
+        /// <summary>
+        /// When the newest scan was made (its task's date), and when the terminal list and node 8
+        /// with its ID were last reported.
+        /// </summary>
+        private DateTime _scan;
+        private DateTime _listed;
+        private DateTime _named;
         private readonly Process _socat;
         private readonly string _link = Path.Combine(Path.GetTempPath(), "mt600-" + Guid.NewGuid().ToString("N"));
 
@@ -48,23 +62,110 @@ namespace Scout.Tests.Transport
                 Terminal.Open();
                 Connect = new LocalConnect(_link + "-b", 0, false);
                 var informator = Connect.TransportInformatorObj;
-                informator.OnTaskStateChanged += (state, signature) => Add(States, Tuple.Create(state, signature));
-                informator.OnGetNodeConfig += (id, node) => Add(Nodes, node);
+                informator.OnTaskStateChanged += (state, signature) =>
+                {
+                    Add(States, Tuple.Create(state, signature));
+                    Track(signature, state.ConfigurationState != ConfigurationState.Finished);
+                };
+                informator.OnConfigurationTaskCreated += signature => Track(signature, true);
+                informator.OnConfigurationTaskRemoved += signature => Track(signature, false);
+                informator.OnGetNodeConfig += (id, node) =>
+                {
+                    Add(Nodes, node);
+                    if (node.NetNumber == 8 && !string.IsNullOrEmpty(node.SerialId))
+                    {
+                        _named = DateTime.Now;
+                    }
+                };
                 informator.OnAddedDataPacks += (id, packs) => packs.ForEach(p => Add(Packs, p));
                 informator.OnWorkModeChanged += (id, mode) => Add(Modes, mode);
-                informator.OnGetTerminalList += (sender, e) => TerminalList = e.Terminals;
+                informator.OnGetTerminalList += (sender, e) =>
+                {
+                    TerminalList = e.Terminals;
+                    _listed = DateTime.Now;
+                };
 
                 string error;
                 Assert.True(Connect.Login(out error), error);
-                var since = DateTime.Now;
-                Connect.GetValidTerminals();
-                // Each absent net number 7..0 costs an answer timeout, so the scan takes about 10 s.
-                SerialTerminalTests.Finished(this, ConfigurationTasksType.GetTerminalList, since, 25);
+                Scan();
             }
             catch
             {
                 Dispose();
                 throw;
+            }
+        }
+
+        private void Track(ConfigurationTasksSignature signature, bool open)
+        {
+            lock (_open)
+            {
+                if (signature.ConfigurationTasksType == ConfigurationTasksType.GetTerminalList && signature.CreateDate > _scan)
+                {
+                    _scan = signature.CreateDate;
+                }
+                var key = Tuple.Create(signature.ConfigurationTasksType, signature.CreateDate, signature.UniqueID.NetNumber);
+                if (open)
+                {
+                    _open.Add(key);
+                }
+                else
+                {
+                    _open.Remove(key);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A scan clears the nodes, queues the node reads and then dates its own task, a few
+        /// tenths of a second later; node 8 is read first, so it may be reported before that date.
+        /// </summary>
+        private bool NodeFound
+        {
+            get
+            {
+                lock (_open)
+                {
+                    var cleared = _scan.AddSeconds(-1);
+                    return _listed > cleared && _named > cleared;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Each absent net number 7..0 costs an answer timeout, so a scan takes about 10 s.
+        /// </summary>
+        private void Scan()
+        {
+            for (var attempt = 1; ; attempt++)
+            {
+                var since = DateTime.Now;
+                Connect.GetValidTerminals();
+                SerialTerminalTests.Finished(this, ConfigurationTasksType.GetTerminalList, since, 25);
+                if (NodeFound || attempt == 3)
+                {
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Before each test: what an earlier test left running (an upload's node re-read and mode
+        /// query, a task still retrying) ends, and the transport knows the node again if a scan
+        /// since then missed it, so that one failure is not carried into the next test.
+        /// </summary>
+        public void Ready()
+        {
+            SerialTerminalTests.Wait(() =>
+            {
+                lock (_open)
+                {
+                    return _open.Count == 0;
+                }
+            }, 30);
+            if (!NodeFound)
+            {
+                Scan();
             }
         }
 
@@ -108,16 +209,22 @@ namespace Scout.Tests.Transport
         public SerialTerminalTests(SerialTerminalFixture fixture)
         {
             _f = fixture;
+            _f.Ready();
         }
 
-        internal static void Until(Func<bool> condition, int seconds = 15)
+        internal static bool Wait(Func<bool> condition, int seconds)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (!condition() && DateTime.UtcNow < end)
             {
                 Thread.Sleep(50);
             }
-            Assert.True(condition(), "not reached in " + seconds + " s");
+            return condition();
+        }
+
+        internal static void Until(Func<bool> condition, int seconds = 15)
+        {
+            Assert.True(Wait(condition, seconds), "not reached in " + seconds + " s");
         }
 
         internal static void Finished(SerialTerminalFixture f, ConfigurationTasksType type, DateTime since, int seconds = 15)
