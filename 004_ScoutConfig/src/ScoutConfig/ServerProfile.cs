@@ -28,6 +28,15 @@ namespace ScoutConfig
 		}
 
 		/// <summary>
+		/// New empty server profile with the given name
+		/// </summary>
+		/// <param name="name">Server name in profile item</param>
+		public ServerProfile(string name)
+			: this(name, "", 0, "", "")
+		{
+		}
+
+		/// <summary>
 		/// New server profile by XPath navigated Xml-item
 		/// </summary>
 		/// <param name="nav">Xpath Nav</param>

@@ -11,7 +11,7 @@ namespace ScoutConfig.Common
         const string ErrorLogFileName = "ErrorLog.log";
         const string ErrorLogBackupFileName = "ErrorLog.log.bak";
 
-        public static Transport.Transport.ErrorDelegate GetError;
+        public static Transport.Informator.ErrorDelegate GetError;
 
         public static void OnGetError(Exception ex)
         {

@@ -7,7 +7,7 @@ namespace ScoutConfig.SharedClasses
     {
         /// <summary>
         /// Called on every LogType assignment in DataLogItem. Types not listed here, such as
-        /// IncomeMessage, get the Default colour.
+        /// Answer, get the Default colour.
         /// </summary>
         public static Color ToColor(this LogTypes logType)
         {
@@ -15,13 +15,13 @@ namespace ScoutConfig.SharedClasses
             {
                 case LogTypes.AckError:
                     return LogColors.AckError;
-                case LogTypes.Crc16Error:
+                case LogTypes.CrcError:
                     return LogColors.CrcError;
                 case LogTypes.Default:
                     return LogColors.Default;
-                case LogTypes.DeviceReadyForWork:
+                case LogTypes.DeviceConnect:
                     return LogColors.DeviceConnect;
-                case LogTypes.DeviceNotReadyForWork:
+                case LogTypes.DeviceDisconnect:
                     return LogColors.DeviceDisconnect;
                 case LogTypes.Error:
                     return LogColors.Error;
@@ -29,9 +29,9 @@ namespace ScoutConfig.SharedClasses
                     return LogColors.NoAnswer;
                 case LogTypes.OwnMessage:
                     return LogColors.OwnMessage;
-                case LogTypes.DeviceSettingsChanged:
+                case LogTypes.Settings:
                     return LogColors.Settings;
-                case LogTypes.DeviceWorkModeChanged:
+                case LogTypes.WorkMode:
                     return LogColors.WorkMode;
                 default:
                     return LogColors.Default;

@@ -8,16 +8,10 @@ using System.IO;
 
 using ScoutConfig.Transport.Transport;
 
-namespace ScoutConfig.SharedClasses
+namespace ScoutConfig.Common.LoginWindow.Settings
 {
     public partial class MainAppPreferences : INotifyPropertyChanged
     {
-        /// <summary>
-        /// The numeric values are what gets stored in the settings file, so renumbering changes how
-        /// existing files are read.
-        /// </summary>
-        public enum ConnectionType : byte { Local = 0, Server = 1, Virtual = 2 }
-
         private ObservableCollection<ServerProfile> _ServersProfilies;
         public ObservableCollection<ServerProfile> ServersProfilies
         {

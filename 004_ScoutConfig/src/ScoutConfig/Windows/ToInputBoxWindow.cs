@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 
-namespace ScoutConfig.Windows
+namespace ScoutConfig.Common.Windows
 {
     /// <summary>
     /// Interaction logic for ToInputBoxWindow.xaml

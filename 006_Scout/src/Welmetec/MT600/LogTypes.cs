@@ -50,6 +50,14 @@ namespace Scout.MT600
         /// </summary>
         Answer = 0x0A,
         Full = 0x0B,
-        FullError = 0x0C
+        FullError = 0x0C,
+        /// <summary>
+        /// Строка отладочных данных с комментарием терминала (оканчивается на "!")
+        /// </summary>
+        CommentaryLine = 0x0D,
+        /// <summary>
+        /// Строка отладочных данных без выделения
+        /// </summary>
+        ClearTransparentRow = 0x0E
     }
 }

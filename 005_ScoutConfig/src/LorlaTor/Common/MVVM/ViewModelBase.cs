@@ -1,4 +1,4 @@
-namespace LorlaTor.Common.MVVM
+namespace ScoutConfig.Common.MVVM
 {
     using System;
     using System.ComponentModel;

@@ -100,6 +100,9 @@ namespace ScoutConfig.Common.Log.ViewModel
                     return;
                 }
 
+                // The pack types and answer codes of this switch belong to another version of the
+                // protocol; the MT-600 packs of Scout.MT600 all take the default row.
+#if PACK_TYPE_OTHER_VERSION
                 switch (dPack.Type)
                 {
                     case PackType.ReadEnergyProfileRequested:
@@ -143,6 +146,9 @@ namespace ScoutConfig.Common.Log.ViewModel
                         terminalLogBuilder.Add(new DataLogItem(str));
                         break;
                 }
+#else
+                terminalLogBuilder.Add(new DataLogItem(str));
+#endif
             }
            
         }

@@ -107,9 +107,9 @@ namespace ScoutConfig.Common.LoginWindow.Settings
             // text[0] after the dialog closes. Both slots must exist before ShowDialog even though
             // the second field is hidden.
             var text = new[] {"", ""}.ToList();
-            inputBoxWindow.Title = Resources.SettingsWindow_CreateProfile;
+            inputBoxWindow.Title = Properties.Resources.SettingsWindow_CreateProfile;
             inputBoxWindow.Text = text;
-            inputBoxWindow.txtBlock1.Text = Resources.SettingsWindow_EnterprofileName;
+            inputBoxWindow.txtBlock1.Text = Properties.Resources.SettingsWindow_EnterprofileName;
             inputBoxWindow.txtText2.Visibility = Visibility.Collapsed;
             inputBoxWindow.txtBlock2.Visibility = Visibility.Collapsed;
             
@@ -130,8 +130,8 @@ namespace ScoutConfig.Common.LoginWindow.Settings
             {
                 if (AppPreferences.ServersProfilies.Any(serverProfile => serverProfile.Name == newProfileName))
                 {
-                    MessageBox.Show(Resources.SettingsWindow_ProfileIsExist, 
-                        Resources.SettingsWindow_CreateProfile, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    MessageBox.Show(Properties.Resources.SettingsWindow_ProfileIsExist, 
+                        Properties.Resources.SettingsWindow_CreateProfile, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     return;
                 }
                 var newProfile = new ServerProfile(newProfileName);
@@ -151,15 +151,15 @@ namespace ScoutConfig.Common.LoginWindow.Settings
         {
             if (AppPreferences.DefaultServerProfile == null)
             {
-                MessageBox.Show(Resources.SettingsWindow_NoProfileNotification, Resources.SettingsWindow_ProfileRemove, 
+                MessageBox.Show(Properties.Resources.SettingsWindow_NoProfileNotification, Properties.Resources.SettingsWindow_ProfileRemove, 
                     MessageBoxButton.OK, MessageBoxImage.Exclamation);
                 return;
             }
 
             if (MessageBox.Show(string.Format(
-                                    Resources.SettingsWindow_DeleteProfileQuestion,
+                                    Properties.Resources.SettingsWindow_DeleteProfileQuestion,
                                     AppPreferences.DefaultServerProfile.Name), 
-                                    Resources.SettingsWindow_ProfileRemove, 
+                                    Properties.Resources.SettingsWindow_ProfileRemove, 
                                     MessageBoxButton.YesNo, 
                                     MessageBoxImage.Question) != MessageBoxResult.Yes)
             {
@@ -224,7 +224,7 @@ namespace ScoutConfig.Common.LoginWindow.Settings
             var dlg = new Microsoft.Win32.OpenFileDialog
                           {
                               Title = "Загрузка файла конфигурации",
-                              Filter = Resources.MainWindow_ConfigProfileFile,
+                              Filter = Properties.Resources.MainWindow_ConfigProfileFile,
                               FileName = "ServerPreferences"
                           };
 
@@ -237,7 +237,7 @@ namespace ScoutConfig.Common.LoginWindow.Settings
                 // so existence is checked before reading.
                 if (!System.IO.File.Exists(dlg.FileName))
                 {
-                    MessageBox.Show(Resources.MainWindow_FileNotFound,
+                    MessageBox.Show(Properties.Resources.MainWindow_FileNotFound,
                                 "Загрузка файла конфигурации", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     return;
                 }
@@ -258,7 +258,7 @@ namespace ScoutConfig.Common.LoginWindow.Settings
             var dlg = new Microsoft.Win32.SaveFileDialog
             {
                 Title = "Сохранение файла конфигурации",
-                Filter = Resources.MainWindow_ConfigProfileFile,
+                Filter = Properties.Resources.MainWindow_ConfigProfileFile,
                 FileName = "ServerPreferences.xml"
             };
 

@@ -469,16 +469,16 @@ namespace ScoutConfig.ControlsExtensions.Views.Log.ViewModel
             {
                 case LogTypes.Default:
                 case LogTypes.Error:
-                case LogTypes.Crc16Error:
+                case LogTypes.CrcError:
                 case LogTypes.AckError:
-                case LogTypes.DeviceReadyForWork:
-                case LogTypes.DeviceNotReadyForWork:
-                case LogTypes.DeviceSettingsChanged:
-                case LogTypes.DeviceWorkModeChanged:
+                case LogTypes.DeviceConnect:
+                case LogTypes.DeviceDisconnect:
+                case LogTypes.Settings:
+                case LogTypes.WorkMode:
                     return true;
                 case LogTypes.NoAnswer:
                 case LogTypes.OwnMessage:
-                case LogTypes.IncomeMessage:
+                case LogTypes.Answer:
                     return false;
                 default:
                     return true;
