@@ -2,9 +2,9 @@ using System.Windows;
 using System.Windows.Data;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using LorlaTor.Main.Properties;
+using ScoutConfig.Main.Properties;
 
-namespace LorlaTor.ControlsExtensions
+namespace ScoutConfig.ControlsExtensions
 {
      /// <summary>
      /// Grid column whose edit element is a button bound to the cell's value.

@@ -7,7 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 
 
-namespace LorlaTor.ControlsExtensions
+namespace ScoutConfig.ControlsExtensions
 {
     /// <summary>
     /// Grid column that edits a nullable DateTime cell with a date picker beside a time picker.

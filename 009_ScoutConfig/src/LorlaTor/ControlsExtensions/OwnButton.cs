@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 
-namespace LorlaTor.ControlsExtensions
+namespace ScoutConfig.ControlsExtensions
 {
     public class OwnButton : Button
     {

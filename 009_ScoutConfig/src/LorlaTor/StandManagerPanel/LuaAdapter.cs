@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using LorlaTor.Main.StandManagerPanel.Cache;
-using LorlaTor.Main.StandManagerPanel.Models;
-using LorlaTor.Main.StandManagerPanel.ViewModels;
-using LorlaTor.Main.StandManagerPanel.Views;
-using LorlaTor.Terminal;
-using LorlaTor.Transport.ConfigurationService;
-using LorlaTor.Transport.Transport;
+using ScoutConfig.Main.StandManagerPanel.Cache;
+using ScoutConfig.Main.StandManagerPanel.Models;
+using ScoutConfig.Main.StandManagerPanel.ViewModels;
+using ScoutConfig.Main.StandManagerPanel.Views;
+using ScoutConfig.Terminal;
+using ScoutConfig.Transport.ConfigurationService;
+using ScoutConfig.Transport.Transport;
 using Scout.Common.Libraries.Converting.HexStrings;
 using Scout.Common.Libraries.Data;
 using Scout.MT600;
@@ -23,7 +23,7 @@ using System.Text;
 using NLua;
 using System.Collections.Concurrent;
 
-namespace LorlaTor.StandManagerPanel
+namespace ScoutConfig.StandManagerPanel
 {
     public partial class LuaAdapter
     {
@@ -405,7 +405,7 @@ namespace LorlaTor.StandManagerPanel
                             Protocol = wirelessSensorViewModel.SelectedSensor.ProtocolId,
                             Id = wirelessSensorViewModel.SelectedSensor.Id,
                             IdExt = wirelessSensorViewModel.SelectedSensor.IdExt,
-                            Port = LorlaTor.ControlsExtensions.Views.PortsView.ViewModel.PortItemViewModel.CurrentPortNumber,
+                            Port = ScoutConfig.ControlsExtensions.Views.PortsView.ViewModel.PortItemViewModel.CurrentPortNumber,
                             UserComment = wirelessSensorViewModel.Comment,
                             Type = PackType.BindWirelessSensor
                         };
@@ -512,9 +512,9 @@ namespace LorlaTor.StandManagerPanel
                                 // order among equal ids. With current protocol 3 and arrivals 5,
                                 // 3, 1, 3, the result is 3, 3, 1, 5.
                                 if (wirelessSensors.Count > 0) {
-                                    var firstSensors = wirelessSensors.Where(p => p.ProtocolId == (int)LorlaTor.ControlsExtensions.Views.LargePortView.CurrentProtocol);
+                                    var firstSensors = wirelessSensors.Where(p => p.ProtocolId == (int)ScoutConfig.ControlsExtensions.Views.LargePortView.CurrentProtocol);
                                     var unavailableSensors = wirelessSensors
-                                        .Where(p => p.ProtocolId != (int)LorlaTor.ControlsExtensions.Views.LargePortView.CurrentProtocol)
+                                        .Where(p => p.ProtocolId != (int)ScoutConfig.ControlsExtensions.Views.LargePortView.CurrentProtocol)
                                         .OrderBy(p => p.ProtocolId);
 
                                     var systemSensors = new List<WirelessSensor>();
@@ -569,7 +569,7 @@ namespace LorlaTor.StandManagerPanel
                         Protocol = manualBindWirelessSensorViewModel.Protocol,
                             Id = manualBindWirelessSensorViewModel.SensorId,
                             IdExt = 0x0000,
-                            Port = LorlaTor.ControlsExtensions.Views.PortsView.ViewModel.PortItemViewModel.CurrentPortNumber,
+                            Port = ScoutConfig.ControlsExtensions.Views.PortsView.ViewModel.PortItemViewModel.CurrentPortNumber,
                             UserComment = manualBindWirelessSensorViewModel.Comment,
                             Type = PackType.BindWirelessSensor
                         };

@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using ScoutConfig.Common;
 using ScoutConfig.SharedClasses;
 
 namespace ScoutConfig.ControlsExtensions.Views

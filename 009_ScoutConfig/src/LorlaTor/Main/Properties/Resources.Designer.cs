@@ -1,4 +1,4 @@
-namespace LorlaTor.Main.Properties {
+namespace ScoutConfig.Main.Properties {
     using System;
     
     
@@ -28,7 +28,7 @@ namespace LorlaTor.Main.Properties {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("LorlaTor.Main.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ScoutConfig.Main.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -1,7 +1,7 @@
 using Scout.Common.Enums;
 using Scout.MT600.Packs.DataPacks;
 
-namespace LorlaTor.Main.ControlsExtensions.Map
+namespace ScoutConfig.Main.ControlsExtensions.Map
 {
     /// <summary>
     /// Keeps coordinates in static fields, so all callers share them and the last-seen position.

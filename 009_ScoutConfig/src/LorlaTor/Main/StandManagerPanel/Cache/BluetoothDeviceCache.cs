@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using LorlaTor.Main.StandManagerPanel.Models;
+using ScoutConfig.Main.StandManagerPanel.Models;
 using System.Collections.ObjectModel;
 
-namespace LorlaTor.Main.StandManagerPanel.Cache
+namespace ScoutConfig.Main.StandManagerPanel.Cache
 {
     /// <summary>
     /// A static cache of found Bluetooth devices, keyed by MACHex and shared by the whole process.

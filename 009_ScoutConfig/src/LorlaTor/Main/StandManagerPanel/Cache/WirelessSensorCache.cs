@@ -1,9 +1,9 @@
-using LorlaTor.Main.StandManagerPanel.Models;
+using ScoutConfig.Main.StandManagerPanel.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace LorlaTor.Main.StandManagerPanel.Cache
+namespace ScoutConfig.Main.StandManagerPanel.Cache
 {
     /// <summary>
     /// A static cache of found sensors, keyed by IdExt widened to UInt32 rather than by Id.

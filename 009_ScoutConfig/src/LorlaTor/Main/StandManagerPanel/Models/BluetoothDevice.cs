@@ -1,6 +1,6 @@
 using System;
 
-namespace LorlaTor.Main.StandManagerPanel.Models
+namespace ScoutConfig.Main.StandManagerPanel.Models
 {
     /// <summary>
     /// A Bluetooth device found by a scan. BluetoothDeviceCache keys it by MACHex.

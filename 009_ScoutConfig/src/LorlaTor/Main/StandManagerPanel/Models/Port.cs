@@ -1,4 +1,4 @@
-namespace LorlaTor.Main.StandManagerPanel.Models
+namespace ScoutConfig.Main.StandManagerPanel.Models
 {
     /// <summary>
     /// A port on the stand, with its number and whether it is free.

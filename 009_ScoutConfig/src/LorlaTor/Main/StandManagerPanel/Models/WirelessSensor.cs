@@ -1,7 +1,7 @@
 using Scout.MT600.Configuration;
 using System;
 
-namespace LorlaTor.Main.StandManagerPanel.Models
+namespace ScoutConfig.Main.StandManagerPanel.Models
 {
     public class WirelessSensor
     {

@@ -4,12 +4,12 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
-using LorlaTor.Common.MVVM;
-using LorlaTor.Main.StandManagerPanel.Cache;
-using LorlaTor.Main.StandManagerPanel.Models;
-using LorlaTor.StandManagerPanel;
+using ScoutConfig.Common.MVVM;
+using ScoutConfig.Main.StandManagerPanel.Cache;
+using ScoutConfig.Main.StandManagerPanel.Models;
+using ScoutConfig.StandManagerPanel;
 
-namespace LorlaTor.Main.StandManagerPanel.ViewModels
+namespace ScoutConfig.Main.StandManagerPanel.ViewModels
 {
   public class BluetoothDeviceViewModel : ViewModelBase
   {

@@ -1,7 +1,7 @@
 using System;
-using LorlaTor.Common.MVVM;
+using ScoutConfig.Common.MVVM;
 
-namespace LorlaTor.Main.StandManagerPanel.ViewModels
+namespace ScoutConfig.Main.StandManagerPanel.ViewModels
 {
   public class CommentViewModel : ViewModelBase
   {

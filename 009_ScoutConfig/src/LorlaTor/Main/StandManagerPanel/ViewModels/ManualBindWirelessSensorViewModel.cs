@@ -1,9 +1,9 @@
 using System;
 using System.Windows;
-using LorlaTor.Common.MVVM;
-using LorlaTor.ControlsExtensions.Views;
+using ScoutConfig.Common.MVVM;
+using ScoutConfig.ControlsExtensions.Views;
 
-namespace LorlaTor.Main.StandManagerPanel.ViewModels
+namespace ScoutConfig.Main.StandManagerPanel.ViewModels
 {
   public class ManualBindWirelessSensorViewModel : ViewModelBase
   {

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
-using LorlaTor.Common.MVVM;
-using LorlaTor.Main.StandManagerPanel.Models;
-using LorlaTor.StandManagerPanel;
-using LorlaTor.Main.StandManagerPanel.Cache;
-using LorlaTor.Main.StandManagerPanel.Views;
+using ScoutConfig.Common.MVVM;
+using ScoutConfig.Main.StandManagerPanel.Models;
+using ScoutConfig.StandManagerPanel;
+using ScoutConfig.Main.StandManagerPanel.Cache;
+using ScoutConfig.Main.StandManagerPanel.Views;
 
-namespace LorlaTor.Main.StandManagerPanel.ViewModels
+namespace ScoutConfig.Main.StandManagerPanel.ViewModels
 {
     /// <summary>
     /// Lists the sensors found by a scan of the stand and lets the user bind the selected one with

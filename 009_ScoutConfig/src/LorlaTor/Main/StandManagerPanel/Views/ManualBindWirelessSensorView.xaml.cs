@@ -1,7 +1,7 @@
 using System.Windows;
-using LorlaTor.Main.StandManagerPanel.ViewModels;
+using ScoutConfig.Main.StandManagerPanel.ViewModels;
 
-namespace LorlaTor.Main.StandManagerPanel.Views
+namespace ScoutConfig.Main.StandManagerPanel.Views
 {
   /// <summary>
   /// Interaction logic for ManualBindWirelessSensorView.xaml

@@ -1,13 +1,13 @@
 #region Using directives
 using System.Windows.Controls;
-using LorlaTor.ControlsExtensions.Views.DebugData.ViewModel;
-using LorlaTor.SharedClasses;
+using ScoutConfig.ControlsExtensions.Views.DebugData.ViewModel;
+using ScoutConfig.SharedClasses;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
 #endregion
 
-namespace LorlaTor.ControlsExtensions.Views.DebugData.View
+namespace ScoutConfig.ControlsExtensions.Views.DebugData.View
 {
     /// <summary>
     /// Interaction logic for DebugDataView.xaml

@@ -6,12 +6,12 @@ using System.Windows;
 using System.Windows.Input;
 using MessageBox = System.Windows.MessageBox;
 using Microsoft.Win32;
-using LorlaTor.Common.MVVM;
-using LorlaTor.Main.Properties;
-using LorlaTor.SharedClasses;
+using ScoutConfig.Common.MVVM;
+using ScoutConfig.Main.Properties;
+using ScoutConfig.SharedClasses;
 using Scout.MT600.EventLog.DebugData;
 #endregion
-namespace LorlaTor.ControlsExtensions.Views.DebugData.ViewModel
+namespace ScoutConfig.ControlsExtensions.Views.DebugData.ViewModel
 {
     #region -> Секция делигатов к событиям ранера
     public class GetDebugMessagesEventArgs : EventArgs

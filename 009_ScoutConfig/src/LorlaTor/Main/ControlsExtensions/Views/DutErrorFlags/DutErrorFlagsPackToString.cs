@@ -4,9 +4,9 @@ using System.Text;
 using System.Windows.Data;
 using Scout.Common.Enums;
 using Scout.MT600.Packs.DataPacks;
-using LorlaTor.Terminal;
+using ScoutConfig.Terminal;
 
-namespace LorlaTor.Main.ControlsExtensions.Views.DutErrorFlags
+namespace ScoutConfig.Main.ControlsExtensions.Views.DutErrorFlags
 {
     /// <summary>
     /// Turns an error flags pack, or a DataPackExtension wrapping one, into display text. One-way

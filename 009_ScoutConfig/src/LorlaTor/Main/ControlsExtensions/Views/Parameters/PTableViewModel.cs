@@ -1,9 +1,9 @@
 using System.Collections.ObjectModel;
 using System.Data;
-using LorlaTor.Common.MVVM;
+using ScoutConfig.Common.MVVM;
 using Scout.MT600.Configuration;
 
-namespace LorlaTor.Main.ControlsExtensions.Views.Parameters
+namespace ScoutConfig.Main.ControlsExtensions.Views.Parameters
 {
     /// <summary>
     /// Fills the same three sample people both as a DataTable and as an ObservableCollection, so

@@ -8,7 +8,7 @@ using System.Data;
 using Telerik.Windows.Data;
 using Scout.MT600.Configuration;
 
-namespace LorlaTor.Main.ControlsExtensions.Views.Parameters
+namespace ScoutConfig.Main.ControlsExtensions.Views.Parameters
 {
     /// <summary>
     /// Логика взаимодействия для ParameterTableView.xaml

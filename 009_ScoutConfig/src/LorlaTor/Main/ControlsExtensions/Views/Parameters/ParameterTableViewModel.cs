@@ -1,9 +1,9 @@
 using System;
-using LorlaTor.Common.MVVM;
+using ScoutConfig.Common.MVVM;
 using Scout.MT600.Configuration;
 using System.Data;
 
-namespace LorlaTor.Main.ControlsExtensions.Views.Parameters
+namespace ScoutConfig.Main.ControlsExtensions.Views.Parameters
 {
     /// <summary>
     /// Edits a ProtocolParameterButton's parameter table in place. On cancel it restores a snapshot

@@ -1,4 +1,4 @@
-namespace LorlaTor.Main.ControlsExtensions.Views.SignalPower.ViewModel
+namespace ScoutConfig.Main.ControlsExtensions.Views.SignalPower.ViewModel
 {
     /// <summary>
     /// Holds no state or behaviour; the constructor does nothing.
