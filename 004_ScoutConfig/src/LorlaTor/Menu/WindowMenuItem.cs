@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace LorlaTor.Menu
+namespace ScoutConfig.Menu
 {
     /// <summary>
     /// Класс описывает элемент для управления элементами меню

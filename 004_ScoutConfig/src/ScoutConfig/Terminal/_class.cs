@@ -93,6 +93,8 @@ namespace ScoutConfig.Terminal
         DataPack _pack;
     }
 
+    // 009 holds the built DataPackExtensionQueue and DateTimePoint; these copies stay out of the build.
+#if OLDER_VERSION_004
     public class DataPackExtensionQueue : IEnumerable<DataPackExtension>, INotifyCollectionChanged
     {
         Queue<DataPackExtension> _queue;
@@ -266,4 +268,5 @@ namespace ScoutConfig.Terminal
             Id = id;
         }
     }
+#endif
 }

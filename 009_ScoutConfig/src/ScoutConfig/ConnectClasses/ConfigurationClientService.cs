@@ -21,7 +21,6 @@ using Scout.MT600.Packs;
 using Scout.MT600.Packs.DataPacks;
 using Scout.MT600.Packs.Enums;
 using Scout.MT600.ServerAdditionals;
-using ScoutConfig.ConnectClasses.Terminals;
 
 using Telerik.Windows.Data;
 using ScoutConfig.Main.Windows;

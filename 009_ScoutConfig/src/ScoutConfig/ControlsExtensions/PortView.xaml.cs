@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Scout.Common;
 using Scout.MT600.Common.ErrorLog;
-using ScoutConfig.Common.Terminal;
-using ScoutConfig.Main.Commands;
 using System.Collections.ObjectModel;
 using Scout.MT600.Configuration;
 using System.Collections.Specialized;

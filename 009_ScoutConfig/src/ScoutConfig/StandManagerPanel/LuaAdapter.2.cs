@@ -16,11 +16,9 @@ using Scout.Common.Libraries.Data;
 using Scout.MT600;
 using Scout.MT600.Common;
 using Scout.MT600.Configuration;
-using Scout.MT600.Interfaces;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.DataPacks;
 using Scout.MT600.Packs.Enums;
-using ScoutConfig.Main.Helpers;
 using ScoutConfig.Main.Windows;
 using ScoutConfig.SharedClasses;
 using ScoutConfig.Terminal;
@@ -28,7 +26,6 @@ using ScoutConfig.Transport;
 using ScoutConfig.Transport.ConfigurationService;
 using ScoutConfig.Transport.Helpers;
 using ScoutConfig.Transport.Informator;
-using ScoutConfig.Transport.Protocol;
 using ScoutConfig.Transport.Transport;
 
 namespace ScoutConfig.StandManagerPanel

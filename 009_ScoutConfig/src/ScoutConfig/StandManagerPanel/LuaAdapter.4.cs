@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows;
 using NLua;
 using Scout.Common.Enums;
-using Scout.Common.Helpers;
 using Scout.Common.Libraries.Data;
 using Scout.MT600;
 using Scout.MT600.Configuration;
@@ -20,7 +19,6 @@ using ScoutConfig.Transport;
 using ScoutConfig.Transport.ConfigurationService;
 using ScoutConfig.Transport.Helpers;
 using ScoutConfig.Transport.Transport;
-using ScoutConfig.WpfControls;
 using FileInfo = Scout.MT600.Packs.FileInfo;
 
 namespace ScoutConfig.StandManagerPanel

@@ -10,24 +10,16 @@ using Microsoft.Win32;
 
 using NLua;
 
-using Scout.Common.Encryption;
 using Scout.Common.Libraries.Data;
 using Scout.MT600.Configuration;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.Enums;
-using Scout.MT600.TestPackets;
 
 using ScoutConfig.Common;
-using ScoutConfig.Configuration;
 using ScoutConfig.ConnectClasses;
-using ScoutConfig.Conveyors;
-using ScoutConfig.Helpers;
 using ScoutConfig.PetrolX;
-using ScoutConfig.Settings;
 using ScoutConfig.SharedClasses;
 using ScoutConfig.Terminal;
-using ScoutConfig.Terminal.Packs;
-using ScoutConfig.TerminalLogClasses;
 using ScoutConfig.Transport;
 using ScoutConfig.Transport.ConfigurationService;
 using ScoutConfig.Transport.Transport;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Scout.MT600.Configuration;
-using Scout.MT600.Data;
 
 namespace ScoutConfig.StandManagerPanel
 {

@@ -10,7 +10,6 @@ using Scout.Common.Data;
 using Scout.MT600.Configuration;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.DataPacks;
-using Scout.MT600.Packs.SingleRow.SingleRowPacks.LuminositySettings.Pack41;
 using ScoutConfig.Transport.Helpers;
 
 namespace ScoutConfig.Terminal

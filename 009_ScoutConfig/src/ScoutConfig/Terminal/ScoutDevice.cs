@@ -5,7 +5,6 @@ using Scout.Common.Libraries.Data;
 using Scout.Common.Protocols.Enums;
 using Scout.MT600.Configuration;
 using Scout.MT600.Packs;
-using ScoutConfig.Common.SensorTable;
 
 namespace ScoutConfig.Terminal {
     public class ScoutDevice : DeviceInformation, ICloneable {

@@ -8,6 +8,8 @@ using ScoutConfig.Terminal;
 
 namespace ScoutConfig.ControlsExtensions.Converters
 {
+    // 009 holds the built StatusImageConverter; this copy stays out of the build.
+#if OLDER_VERSION_004
     [ValueConversion(typeof(Byte), typeof(BitmapImage))]
     public class StatusImageConverter : IValueConverter
     {
@@ -25,6 +27,7 @@ namespace ScoutConfig.ControlsExtensions.Converters
             throw new NotSupportedException();
         }
     }
+#endif
     [ValueConversion(typeof(Scout.MT600.EventLog.EventErrorState), typeof(String))]
     public class EventErrorStateToStringConverter : IValueConverter
     {

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using Scout.MT600.Packs.DataPacks;
-using ScoutConfig.Main.Images;
 using Scout.MT600.Packs;
 using System.Windows.Media.Imaging;
 

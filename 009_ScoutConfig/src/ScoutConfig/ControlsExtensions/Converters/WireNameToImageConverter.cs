@@ -3,7 +3,6 @@ using System.Windows.Data;
 using System.Globalization;
 using ScoutConfig.Terminal;
 using System.Windows.Media.Imaging;
-using ScoutConfig.Main.Images;
 using System.Windows.Controls;
 
 namespace ScoutConfig.ControlsExtensions.Converters

@@ -7,9 +7,6 @@ using System.Globalization;
 using ScoutConfig.Terminal;
 using Scout.MT600.Configuration;
 using Scout.MT600.Packs.DataPacks;
-using Scout.Common.Extensions;
-using Scout.Common.Libraries.IO;
-using Scout.MT600.Generator.Parser;
 
 namespace ScoutConfig.ControlsExtensions.Converters
 {

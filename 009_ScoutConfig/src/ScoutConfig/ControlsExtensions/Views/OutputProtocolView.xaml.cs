@@ -12,7 +12,6 @@ using Scout.MT600.Configuration;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.DataPacks;
 using Scout.MT600.Packs.Enums;
-using Scout.MT600.Packs.Factory;
 using WireCapabilities = Scout.MT600.Configuration.WireCapabilities;
 
 #endregion

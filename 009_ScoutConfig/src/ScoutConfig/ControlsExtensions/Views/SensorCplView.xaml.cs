@@ -15,9 +15,7 @@ using Microsoft.Research.DynamicDataDisplay.PointMarkers;
 using Scout.Common.Enums;
 using Scout.MT600.Common.ErrorLog;
 using Scout.MT600.Configuration;
-using ScoutConfig.Main.Commands;
 using ScoutConfig.Main.Properties;
-using ScoutConfig.Main.ViewModels;
 using ScoutConfig.SharedClasses;
 using ScoutConfig.Terminal;
 

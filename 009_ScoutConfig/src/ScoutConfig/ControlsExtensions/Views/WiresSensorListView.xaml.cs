@@ -1,16 +1,10 @@
 using System.Collections.Generic;
 using Scout.Common.Enums;
 using Scout.MT600.Packs;
-using Scout.MT600.Enums;
 using ScoutConfig.Common.Windows;
 using ScoutConfig.Main.Properties;
-using ScoutConfig.SensorsSymbols.Enums;
-using ScoutConfig.SensorsSymbols.Windows;
 using ScoutConfig.StandManagerPanel;
 using ScoutConfig.Terminal;
-using ScoutConfig.Utility;
-using ScoutConfig.Utility.Extension;
-using ScoutConfig.Utility.Windows;
 using ScoutConfig.Windows;
 using System.Collections.Generic;
 using System.Windows;

@@ -10,8 +10,6 @@ using Scout.MT600.Common.ErrorLog;
 using ScoutConfig.SharedClasses;
 using ScoutConfig.Transport.Helpers;
 using Telerik.Windows.Data;
-using ScoutConfig.Common.Resources.Extensions;
-using ScoutConfig.Main.Services.LocalizationService;
 
 namespace ScoutConfig.Main.Windows
 {

@@ -1,6 +1,4 @@
-using GMap.NET.MapProviders;
 using GMap.NET;
-using YandexMapProvider;
 using System.Globalization;
 
 namespace ScoutConfig.ControlsExtensions.Map.CustomMapProviders

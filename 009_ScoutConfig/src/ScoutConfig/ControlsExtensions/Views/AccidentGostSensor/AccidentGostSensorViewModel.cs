@@ -1,7 +1,4 @@
-using Scout.Common.Events;
 using Scout.MT600.Packs.DataPacks;
-using Scout.MT600.Packs.EtsmPacks;
-using ScoutConfig.Common.Services;
 using ScoutConfig.Common.MVVM;
 using ScoutConfig.Terminal;
 using Telerik.Windows.Controls.GridView;

@@ -1,5 +1,4 @@
 using ScoutConfig.Common.MVVM;
-using Scout.MT600.Configuration.Identificator;
 using Scout.MT600.Configuration;
  
 namespace ScoutConfig.ControlsExtensions.Views.Identity

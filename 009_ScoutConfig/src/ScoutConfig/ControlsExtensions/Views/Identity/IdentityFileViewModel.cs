@@ -18,7 +18,6 @@ using NLua;
 using System.Collections;
 using ScoutConfig.Transport.Transport;
 using ScoutConfig.Main.Properties;
-using ScoutConfig.StandManagerPanel.Lua;
 using System.Threading.Tasks;
 using ScoutConfig.ControlsExtensions.Views.Identity.TerminalList;
 

@@ -3,7 +3,6 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
-using Scout.MT600.Common.Extensions;
 using ScoutConfig.Terminal;
 
 namespace ScoutConfig.ControlsExtensions.Views.SignalPower

@@ -1,8 +1,8 @@
-using LorlaTor.ControlsExtensions.Views.DvrSettingsView.ViewModel;
+using ScoutConfig.ControlsExtensions.Views.DvrSettingsView.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace LorlaTor.ControlsExtensions.Views.DvrSettingsView.View
+namespace ScoutConfig.ControlsExtensions.Views.DvrSettingsView.View
 {
     /// <summary>
     /// Логика взаимодействия для DvrSettingsView.xaml

@@ -3,9 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using Telerik.Windows.Controls;
 using Scout.Common.Libraries.Data;
-using LorlaTor.StandManagerPanel;
+using ScoutConfig.StandManagerPanel;
 
-namespace LorlaTor.ControlsExtensions.Views.Identity.TerminalList
+namespace ScoutConfig.ControlsExtensions.Views.Identity.TerminalList
 {
     public partial class TerminalListView : Window
     {

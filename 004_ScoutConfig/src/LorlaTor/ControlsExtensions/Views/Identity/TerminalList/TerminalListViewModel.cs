@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using LorlaTor.MVVM;
-using LorlaTor.StandManagerPanel;
-using LorlaTor.Terminal;
+using ScoutConfig.Common.MVVM;
+using ScoutConfig.StandManagerPanel;
+using ScoutConfig.Terminal;
 
-namespace LorlaTor.ControlsExtensions.Views.Identity.TerminalList
+namespace ScoutConfig.ControlsExtensions.Views.Identity.TerminalList
 {
     public class TerminalListViewModel : ViewModelBase
     {

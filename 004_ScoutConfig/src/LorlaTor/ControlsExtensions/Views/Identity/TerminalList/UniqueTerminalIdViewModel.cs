@@ -1,7 +1,7 @@
-using LorlaTor.MVVM;
+using ScoutConfig.Common.MVVM;
 using Scout.Common.Libraries.Data;
 
-namespace LorlaTor.ControlsExtensions.Views.Identity.TerminalList
+namespace ScoutConfig.ControlsExtensions.Views.Identity.TerminalList
 {
     /// <summary>
     /// One grid row: a terminal id plus whether the user ticked it.

@@ -1,10 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
 using Scout.MT600.Configuration;
-using Scout.MT600.Converters;
 using Scout.MT600.Packs.DataPacks;
-using ScoutConfig.MPT.Packs;
-using ScoutConfig.MVVM;
+using ScoutConfig.Common.MVVM;
 using ScoutConfig.SharedClasses;
 using ScoutConfig.Terminal;
 

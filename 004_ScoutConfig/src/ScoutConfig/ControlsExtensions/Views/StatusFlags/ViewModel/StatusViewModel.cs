@@ -1,4 +1,4 @@
-using ScoutConfig.MVVM;
+using ScoutConfig.Common.MVVM;
 
 namespace ScoutConfig.ControlsExtensions.Views.StatusFlags.ViewModel
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using NLua;
-using Scout.MT600.Configuration.WorkConfigurationScript;
 using ScoutConfig.ControlsExtensions.Views.OnlineCheck.ReportData;
 namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ReportData
 {

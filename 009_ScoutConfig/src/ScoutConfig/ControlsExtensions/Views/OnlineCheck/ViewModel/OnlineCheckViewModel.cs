@@ -14,14 +14,11 @@ using System.Collections.ObjectModel;
 using ScoutConfig.StandManagerPanel;
 using ScoutConfig.Common.Windows;
 using System.Data;
-using ScoutConfig.ServiceClient;
 using System.ServiceModel;
 using System.Windows;
 using Scout.Common.Libraries.Data;
 using Scout.MT600;
 using Scout.MT600.Common.ErrorLog;
-using ScoutConfig.Common.Extentions;
-using ScoutConfig.ModemGsm.Data;
 
 namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
 {

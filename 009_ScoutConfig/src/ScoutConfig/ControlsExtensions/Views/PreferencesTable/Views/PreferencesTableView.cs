@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using ScoutConfig.ControlsExtensions.Views.PreferencesTable.ViewModel;
 using ScoutConfig.SharedClasses;
-using ScoutConfig.SharedClasses.Preferences;
 using ScoutConfig.Terminal;
 using Scout.MT600.Configuration;
 using Telerik.Windows.Controls;

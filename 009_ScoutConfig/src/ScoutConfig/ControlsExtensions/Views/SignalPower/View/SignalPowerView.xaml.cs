@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.ComponentModel;
 using System.Collections.Specialized;
 using Scout.MT600.Configuration;
-using ScoutConfig.PetrolX.Transport;
 using ScoutConfig.Main.ControlsExtensions.Views.SignalPower.ViewModel;
 using ScoutConfig.SharedClasses;
 using ScoutConfig.Terminal;
