@@ -21,6 +21,34 @@ namespace Telerik.Windows.Controls
 
     public partial class RadTileView : ItemsControl
     {
+        public int MaxColumns { get; set; }
+    }
+
+    public enum TileViewItemState
+    {
+        Restored,
+        Maximized,
+        Minimized
+    }
+
+    public partial class RadTileViewItem : HeaderedContentControl
+    {
+        public TileViewItemState TileState { get; set; }
+    }
+
+    public partial class Theme
+    {
+    }
+
+    public partial class Office_BlueTheme : Theme
+    {
+    }
+
+    public static partial class StyleManager
+    {
+        public static void SetTheme(DependencyObject element, Theme theme)
+        {
+        }
     }
 
     public partial class RadMenuItem : MenuItem
@@ -46,6 +74,10 @@ namespace Telerik.Windows.Controls
     public partial class RadDateTimePicker : Control
     {
         public DateTime? SelectedValue { get; set; }
+        public DateTime? SelectedDate { get; set; }
+        public TimeSpan? SelectedTime { get; set; }
+
+        public event SelectionChangedEventHandler SelectionChanged;
     }
 
     public enum MaskType
@@ -65,6 +97,7 @@ namespace Telerik.Windows.Controls
     public partial class RadPane : HeaderedContentControl
     {
         public bool CanUserClose { get; set; } = true;
+        public bool IsPinned { get; set; } = true;
     }
 
     public partial class RadPaneGroup : TabControl
@@ -82,6 +115,52 @@ namespace Telerik.Windows.Controls
             DependencyProperty.RegisterAttached("SerializationTag", typeof(string), typeof(RadDocking));
 
         public event EventHandler<ActivePangeChangedEventArgs> ActivePaneChanged;
+
+        /// <summary>
+        /// The layout is the serialization tags of the panes, in order, as XML.
+        /// </summary>
+        public void SaveLayout(System.IO.Stream destination)
+        {
+            var layout = new System.Xml.Linq.XElement("RadDocking");
+            foreach (var pane in System.Linq.Enumerable.OfType<RadPane>(LogicalTreeHelperItems(this)))
+            {
+                layout.Add(new System.Xml.Linq.XElement("RadPane",
+                    new System.Xml.Linq.XAttribute("SerializationTag", GetSerializationTag(pane) ?? string.Empty),
+                    new System.Xml.Linq.XAttribute("IsHidden", pane.IsHidden)));
+            }
+            layout.Save(destination);
+        }
+
+        public void LoadLayout(System.IO.Stream source)
+        {
+            var layout = System.Xml.Linq.XElement.Load(source);
+            foreach (var pane in System.Linq.Enumerable.OfType<RadPane>(LogicalTreeHelperItems(this)))
+            {
+                foreach (var saved in layout.Elements("RadPane"))
+                {
+                    if ((string)saved.Attribute("SerializationTag") == GetSerializationTag(pane))
+                    {
+                        pane.IsHidden = (bool)saved.Attribute("IsHidden");
+                    }
+                }
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<object> LogicalTreeHelperItems(DependencyObject parent)
+        {
+            foreach (var child in LogicalTreeHelper.GetChildren(parent))
+            {
+                yield return child;
+                var element = child as DependencyObject;
+                if (element != null)
+                {
+                    foreach (var item in LogicalTreeHelperItems(element))
+                    {
+                        yield return item;
+                    }
+                }
+            }
+        }
 
         public static string GetSerializationTag(DependencyObject element)
         {

@@ -7,12 +7,12 @@ namespace ScoutConfig {
         /// One shared instance backs every provider, so XAML bindings through separate providers
         /// all read the same resources.
         /// </summary>
-        private static readonly ScoutConfig.Properties.Resources resources = new ScoutConfig.Properties.Resources();
+        private static readonly ScoutConfig.Main.Properties.Resources resources = new ScoutConfig.Main.Properties.Resources();
 
         /// <summary>
         ///   Gets application resources.
         /// </summary>
-        public ScoutConfig.Properties.Resources Resources {
+        public ScoutConfig.Main.Properties.Resources Resources {
             get { return resources; }
         }
     }

@@ -40,10 +40,9 @@ using Scout.MT600.Configuration;
 namespace ScoutConfig.ConnectClasses
 {
     /// <summary>
-    /// Each client session gets its own instance. IncludeExceptionDetailInFaults sends exception
-    /// details back in faults.
+    /// Used through its single Instance; the WCF service-behaviour attribute it carried (one
+    /// instance per session) is server-side and not in .NET's WCF client packages.
     /// </summary>
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class ConfigurationClientService : IConfigurationClientService
     {
         private MainWindow _mainWindow;
@@ -63,7 +62,7 @@ namespace ScoutConfig.ConnectClasses
             }
         }
 
-        public event ErrorLog.ErrorDelegate OnError;
+        public event Scout.MT600.Common.ErrorLog.ErrorDelegate OnError;
 
         /// <summary>
         /// Lazy&lt;T&gt; is thread-safe by default, so only one instance is ever created.

@@ -61,7 +61,7 @@ namespace ScoutConfig.ControlsExtensions
         public event ButtonClick LogReport;
         public event ButtonClick OpenLogReport;
 
-        public event ErrorLog.ErrorDelegate OnError;
+        public event Scout.MT600.Common.ErrorLog.ErrorDelegate OnError;
 
         public RelayCommand RestoreDeviceProfileComand
         {

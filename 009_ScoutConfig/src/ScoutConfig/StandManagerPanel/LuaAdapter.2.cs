@@ -463,7 +463,7 @@ namespace ScoutConfig.StandManagerPanel
 
         #region [Ошибки]
         /// <summary> Событие ошибки </summary>
-        public event ErrorLog.ErrorDelegate OnError;
+        public event Scout.MT600.Common.ErrorLog.ErrorDelegate OnError;
 
         /// <summary> Вызов события ошибки </summary>
         public void InvokeOnError(Exception ex)

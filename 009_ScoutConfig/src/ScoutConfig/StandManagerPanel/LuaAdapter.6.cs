@@ -24,8 +24,6 @@ using ScoutConfig.Transport;
 using ScoutConfig.Transport.ConfigurationService;
 using ScoutConfig.Transport.Transport;
 using DeviceInformation = ScoutConfig.Terminal.DeviceInformation;
-using Message = Telerik.Windows.Controls.Message;
-using UnitOfComporation = ScoutConfig.Conveyors.UnitOfComporation;
 
 namespace ScoutConfig.StandManagerPanel
 {

@@ -23,7 +23,7 @@ namespace ScoutConfig.StandManagerPanel
         /// <summary>
         /// Событие, в случае когда при выполнении скрипта было сгенерировано исключение
         /// </summary>
-        public event ErrorLog.ErrorDelegate OnError;
+        public event Scout.MT600.Common.ErrorLog.ErrorDelegate OnError;
 
         /// <summary>
         /// portServer must not be null, because the handlers are attached here at once. While they
@@ -38,7 +38,7 @@ namespace ScoutConfig.StandManagerPanel
             // Подписка на событие приема данных с последовательного порта
             this.portServer.OnGetEventsQuene += new Transport.Transport.GetEventsQueueDelegate(GetEventsQuene);
             // Errors from portServer and errors caught in this class both leave through OnError.
-            this.portServer.OnError += new ErrorLog.ErrorDelegate(OnGetError);
+            this.portServer.OnError += new Scout.MT600.Common.ErrorLog.ErrorDelegate(OnGetError);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace ScoutConfig.StandManagerPanel
                     // Removal works with new delegate instances because delegates compare by
                     // target and method, so these match the subscriptions made in the constructor.
                     portServer.OnGetEventsQuene -= new Transport.Transport.GetEventsQueueDelegate(GetEventsQuene);
-                    portServer.OnError -= new ErrorLog.ErrorDelegate(OnGetError);
+                    portServer.OnError -= new Scout.MT600.Common.ErrorLog.ErrorDelegate(OnGetError);
 
                     // From here on, the wrapped calls report a null reference through OnError and
                     // return false. SubscribeTerminalToDataEvents, UnsubscribeTerminalToDataEvents

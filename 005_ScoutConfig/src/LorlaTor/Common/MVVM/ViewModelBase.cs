@@ -4,14 +4,25 @@ namespace ScoutConfig.Common.MVVM
     using System.ComponentModel;
 
     /// <summary>
-    /// Base for view models: change notification and an empty, overridable Dispose.
+    /// Base for view models: change notification, an empty, overridable Dispose, and property
+    /// validation that finds no error unless a view model overrides it.
     /// </summary>
-    public abstract class ViewModelBase : IViewModel
+    public abstract class ViewModelBase : IViewModel, IDataErrorInfo
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
         public virtual void Dispose()
         {
+        }
+
+        public virtual string this[string columnName]
+        {
+            get { return null; }
+        }
+
+        public virtual string Error
+        {
+            get { return null; }
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using Telerik.Windows.Controls.Data.PropertyGrid;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Data;
 using System.Windows.Controls.Primitives;

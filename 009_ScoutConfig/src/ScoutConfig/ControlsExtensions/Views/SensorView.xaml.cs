@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using Telerik.Windows.Controls;
+using ScoutConfig.Common.MVVM;
 using ScoutConfig.Main.Properties;
 using Scout.Common.Enums;
 using Scout.MT600.Configuration;

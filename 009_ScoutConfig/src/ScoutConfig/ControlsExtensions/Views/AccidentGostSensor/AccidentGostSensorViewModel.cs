@@ -2,7 +2,6 @@ using Scout.MT600.Packs.DataPacks;
 using ScoutConfig.Common.MVVM;
 using ScoutConfig.Terminal;
 using Telerik.Windows.Controls.GridView;
-using DeviceTypeEnum = ScoutConfig.Terminal.TerminalDevice.DeviceTypeEnum;
 
 namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor
 {

@@ -1,4 +1,5 @@
 using ScoutConfig.Common.MVVM;
+using static Scout.MT600.Configuration.Identificator;
 using Scout.MT600.Configuration;
  
 namespace ScoutConfig.ControlsExtensions.Views.Identity

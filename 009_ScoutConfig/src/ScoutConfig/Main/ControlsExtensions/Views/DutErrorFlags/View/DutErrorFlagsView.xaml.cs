@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Scout.MT600.Configuration;
+using ScoutConfig.ControlsExtensions.Views.DutErrorFlags.ViewModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
