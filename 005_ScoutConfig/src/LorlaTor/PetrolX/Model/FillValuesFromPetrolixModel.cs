@@ -1,6 +1,6 @@
 using System;
 using System.Reflection;
-namespace LorlaTor.PetrolX.Model
+namespace ScoutConfig.PetrolX.Model
 {
     /// <summary>
     /// Copies device parameter values into an object's properties through reflection, using each

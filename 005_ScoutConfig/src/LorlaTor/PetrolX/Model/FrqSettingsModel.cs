@@ -1,6 +1,6 @@
-using LorlaTor.Transport.Transport;
+using ScoutConfig.Transport.Transport;
 
-namespace LorlaTor.PetrolX.Model
+namespace ScoutConfig.PetrolX.Model
 {
     /// <summary>
     /// Frequency output settings; each setter validates before storing, so an invalid value leaves

@@ -1,6 +1,6 @@
-using LorlaTor.Transport.Transport;
+using ScoutConfig.Transport.Transport;
 
-namespace LorlaTor.PetrolX.Model
+namespace ScoutConfig.PetrolX.Model
 {
     /// <summary>
     /// Level-sensor bus settings; each setter validates against the bus wire before storing.

@@ -1,7 +1,7 @@
-using LorlaTor.Transport.Transport;
+using ScoutConfig.Transport.Transport;
 using System;
 
-namespace LorlaTor.PetrolX.Model
+namespace ScoutConfig.PetrolX.Model
 {
     /// <summary>
     /// Wraps a device and mirrors its wire parameters as validated properties.

@@ -1,4 +1,4 @@
-namespace LorlaTor.PetrolX.Properties {
+namespace ScoutConfig.PetrolX.Properties {
     /// <summary>
     ///   Класс ресурса со строгой типизацией для поиска локализованных строк и проч.
     /// </summary>
@@ -26,7 +26,7 @@ namespace LorlaTor.PetrolX.Properties {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("LorlaTor.PetrolX.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ScoutConfig.PetrolX.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;

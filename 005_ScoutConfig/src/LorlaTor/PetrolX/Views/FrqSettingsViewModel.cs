@@ -1,9 +1,9 @@
 using System.Collections.Generic;
-using LorlaTor.Common;
-using LorlaTor.Common.MVVM;
-using LorlaTor.PetrolX.Model;
+using ScoutConfig.Common;
+using ScoutConfig.Common.MVVM;
+using ScoutConfig.PetrolX.Model;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     public class FrqSettingsViewModel : ViewModelBase
     {

@@ -1,6 +1,6 @@
 using System.Windows.Controls;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     /// <summary>
     ///     Логика взаимодействия для FuelView.xaml

@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Media;
-using LorlaTor.Common.MVVM;
-using LorlaTor.PetrolX.Properties;
+using ScoutConfig.Common.MVVM;
+using ScoutConfig.PetrolX.Properties;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     /// <summary>
     /// Holds one FuelLevelViewModel per reading source; each Value, Min and Max setter forwards its

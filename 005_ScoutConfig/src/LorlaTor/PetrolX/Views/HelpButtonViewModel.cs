@@ -1,6 +1,6 @@
-using LorlaTor.Common.MVVM;
+using ScoutConfig.Common.MVVM;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     /// <summary>
     /// Carries the page one help button stands for; the command asks the service to show that page.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     /// <summary>
     /// Broadcasts each help request to every registered service, such as the pane that brings help

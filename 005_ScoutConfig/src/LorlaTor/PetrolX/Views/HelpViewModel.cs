@@ -1,7 +1,7 @@
-using LorlaTor.Common;
-using LorlaTor.Common.MVVM;
+using ScoutConfig.Common;
+using ScoutConfig.Common.MVVM;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     using System;
     using System.IO;
@@ -49,14 +49,14 @@ namespace LorlaTor.PetrolX.Views
                 case HelpPageType.FrqFiltration:
                 case HelpPageType.PrivaDorFiltration:
                 case HelpPageType.LlsFiltration:
-                    resource = "LorlaTor.PetrolX.HelpResources.Filtration.html";
+                    resource = "ScoutConfig.PetrolX.HelpResources.Filtration.html";
                     break;
                 case HelpPageType.SetEmpty:
                 case HelpPageType.SetFull:
-                    resource = "LorlaTor.PetrolX.HelpResources.FullEmpty.html";
+                    resource = "ScoutConfig.PetrolX.HelpResources.FullEmpty.html";
                     break;
                 default:
-                    resource = "LorlaTor.PetrolX.HelpResources." + pageType + ".html";
+                    resource = "ScoutConfig.PetrolX.HelpResources." + pageType + ".html";
                     break;
             }
 

@@ -1,12 +1,11 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
-using LorlaTor.ControlsExtensions.Views.Log.Presenter;
-using LorlaTor.ControlsExtensions.Views.Log.View;
+using ScoutConfig.ControlsExtensions.Views.Log.View;
 using Key = System.Windows.Input.Key;
 using WindowState = System.Windows.WindowState;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     /// <summary>
     /// Логика взаимодействия для MainView.xaml

@@ -1,15 +1,15 @@
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     using System;
     using System.Threading;
     using System.Threading.Tasks;
     using System.Windows;
 
-    using LorlaTor.Common;
-    using LorlaTor.Common.MVVM;
-    using LorlaTor.PetrolX.Model;
-    using LorlaTor.PetrolX.Properties;
-    using LorlaTor.Transport.Transport;
+    using ScoutConfig.Common;
+    using ScoutConfig.Common.MVVM;
+    using ScoutConfig.PetrolX.Model;
+    using ScoutConfig.PetrolX.Properties;
+    using ScoutConfig.Transport.Transport;
 
     /// <summary>
     /// View model of the main window: searches the sensor network for one sensor, polls its live

@@ -1,7 +1,7 @@
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
-    using LorlaTor.Common.MVVM;
-    using LorlaTor.PetrolX.Model;
+    using ScoutConfig.Common.MVVM;
+    using ScoutConfig.PetrolX.Model;
 
     /// <summary>
     /// Wraps PrivaDorSettingsModel for editing; every setter writes straight into the model.

@@ -1,4 +1,4 @@
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     using System.Windows;
     using System.Windows.Controls;

@@ -3,16 +3,17 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Threading;
 using System.Windows;
-using LorlaTor.Common.MVVM;
-using LorlaTor.PetrolX.Model;
-using LorlaTor.Transport.Transport;
+using ScoutConfig.Common.MVVM;
+using ScoutConfig.PetrolX.Model;
+using ScoutConfig.Transport.Transport;
 using Microsoft.Win32;
 using System.IO;
-using LorlaTor.Common;
+using ScoutConfig.Common;
 using System.Threading.Tasks;
 using Scout.MT600.Crc;
+using Scout.MT600.Packs;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     /// <summary>
     /// The view model ties the device model, the fuel readout, the settings service, the status
@@ -401,7 +402,7 @@ namespace LorlaTor.PetrolX.Views
             // Calibration is sent in parallel with the write that follows; nothing orders the two
             // requests.
             Task.Factory.StartNew(
-                () => _petrolXSettingsService.CalibrateParameter(_model.GetDevice(), (byte) PetrolXCalibrationType.Full));
+                () => _petrolXSettingsService.CalibrateParameter(_model.GetDevice(), (byte) CalibrateParameterPack.CalibrationParameterType.FullFuelLever));
             WriteSettingsExecute();
         }
 
@@ -417,7 +418,7 @@ namespace LorlaTor.PetrolX.Views
                 return;
             EmptyValue = _fuelViewModel.SourceValue;
             Task.Factory.StartNew(
-                () => _petrolXSettingsService.CalibrateParameter(_model.GetDevice(), (byte) PetrolXCalibrationType.Empty));
+                () => _petrolXSettingsService.CalibrateParameter(_model.GetDevice(), (byte) CalibrateParameterPack.CalibrationParameterType.EmptyFuelLever));
             WriteSettingsExecute();
         }
 

@@ -2,7 +2,7 @@ using System.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     /// <summary>
     /// Help service that brings a docked pane back into view; the page type is not used to choose

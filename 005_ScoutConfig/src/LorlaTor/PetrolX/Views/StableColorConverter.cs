@@ -2,7 +2,7 @@ using System;
 using System.Windows.Data;
 using System.Windows.Media;
 
-namespace LorlaTor.PetrolX.Views
+namespace ScoutConfig.PetrolX.Views
 {
     /// <summary>
     /// Maps a stability flag to a green brush for true and a grey brush for false.

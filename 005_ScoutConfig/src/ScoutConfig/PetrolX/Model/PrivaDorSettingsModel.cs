@@ -1,4 +1,3 @@
-using Scout.MT600.Types;
 using ScoutConfig.Transport.Transport;
 
 namespace ScoutConfig.PetrolX.Model

@@ -1,5 +1,5 @@
 using System;
-using System.Activities;
+using System.ComponentModel.DataAnnotations;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;

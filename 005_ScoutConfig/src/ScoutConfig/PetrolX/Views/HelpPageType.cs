@@ -57,7 +57,11 @@ namespace ScoutConfig.PetrolX.Views
         /// <summary>
         /// Сетевой номер устройства
         /// </summary>
-        NetNumber=13
+        NetNumber=13,
+        /// <summary>
+        /// Общая ошибка
+        /// </summary>
+        GeneralError = 14
     }
 
     /// <summary>

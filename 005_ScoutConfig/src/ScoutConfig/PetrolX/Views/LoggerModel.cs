@@ -36,7 +36,7 @@ namespace ScoutConfig.PetrolX.Views
             // A failing log write is dropped so logging never breaks the caller.
             try
             {
-                LogItems.Add(new DataLogItem(text, Scout.MT600.LogTypes.Other));
+                LogItems.Add(new DataLogItem(text, Scout.MT600.LogTypes.Default));
             }
             catch (Exception)
             {

@@ -88,6 +88,11 @@ namespace ScoutConfig.ControlsExtensions.Views.Log.ViewModel
         public DataLogItems LogItems
         {
             get { return _logItems; }
+            set
+            {
+                _logItems = value;
+                OnPropertyChanged("LogItems");
+            }
         }
 
         /// <summary>
