@@ -69,5 +69,6 @@ namespace Telerik.Windows.Data
     public partial class DataItemCollection : ObservableCollection<object>
     {
         public FilterDescriptorCollection FilterDescriptors { get; } = new FilterDescriptorCollection();
+        public System.Predicate<object> Filter { get; set; }
     }
 }

@@ -8,5 +8,9 @@ namespace Scout.Common.Data
     [Serializable]
     public class DatabasePack
     {
+        /// <summary>
+        /// When the data was received, in UTC.
+        /// </summary>
+        public DateTime DateTime { get; set; }
     }
 }

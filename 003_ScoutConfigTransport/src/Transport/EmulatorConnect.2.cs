@@ -67,6 +67,12 @@ namespace ScoutConfig.Transport.Transport
             return true;
         }
 
+        public bool SendOneWireConfig(UniqueTerminalId terminalId, ushort packType, byte[] data, out ConfigurationTasksSignature taskSignature)
+        {
+            taskSignature = new ConfigurationTasksSignature();
+            return true;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool AbortTask(ConfigurationTasksSignature configurationTask)
         {

@@ -260,6 +260,12 @@ namespace ScoutConfig.Transport.Transport
         bool SendCommand(UniqueTerminalId terminalId, ushort packType, byte[] data);
 
         /// <summary>
+        /// Sends the settings of one port as a command pack of the given type, like SendCommand,
+        /// and gives the signature of the task that carries it.
+        /// </summary>
+        bool SendOneWireConfig(UniqueTerminalId terminalId, ushort packType, byte[] data, out ConfigurationTasksSignature taskSignature);
+
+        /// <summary>
         /// Settable, so the object that raises decoded device events can be swapped after the
         /// transport is built.
         /// </summary>

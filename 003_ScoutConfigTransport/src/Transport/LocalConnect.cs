@@ -501,6 +501,12 @@ namespace ScoutConfig.Transport.Transport
             return true;
         }
 
+        public bool SendOneWireConfig(UniqueTerminalId terminalId, ushort packType, byte[] data, out ConfigurationTasksSignature taskSignature)
+        {
+            // A SendCommand task whose data is the pack type and then the pack, as SendCommand makes it.
+            return SendConfiguration(ConfigurationTasksType.SendCommand, terminalId, BitConverter.GetBytes(packType).Concat(data).ToArray(), out taskSignature);
+        }
+
         public bool SendConfiguration(ConfigurationTasksType taskType, UniqueTerminalId terminalId, byte[] data)
         {
             ConfigurationTasksSignature taskSignature;

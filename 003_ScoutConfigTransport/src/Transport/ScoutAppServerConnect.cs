@@ -1492,6 +1492,32 @@ namespace ScoutConfig.Transport.Transport {
 		}
 
 		/// <summary>
+		/// Отправка настроек одного порта командой; сигнатура задачи возвращается сразу
+		/// </summary>
+		public bool SendOneWireConfig(UniqueTerminalId terminalId, ushort packType, byte[] data, out ConfigurationTasksSignature taskSignature)
+		{
+			var signature = new ConfigurationTasksSignature
+			{
+				ConfigurationTasksType = ConfigurationTasksType.SendCommand,
+				UniqueID = terminalId,
+				CreateDate = DateTime.Now
+			};
+			taskSignature = signature;
+			Task.Run(() =>
+			{
+				try
+				{
+					CreateConfigurationTask(signature, BitConverter.GetBytes(packType).Concat(data).ToArray());
+				}
+				catch (Exception e)
+				{
+					RaiseError(e);
+				}
+			});
+			return true;
+		}
+
+		/// <summary>
 		/// Отменяет выполнение задачи
 		/// </summary>
 		/// <param name="configurationTask">Задача для отмены</param>

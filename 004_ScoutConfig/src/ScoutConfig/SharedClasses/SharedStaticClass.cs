@@ -14,7 +14,8 @@ namespace ScoutConfig.SharedClasses
 	using GMap.NET.WindowsPresentation;
 	using GMap.NET;
 	using System.Drawing.Imaging;
-	using ScoutConfig.Properties;
+	using ScoutConfig.Main.Properties;
+	using Scout.MT600.Common.ErrorLog;
 	using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 	using GroupingEventAction = Telerik.Windows.Controls.GroupingEventAction;
 	using Image = System.Drawing.Image;

@@ -180,7 +180,7 @@ namespace ScoutConfig.ConnectClasses
                                     }
                                 break;
                             }
-                        case ConfigurationState.Removed:
+                        case ConfigurationState.Aborted:
                             break;
                     }
                 }
@@ -242,7 +242,7 @@ namespace ScoutConfig.ConnectClasses
                             LastFrameNumber = 0,
                             ProcessState = 0,
                             TryCount = 0,
-                            ConfigurationState = ConfigurationState.Wait
+                            ConfigurationState = ConfigurationState.Waiting
                         }
                     });
                     _mainViewModel.TerminalTasks.Add(newTsk);
@@ -282,7 +282,7 @@ namespace ScoutConfig.ConnectClasses
                     if (task == null)
                         return;
 
-                    task.Task.State.ConfigurationState = ConfigurationState.Removed;
+                    task.Task.State.ConfigurationState = ConfigurationState.Aborted;
 
                     if (_mainViewModel.DevicesInformation != null)
                     {
@@ -1055,6 +1055,9 @@ namespace ScoutConfig.ConnectClasses
                         case EventErrorState.Error:
                             _mainWindow.OnlineEventSource.Add(new DataLogItem(message, LogTypes.Error));
                             break;
+                        // These states and the Debug log type belong to another version of the event
+                        // log; here every state but Error takes the default row.
+#if OTHER_VERSION
                         case EventErrorState.Registered:
                             _mainWindow.OnlineEventSource.Add(new DataLogItem(message, LogTypes.Debug, Colors.BlueViolet));
                             break;
@@ -1067,6 +1070,11 @@ namespace ScoutConfig.ConnectClasses
                         case EventErrorState.Unknown:
                             _mainWindow.OnlineEventSource.Add(new DataLogItem(message, LogTypes.Debug, Colors.White));
                             break;
+#else
+                        default:
+                            _mainWindow.OnlineEventSource.Add(new DataLogItem(message));
+                            break;
+#endif
                     }
                 }
             }
@@ -1114,6 +1122,9 @@ namespace ScoutConfig.ConnectClasses
                         case EventErrorState.Error:
                             _mainWindow.OnlineEventSource.Add(new DataLogItem(message, LogTypes.Error));
                             break;
+                        // These states and the Debug log type belong to another version of the event
+                        // log; here every state but Error takes the default row.
+#if OTHER_VERSION
                         case EventErrorState.Registered:
                             _mainWindow.OnlineEventSource.Add(new DataLogItem(message, LogTypes.Debug, Colors.BlueViolet));
                             break;
@@ -1126,6 +1137,11 @@ namespace ScoutConfig.ConnectClasses
                         case EventErrorState.Unknown:
                             _mainWindow.OnlineEventSource.Add(new DataLogItem(message, LogTypes.Debug, Colors.White));
                             break;
+#else
+                        default:
+                            _mainWindow.OnlineEventSource.Add(new DataLogItem(message));
+                            break;
+#endif
                     }
                 }
             }
@@ -1161,6 +1177,9 @@ namespace ScoutConfig.ConnectClasses
                         case EventErrorState.Error:
                             _mainWindow.OnlineEventSource.Add(new DataLogItem(message, LogTypes.Error));
                             break;
+                        // These states and the Debug log type belong to another version of the event
+                        // log; here every state but Error takes the default row.
+#if OTHER_VERSION
                         case EventErrorState.Registered:
                             _mainWindow.OnlineEventSource.Add(new DataLogItem(message, LogTypes.Debug, Colors.BlueViolet));
                             break;
@@ -1173,6 +1192,11 @@ namespace ScoutConfig.ConnectClasses
                         case EventErrorState.Unknown:
                             _mainWindow.OnlineEventSource.Add(new DataLogItem(message, LogTypes.Debug, Colors.White));
                             break;
+#else
+                        default:
+                            _mainWindow.OnlineEventSource.Add(new DataLogItem(message));
+                            break;
+#endif
                     }
                 }
             }
@@ -1194,9 +1218,9 @@ namespace ScoutConfig.ConnectClasses
             if (pack == null)
                 return;
 
-            // AllSended ends the request only while a debug request is in progress.
+            // An answer with NoData (nothing more to send) ends the request only while a debug request is in progress.
             if (DebugDataViewModel.Instance.IsDebugInfoReceivingNow
-                && pack.ErrCode == AnswerErrorCodes.AllSended)
+                && pack.ErrCode == AnswerErrorCodes.NoData)
             {
                 DebugDataViewModel.Instance.IsDebugInfoReceivingNow = false;
                 DebugDataViewModel.Instance.MainInfo = "Запрос данных завершен";

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -29,7 +30,8 @@ namespace ScoutConfig.ControlsExtensions
                     new XAttribute("UniqueName", column.UniqueName ?? string.Empty),
                     new XAttribute("DisplayIndex", column.DisplayIndex),
                     new XAttribute("IsVisible", column.IsVisible),
-                    new XAttribute("Width", column.Width)))).Save(fileName);
+                    new XAttribute("Width", column.Width.Value),
+                    new XAttribute("WidthUnit", column.Width.UnitType)))).Save(fileName);
         }
 
         public void LoadState(string fileName)
@@ -50,7 +52,7 @@ namespace ScoutConfig.ControlsExtensions
                 {
                     column.DisplayIndex = (int)saved.Attribute("DisplayIndex");
                     column.IsVisible = (bool)saved.Attribute("IsVisible");
-                    column.Width = (double)saved.Attribute("Width");
+                    column.Width = new GridViewLength((double)saved.Attribute("Width"), (GridViewLengthUnitType)Enum.Parse(typeof(GridViewLengthUnitType), (string)saved.Attribute("WidthUnit")));
                 }
             }
         }

@@ -346,7 +346,7 @@ namespace ScoutConfig.Windows
 
 			if (_configTransport != null)
 			{
-				_configTransport.SetWorkMode(_deviceInfo.Identificator, (Byte)Common.WorkMode.W_WORK);
+				_configTransport.SetWorkMode(_deviceInfo.Identificator, (Byte)Scout.MT600.Packs.Enums.WorkModes.Wrk);
 			}
 
 			// BtnAdd_Click above records the final step and then appends a new placeholder row.
@@ -383,7 +383,7 @@ namespace ScoutConfig.Windows
 			
 			if (_configTransport != null)
 			{
-				_configTransport.SetWorkMode(_deviceInfo.Identificator, (Byte)Common.WorkMode.W_CALIBRATION);
+				_configTransport.SetWorkMode(_deviceInfo.Identificator, (Byte)Scout.MT600.Packs.Enums.WorkModes.Clb);
 			}
             
 			btnStart.Visibility = Visibility.Collapsed;
@@ -832,7 +832,7 @@ namespace ScoutConfig.Windows
 		{
 			if (_configTransport != null)
 			{
-				_configTransport.SetWorkMode(_deviceInfo.Identificator, (Byte)Common.WorkMode.W_CALIBRATION);
+				_configTransport.SetWorkMode(_deviceInfo.Identificator, (Byte)Scout.MT600.Packs.Enums.WorkModes.Clb);
 			}
 		}
 

@@ -14,6 +14,7 @@ using ScoutConfig.Main.Windows;
 using ScoutConfig.Terminal;
 using ScoutConfig.Transport.ConfigurationService;
 using Scout.MT600.Common.ErrorLog;
+using ErrorLogClass = Scout.MT600.Common.ErrorLog.ErrorLogClass;
 using Scout.MT600.Packs.DataPacks;
 using ScoutConfig.Main.Properties;
 using ScoutConfig.Transport.Helpers;
@@ -142,22 +143,28 @@ namespace ScoutConfig.Windows
             // leave ShowGroupPanel and IsVisibleColumnScript false.
             switch (appPreferences.DefaultConnectionType)
             {
+                // Engineering and USB are connection types of another version of the program;
+                // their arms do what an unlisted type does.
+#if OTHER_VERSION
                 case ConnectionType.Engineering:
                     {
                         ShowGroupPanel = false;
                         break;
                     }
+#endif
                 case ConnectionType.Server:
                     {
                         ShowGroupPanel = true;
                         IsVisibleColumnScript = true;
                         break;
                     }
+#if OTHER_VERSION
                 case ConnectionType.USB:
                     {
                         ShowGroupPanel = false;
                         break;
                     }
+#endif
             }
         }
 

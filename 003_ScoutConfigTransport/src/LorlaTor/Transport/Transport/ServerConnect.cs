@@ -677,6 +677,14 @@ namespace ScoutConfig.Transport.Transport
             return true;
         }
 
+        public bool SendOneWireConfig(UniqueTerminalId terminalId, ushort packType, byte[] data, out ConfigurationTasksSignature taskSignature)
+        {
+            var signature = new ConfigurationTasksSignature { UniqueID = terminalId, ConfigurationTasksType = ConfigurationTasksType.SendCommand, CreateDate = DateTime.Now };
+            taskSignature = signature;
+            System.Threading.Tasks.Task.Run(() => InternalSendConfigData(signature, BitConverter.GetBytes(packType).Concat(data).ToArray()));
+            return true;
+        }
+
         public bool AbortTask(ConfigurationTasksSignature configurationTask)
         {
             AbortTaskDelegate writeMethod = new AbortTaskDelegate(InternalAbortTask);

@@ -1502,6 +1502,7 @@ namespace Scout.MT600.Configuration
                 }
 
                 MainPreferenceType preferenceType = new MainPreferenceType(@group, nav.Name, nav.GetAttribute("caption", ""), nav.GetAttribute("tip", ""), min, max, nav.GetAttribute("factor", ""), nav.GetAttribute("type", ""), nav.GetAttribute("default", ""), nav.GetAttribute("fixed", ""), canBaseVersion);
+                preferenceType.IsAscii = nav.GetAttribute("ascii", "") == "true";
 
                 preferenceType.ListIsEditable = nav.GetAttribute("list_editable", "").ToLower() == "true";
 

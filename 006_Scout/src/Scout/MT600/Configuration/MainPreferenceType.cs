@@ -16,6 +16,11 @@ namespace Scout.MT600.Configuration
         /// Параметры колонок
         /// </summary>
         public List<MainPreferenceType> ColumnParameters { get { return _columnParameters; } }
+
+        /// <summary>
+        /// A string preference that takes only ASCII text (ascii="true" in the capabilities database).
+        /// </summary>
+        public bool IsAscii { get; set; }
         /// <summary>
         /// Shared with the clone: Clone copies the element references, so both lists hold the same
         /// column parameter objects.
@@ -59,6 +64,7 @@ namespace Scout.MT600.Configuration
             // ToString output must stay readable by that parsing.
             var newOne = new MainPreferenceType(group, Name, Caption, Tip, MinValue.ToString(), MaxValue.ToString(),
                                          MeasuringEnds, Type.ToString(), DefaultValue.ToString(), Factor.ToString(), CanBaseVersion);
+            newOne.IsAscii = IsAscii;
             // Allowable values and column parameters are copied as references, so only the list
             // containers are new.
             newOne.AllowableValues.AddRange(AllowableValues);

@@ -37,6 +37,7 @@ namespace ScoutConfig.Main.Windows
     using Scout.MT600;
     using Scout.Common.Protocols.Enums;
     using Scout.MT600.Common.ErrorLog;
+    using ErrorLogClass = Scout.MT600.Common.ErrorLog.ErrorLogClass;
     using Scout.MT600.Configuration;
     using Scout.MT600.EventLog;
     using Scout.MT600.Packs;
@@ -55,7 +56,7 @@ namespace ScoutConfig.Main.Windows
     using Clipboard = System.Windows.Clipboard;
     using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
     using MessageBox = System.Windows.MessageBox;
-    using StandManagerPanel;
+    using ScoutConfig.StandManagerPanel;
 
     /// <summary>
     /// Interaction logic for MainWindow.xaml
@@ -249,8 +250,8 @@ namespace ScoutConfig.Main.Windows
                 ViewModel.TerminalTasks.Clear();
 
                 // ServerConnect and ScoutAppServerConnect both give Server. LocalConnect gives
-                // Local. Any other transport gives ScoutAppServer, which Window_Loaded uses to
-                // hide the write and reset buttons.
+                // Local. Any other transport gives Emulator, which Window_Loaded uses to hide
+                // the write and reset buttons.
                 if (_configTransport is ServerConnect || _configTransport is ScoutAppServerConnect)
                 {
                     FormType = MainWindowFormType.Server;
@@ -261,7 +262,7 @@ namespace ScoutConfig.Main.Windows
                 }
                 else
                 {
-                    FormType = MainWindowFormType.ScoutAppServer;
+                    FormType = MainWindowFormType.Emulator;
                 }
 
                 // The terminal grid is rebuilt for the FormType just derived, before any handler
@@ -609,7 +610,7 @@ namespace ScoutConfig.Main.Windows
             DebugDataViewModel.Instance = new DebugDataViewModel();
 
             // Provisional form type. The ConfigTransport setter derives it again from the
-            // transport, and the ScoutAppServer connection type starts as Virtuals here.
+            // transport, and the ScoutAppServer connection type starts as VirtualDevices here.
             switch (appPreferences.DefaultConnectionType)
             {
                 case ConnectionType.Local:
@@ -626,7 +627,7 @@ namespace ScoutConfig.Main.Windows
                 }
                 case ConnectionType.ScoutAppServer:
                 {
-                    FormType = MainWindowFormType.Virtuals;
+                    FormType = MainWindowFormType.VirtualDevices;
 
                     break;
                 }
@@ -1490,7 +1491,7 @@ namespace ScoutConfig.Main.Windows
 
             // FormType is forced to Virtuals before the grid is rebuilt, whatever the constructor
             // chose.
-            FormType = MainWindowFormType.Virtuals;
+            FormType = MainWindowFormType.VirtualDevices;
 
             FillTerminalList();
         }
@@ -1767,7 +1768,7 @@ namespace ScoutConfig.Main.Windows
                 {
                     // The update payload is the two-byte block size followed by the whole firmware
                     // file.
-                    var tmpData = blockSize.Key.ToByteArray().ToList();
+                    var tmpData = ByteArrayConverter.ToByteArray(blockSize.Key).ToList();
 
                     tmpData.AddRange(data);
 
@@ -1997,7 +1998,7 @@ namespace ScoutConfig.Main.Windows
 
                         Dictionary<UniqueTerminalId, ConfigurationTasksSignature> tasksSignature;
 
-                        var file = ((UInt16) CurrentDevice.MaxSettingsLenght).ToByteArray().ToList();
+                        var file = ByteArrayConverter.ToByteArray((UInt16) CurrentDevice.MaxSettingsLenght).ToList();
                         
                         file.Add(2);
                         
@@ -2158,7 +2159,7 @@ namespace ScoutConfig.Main.Windows
                         {
                             Dictionary<UniqueTerminalId, ConfigurationTasksSignature> tasksSignature;
 
-                            var file = ((UInt16) CurrentDevice.MaxSettingsLenght).ToByteArray().ToList();
+                            var file = ByteArrayConverter.ToByteArray((UInt16) CurrentDevice.MaxSettingsLenght).ToList();
                             
                             // Добавить тип  файла
                             file.Add(1);
@@ -2199,7 +2200,7 @@ namespace ScoutConfig.Main.Windows
             // A single wire's table is sent to every checked device as one pack, built once.
             var wireConfigTable = device.GetWireConfigTable(wire);
 
-            var file = PacksFactory.Instance.CreatePack(PackType.WritePreference) as FileTransferPack;
+            var file = PacksFactory.Instance.CreatePack(PackType.TransferFile) as FileTransferPack;
 
             if (file == null)
             {
@@ -2639,7 +2640,7 @@ namespace ScoutConfig.Main.Windows
             {
                 // Only sensors with conversion data are offered for calibration.
                 foreach (var iSens in
-                    wire.Sensors.Where(sensor => sensor.DataType == DataType.SensorConversion))
+                    wire.Sensors.Where(sensor => sensor.DataType.HaveCalibrationTable()))
                 {
                     sources.Add(new SensorAndItsWire(wire, iSens));
                 }
@@ -3068,7 +3069,7 @@ namespace ScoutConfig.Main.Windows
 
                     rgvTerminals.Columns.RemoveItems(removeColumns);
                 }
-                else if (FormType == MainWindowFormType.Virtuals)
+                else if (FormType == MainWindowFormType.VirtualDevices)
                 {
                     var removeColumns = new List<GridViewColumn>();
 
@@ -3344,7 +3345,7 @@ namespace ScoutConfig.Main.Windows
 
             dpWires.Tag = this;
             
-            if (FormType == MainWindowFormType.ScoutAppServer)
+            if (FormType == MainWindowFormType.Emulator)
             {
                 myTermPanelPref.Visibility = Visibility.Collapsed;
                 
@@ -4211,7 +4212,7 @@ namespace ScoutConfig.Main.Windows
                         {
                             Dictionary<UniqueTerminalId, ConfigurationTasksSignature> tasksSignature;
 
-                            var file = ((UInt16) CurrentDevice.MaxSettingsLenght).ToByteArray().ToList();
+                            var file = ByteArrayConverter.ToByteArray((UInt16) CurrentDevice.MaxSettingsLenght).ToList();
                             
                             // Добавить тип  файла
                             file.Add(1);
@@ -4281,7 +4282,7 @@ namespace ScoutConfig.Main.Windows
 
                             Dictionary<UniqueTerminalId, ConfigurationTasksSignature> tasksSignature;
 
-                            var file = ((UInt16) CurrentDevice.MaxSettingsLenght).ToByteArray().ToList();
+                            var file = ByteArrayConverter.ToByteArray((UInt16) CurrentDevice.MaxSettingsLenght).ToList();
                             
                             file.Add(2);
                             
