@@ -475,6 +475,18 @@ namespace Scout.MT600
                     res = new Packs.SetPowerModePack();
                     break;
 
+                // Answers the stand manager waits for: the wireless sensors and Bluetooth devices
+                // found by a scan, and the parts of a camera file asked for by name.
+                case PackType.GetWireless:
+                    res = new Packs.GetWirelessPack();
+                    break;
+                case PackType.GetBluetoothScan:
+                    res = new Packs.ScanDataPack();
+                    break;
+                case PackType.FileByNameRequestPack:
+                    res = new Packs.FileByNamePack();
+                    break;
+
                 // Returning here skips the Type assignment below, so no half-built object is ever
                 // returned.
                 default:

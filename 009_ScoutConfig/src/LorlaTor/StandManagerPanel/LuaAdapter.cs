@@ -173,7 +173,7 @@ namespace ScoutConfig.StandManagerPanel
                                     {
                                         timeout = _defaultTaskTimeOut;
                                     }
-                                    return EnterTask(ConfigurationTasksType.WriteMainSettings, "Не удалось обновить общие настройки устройства", "Общие настройки успешно обновлены!", timeout.Value);
+                                    return EnterTask(ConfigurationTasksType.UpdateMainConfig, "Не удалось обновить общие настройки устройства", "Общие настройки успешно обновлены!", timeout.Value);
                                 }
                             }
                         }
@@ -226,7 +226,7 @@ namespace ScoutConfig.StandManagerPanel
                                         timeout = _defaultTaskTimeOut;
                                     }
                                     // With _isLogOutput off, the success message is empty.
-                                    return this.EnterTask(ConfigurationTasksType.WriteWireSettings, "Не удалось обновить настройки портов!", _isLogOutput ? "Настройки портов успешно обновлены!" : "", timeout.Value);
+                                    return this.EnterTask(ConfigurationTasksType.UpdateWireConfig, "Не удалось обновить настройки портов!", _isLogOutput ? "Настройки портов успешно обновлены!" : "", timeout.Value);
                                 }
                             }
 
@@ -324,8 +324,8 @@ namespace ScoutConfig.StandManagerPanel
             //делаем запрос
             if (_configTransport is LocalConnect)
             {
-                ((LocalConnect)_configTransport).SendCommand(TerminalId, (ushort)PackType.GetFirmwareMainSettings, new byte[0]);
-                EnterTask(ConfigurationTasksType.GetTerminalVersion, "", "");
+                ((LocalConnect)_configTransport).SendCommand(TerminalId, (ushort)PackType.Settings, new byte[0]);
+                EnterTask(ConfigurationTasksType.SendCommand, "", "");
             }
 
             mainSettingsPack = _lastMainSettingsDataPack;
@@ -422,7 +422,7 @@ namespace ScoutConfig.StandManagerPanel
 
         /// <summary>
         /// Two-phase exchange. ScanWireless must be acknowledged with ErrCode 0, then GetWireless
-        /// is polled until the terminal answers Success. The queue is drained first so that packets
+        /// is polled until the terminal answers Ok. The queue is drained first so that packets
         /// left from an earlier command are not read as replies to this one.
         /// </summary>
         public void ScanSensors(out List<WirelessSensor> wirelessSensors) {
@@ -482,7 +482,7 @@ namespace ScoutConfig.StandManagerPanel
                                 wirelessSensors.Add(new WirelessSensor() {
                                     Id = wirelessDescriptor.Id,
                                     IdExt = wirelessDescriptor.IdExt,
-                                    IdExtHex = HexStringConverter.ToHexString(wirelessDescriptor.IdExt),
+                                    IdExtHex = ScoutConfig.Common.ExtensionsClass.ToHexString(wirelessDescriptor.IdExt),
                                     UserId = wirelessDescriptor.UserId,
                                     ProtocolId = wirelessDescriptor.Protocol,
                                     Rssi = wirelessDescriptor.Rssi,
@@ -497,14 +497,14 @@ namespace ScoutConfig.StandManagerPanel
 
                             // The terminal is still busy, so wait 1 s and repeat the request
                             // without ending the poll.
-                            if (answerPack.ErrCode == AnswerErrorCodes.CommandAlreadyRunning) {
+                            if (answerPack.ErrCode == AnswerErrorCodes.CommandInProcessing) {
                                 Thread.Sleep(1000);
                                 _lastTasks.Clear();
                                 _configTransport.SendCommand(TerminalId, (ushort)PackType.GetWireless, buffer);
                                 continue;
                             }                           
 
-                            if (answerPack.ErrCode == AnswerErrorCodes.Success) {
+                            if (answerPack.ErrCode == AnswerErrorCodes.Ok) {
 
                                 // Reorders the collected list. Sensors whose ProtocolId equals
                                 // LargePortView.CurrentProtocol come first, in arrival order. The
@@ -618,19 +618,19 @@ namespace ScoutConfig.StandManagerPanel
                     while (_wirelessSensorsPackets.TryDequeue(out pack)) {
                         if (pack is AnswerPack) {
                             var answerPack = pack as AnswerPack;
-                            if (answerPack.ErrCode == AnswerErrorCodes.Success) {
+                            if (answerPack.ErrCode == AnswerErrorCodes.Ok) {
                                 // A bound sensor is removed from the cache by its IdExt, so a
                                 // later scan served from the cache no longer lists it.
                                 WirelessSensorCache.Remove(wirelessPack.IdExt);
                                 commandStatus = 1;
                                 break;
-                            } else if (answerPack.ErrCode == AnswerErrorCodes.CommandAlreadyRunning) {
+                            } else if (answerPack.ErrCode == AnswerErrorCodes.CommandInProcessing) {
                                 Thread.Sleep(1000);
                                 _lastTasks.Clear();
                                 // The busy terminal gets the same bind pack again after 1 s.
                                 _configTransport.SendCommand(TerminalId, (ushort)wirelessPack.Type, wirelessPack.GetDataBytes().ToArray());
                                 continue;
-                            } else if (answerPack.ErrCode == AnswerErrorCodes.BadCommandParam) {
+                            } else if (answerPack.ErrCode == AnswerErrorCodes.Invalidparams) {
                                 commandStatus = 2;
                                 break;
                             }
@@ -808,7 +808,7 @@ namespace ScoutConfig.StandManagerPanel
                         if (pack is AnswerPack) {
                             var answerPack = pack as AnswerPack;
 
-                            if (answerPack.ErrCode == AnswerErrorCodes.CommandAlreadyRunning) {
+                            if (answerPack.ErrCode == AnswerErrorCodes.CommandInProcessing) {
                                 Thread.Sleep(1000);
                                 _lastTasks.Clear();
                                 Task.Factory.StartNew(() => {
@@ -816,7 +816,7 @@ namespace ScoutConfig.StandManagerPanel
                                 });
                                 continue;
                             }
-                            if (answerPack.ErrCode == AnswerErrorCodes.Success) {
+                            if (answerPack.ErrCode == AnswerErrorCodes.Ok) {
 
                                 answerAccepted = true;
                                 break;

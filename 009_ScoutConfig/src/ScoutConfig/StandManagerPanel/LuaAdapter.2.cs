@@ -87,30 +87,30 @@ namespace ScoutConfig.StandManagerPanel
             {
                 _answerPack = pack as AnswerPack;
                 // Answers are queued only while the matching command flag is set, and only for
-                // Success, Empty or InProgress; other codes are not queued. With both flags set,
+                // Ok, NoData or CommandInProcessing; other codes are not queued. With both flags set,
                 // the same answer goes to both queues.
-                if (_isSendWirelessCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.Success))
+                if (_isSendWirelessCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.Ok))
                 {
                     _wirelessSensorsPackets.Enqueue(pack);
                 }
-                else if (_isSendWirelessCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.Empty))
+                else if (_isSendWirelessCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.NoData))
                 {
                     _wirelessSensorsPackets.Enqueue(pack);
                 }
-                else if (_isSendWirelessCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.InProgress))
+                else if (_isSendWirelessCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.CommandInProcessing))
                 {
                     _wirelessSensorsPackets.Enqueue(pack);
                 }
 
-                if (_isSendBluetoothCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.Success))
+                if (_isSendBluetoothCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.Ok))
                 {
                     _bluetoothDevicesPackets.Enqueue(pack);
                 }
-                else if (_isSendBluetoothCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.Empty))
+                else if (_isSendBluetoothCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.NoData))
                 {
                     _bluetoothDevicesPackets.Enqueue(pack);
                 }
-                else if (_isSendBluetoothCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.InProgress))
+                else if (_isSendBluetoothCommand && (_answerPack.ErrCode == Scout.MT600.Packs.Enums.AnswerErrorCodes.CommandInProcessing))
                 {
                     _bluetoothDevicesPackets.Enqueue(pack);
                 }
@@ -200,12 +200,12 @@ namespace ScoutConfig.StandManagerPanel
 
                 // The state only moves forward: NoData, NoNetwork, SignalIsZero or NoConnection,
                 // Connecting, Connected. A pack never moves it back; after Connected, a
-                // NotConnected report leaves it Connected. Other registration values leave it
+                // NoConnect report leaves it Connected. Other registration values leave it
                 // unchanged.
                 switch (msp.NetworkRegistration)
                 {
                     //нет сети
-                    case ModemStatePack.NetworkRegistrationState.NotInNetwork:
+                    case ModemStatePack.NetworkRegistrationState.NoRegistration:
                         // No network is recorded only before any other state has been seen.
                         if (_modemState == ModemState.NoData)
                         {
@@ -213,15 +213,14 @@ namespace ScoutConfig.StandManagerPanel
                         }
                         break;
 
-                    // Home network and operator search are handled alike, by server connection
-                    // state.
-                    case ModemStatePack.NetworkRegistrationState.RegisteredHomeNetwork:
-                    //поиск сети
-                    case ModemStatePack.NetworkRegistrationState.SearchingNewOperator:
+                    // Home network and roaming are handled alike, by server connection state.
+                    case ModemStatePack.NetworkRegistrationState.HomeNetwork:
+                    //роуминг
+                    case ModemStatePack.NetworkRegistrationState.Rouming:
                         switch (msp.ServerConnect)
                         {
                             //нет соединения
-                            case ModemStatePack.ServerConnectState.NotConnected:
+                            case ModemStatePack.ServerConnectState.NoConnect:
 
                                 // SignalIsZero and NoConnection may replace each other as the
                                 // signal power changes, but neither replaces Connecting or
@@ -636,6 +635,15 @@ namespace ScoutConfig.StandManagerPanel
 
 
         /// <summary>
+        /// Опрос необходимости завершения задания без сообщений об ошибке и об успехе
+        /// </summary>
+        /// <returns></returns>
+        private bool EnterTask(ConfigurationTasksType taskType)
+        {
+            return EnterTask(taskType, "", "");
+        }
+
+        /// <summary>
         /// Опрос необходимости завершения задания 
         /// </summary>
         /// <returns></returns>
@@ -655,22 +663,27 @@ namespace ScoutConfig.StandManagerPanel
 
             // A zero timeout changes the mode rather than the limit. The search still uses the
             // default. A server connection then returns as soon as the task is found. A local one
-            // waits for the task to leave Start/InProgress with no time limit.
+            // waits for the task to leave Waiting/Flashing with no time limit.
             if (timeout == 0)
             {
                 rv = false;
                 timeout = _defaultTaskTimeOut;
             }
 
-            // On a server connection, TerminalId is pushed to the connection on every polling
-            // pass.
+            // Where the server connection takes a TerminalId, it is pushed to the connection on
+            // every polling pass.
             var connect = _configTransport as ScoutAppServerConnect;
             Action ta = null;
 
+            // This ScoutAppServerConnect has no TerminalId (it follows the terminal given to SubscribeTerminalToDataEvents).
+#if OTHER_VERSION
             if (connect != null)
             {
                 ta = () => connect.TerminalId = TerminalId;
             }
+#else
+            ta = null;
+#endif
 
             TaskInformation task = null;
 
@@ -693,9 +706,9 @@ namespace ScoutConfig.StandManagerPanel
                     DispatchState();
 
                     //ищем последнюю задачу
-                    task = _lastTasks.OrderBy(x => x.LastActivityTime).LastOrDefault();
+                    task = _lastTasks.OrderBy(x => x.TaskSignature.CreateDate).LastOrDefault();
 
-                    // Only the newest task by LastActivityTime is compared. An older task of the
+                    // Only the newest task by creation time is compared. An older task of the
                     // wanted type behind a newer one of another type is never matched. A task
                     // found on the last pass is still examined after the break.
                     if (waiterSleep <= 0)
@@ -748,7 +761,7 @@ namespace ScoutConfig.StandManagerPanel
                         Thread.Sleep(message_time_wait);
                         DispatchState();
                         PrintProcentState(task.Task.State.ProcessState);
-                        if (task.Task.State.ConfigurationState != ConfigurationState.Start && task.Task.State.ConfigurationState != ConfigurationState.InProgress)
+                        if (task.Task.State.ConfigurationState != ConfigurationState.Waiting && task.Task.State.ConfigurationState != ConfigurationState.Flashing)
                         {
                             break;
                         }
@@ -763,8 +776,8 @@ namespace ScoutConfig.StandManagerPanel
                 }
                 else
                 {
-                    // No time limit here: the loop ends only when the task leaves Start and
-                    // InProgress.
+                    // No time limit here: the loop ends only when the task leaves Waiting and
+                    // Flashing.
                     if (!rv)
                     {
                         do
@@ -772,7 +785,7 @@ namespace ScoutConfig.StandManagerPanel
                             DispatchState();
                             PrintProcentState(task.Task.State.ProcessState);
                             Thread.Sleep(100);
-                        } while (task.Task.State.ConfigurationState == ConfigurationState.Start || task.Task.State.ConfigurationState == ConfigurationState.InProgress);
+                        } while (task.Task.State.ConfigurationState == ConfigurationState.Waiting || task.Task.State.ConfigurationState == ConfigurationState.Flashing);
                     }
                     else
                     {
@@ -788,7 +801,7 @@ namespace ScoutConfig.StandManagerPanel
                             currentTimeout = currentTimeout + message_time_wait;
                             PrintProcentState(task.Task.State.ProcessState);
                             Thread.Sleep(message_time_wait);
-                            if (task.Task.State.ConfigurationState != ConfigurationState.Start && task.Task.State.ConfigurationState != ConfigurationState.InProgress)
+                            if (task.Task.State.ConfigurationState != ConfigurationState.Waiting && task.Task.State.ConfigurationState != ConfigurationState.Flashing)
                             {
                                 break;
                             }
@@ -798,7 +811,7 @@ namespace ScoutConfig.StandManagerPanel
 
                 switch (task.Task.State.ConfigurationState)
                 {
-                    case ConfigurationState.Loaded:
+                    case ConfigurationState.Finished:
                         if (successString != "")
                         {
                             PrintSuccessToLog(successString);
@@ -806,17 +819,17 @@ namespace ScoutConfig.StandManagerPanel
 
                         return true;
 
-                    case ConfigurationState.Start:
-                    case ConfigurationState.InProgress:
-                    case ConfigurationState.Error:
+                    case ConfigurationState.Waiting:
+                    case ConfigurationState.Flashing:
+                    case ConfigurationState.Unavailable:
 
-                        // Start, InProgress and Error share the timeout message, printed whatever
+                        // Waiting, Flashing and Unavailable share the timeout message, printed whatever
                         // errorString holds. States not listed return false without a message.
                         PrintErrorToLog(
                           String.Format("Задача не выполнилась за таймаут в {0} сек", (timeout / 1000)));
                         return false;
 
-                    case ConfigurationState.Canceled:
+                    case ConfigurationState.Aborted:
                         if (errorString != "")
                         {
                             PrintErrorToLog(String.Format("{0} Операция отменена ({1})", errorString, task.Task.Comment));
@@ -831,10 +844,10 @@ namespace ScoutConfig.StandManagerPanel
                 // Any exception ends the wait here, including the AbortException from
                 // DispatchState. It is not rethrown and the caller sees false. _state stays
                 // Stopping, so the next DispatchState outside this method throws again. A task
-                // that did not reach Loaded is aborted on the transport.
+                // that did not reach Finished is aborted on the transport.
                 if (task != null)
                 {
-                    if (task.Task.State.ConfigurationState != ConfigurationState.Loaded)
+                    if (task.Task.State.ConfigurationState != ConfigurationState.Finished)
                     {
                         _configTransport.AbortTask(task.TaskSignature);
                     }
@@ -911,7 +924,7 @@ namespace ScoutConfig.StandManagerPanel
                 {
                     // Over a server connection the device is looked up by TerminalId, not by net
                     // number.
-                    ScoutDevice terminal = DevicesInformation.FindById(TerminalId);
+                    ScoutDevice terminal = DevicesInformation.FindById(TerminalId) as ScoutDevice;
 
                     if (terminal == null)
                     {
@@ -955,7 +968,7 @@ namespace ScoutConfig.StandManagerPanel
             _lastTasks.Clear();
             _configTransport.SendWireConfig(TerminalId, configWireTable);
             // With output off the success text is empty, and EnterTask prints nothing on success.
-            return EnterTask(ConfigurationTasksType.WireConfig, "Не удалось обновить настройки портов!",
+            return EnterTask(ConfigurationTasksType.UpdateWireConfig, "Не удалось обновить настройки портов!",
                              _isLogOutput ? "Настройки портов успешно обновлены!" : "", timeout);
         }
 

@@ -63,17 +63,17 @@ namespace ScoutConfig.StandManagerPanel
                         if (pack is AnswerPack)
                         {
                             var answer = pack as AnswerPack;
-                            if (answer.ErrCode == AnswerErrorCodes.NO_ERROR)
+                            if (answer.ErrCode == AnswerErrorCodes.Ok)
                             {
                                 // On success the sensor's cache entry, keyed by the hex form of
                                 // its MAC, is dropped.
-                                BluetoothDeviceCache.Remove(bindBluetoothPack.MAC.ToHexString());
+                                BluetoothDeviceCache.Remove(HexStringConverter.ToHexString(bindBluetoothPack.MAC));
                                 resultOperation = 1;
                                 // This break leaves only the inner drain loop. The outer loop then
                                 // stops because resultOperation is set.
                                 break;
                             }
-                            else if (answer.ErrCode == AnswerErrorCodes.TERMINAL_BUSY)
+                            else if (answer.ErrCode == AnswerErrorCodes.CommandInProcessing)
                             {
                                 // The terminal reported it is busy, so the same command is resent
                                 // after a second. Polling then goes on, waiting for the answer to
@@ -83,7 +83,7 @@ namespace ScoutConfig.StandManagerPanel
                                 _configTransport.SendCommand(TerminalId, (ushort)bindBluetoothPack.Type,
                                                              bindBluetoothPack.GetDataBytes().ToArray());
                             }
-                            else if (answer.ErrCode == AnswerErrorCodes.WRONG_VALUE)
+                            else if (answer.ErrCode == AnswerErrorCodes.Invalidparams)
                             {
                                 resultOperation = 2;
                                 break;
@@ -135,9 +135,9 @@ namespace ScoutConfig.StandManagerPanel
             if (_configTransport is LocalConnect)
             {
                 (_configTransport as LocalConnect).SendCommand(TerminalId,
-                                                               (ushort)ManagementCommands.GET_WIRES_SETTINGS_HASH,
+                                                               (ushort)PackType.WiresSettings,
                                                                (new byte[] { }));
-                EnterTask(ConfigurationTasksType.GetTerminalStatus, "", "");
+                EnterTask(ConfigurationTasksType.SendCommand, "", "");
             }
 
             WireSettingsDataPack wiresSettingsPack = null;
@@ -166,9 +166,9 @@ namespace ScoutConfig.StandManagerPanel
 
             if (_configTransport is LocalConnect)
             {
-                (_configTransport as LocalConnect).SendConfiguration(ConfigurationTasksType.GetNode, TerminalId,
+                (_configTransport as LocalConnect).SendConfiguration(ConfigurationTasksType.GetNodeInfo, TerminalId,
                                                                      (new byte[] { }));
-                EnterTask(ConfigurationTasksType.GetNode, "", "");
+                EnterTask(ConfigurationTasksType.GetNodeInfo, "", "");
             }
 
             nodePack = _lastNodePack;
@@ -697,7 +697,7 @@ namespace ScoutConfig.StandManagerPanel
             DispatchState();
             _lastTasks.Clear();
             _configTransport.SetWorkMode(TerminalId, workMode);
-            return EnterTask(ConfigurationTasksType.ChangeWorkMode,
+            return EnterTask(ConfigurationTasksType.SetWorkMode,
                              "Не удалось перевести терминал в режим работы:" + ((WorkModes)workMode).ToLocalizationString(),
                              string.Empty);
         }
@@ -711,15 +711,18 @@ namespace ScoutConfig.StandManagerPanel
             DispatchState();
             if (_configTransport is LocalConnect)
             {
-                var setWorkModePack = _factory.CreatePack((PackType)ManagementCommands.GET_TERMINAL_STATUS) as SetWorkModePack;
+                var setWorkModePack = _factory.CreatePack(PackType.SetWorkMode) as SetWorkModePack;
                 if (setWorkModePack == null) return 0;
+                // This WorkModes has no "get" value: the clear SetWorkMode pack, sent without data, is the request.
+#if OTHER_VERSION
                 setWorkModePack.WorkMode = WorkModes.GET_WORK_MODE;
+#endif
                 setWorkModePack.IsClearPack = true;
 
                 _lastTasks.Clear();
                 _configTransport.SendCommand(TerminalId, (ushort)(setWorkModePack).Type,
                                              new byte[] { });
-                bool taskResult = EnterTask(ConfigurationTasksType.GetTerminalStatus,
+                bool taskResult = EnterTask(ConfigurationTasksType.SendCommand,
                                             "Не удалось получить режим работы", "Режим работы запрошен успешно");
                 return taskResult ? (_terminalWorkmodes.ContainsKey(TerminalId) ? (byte)_terminalWorkmodes[TerminalId] : (byte)0)
                                                                                  : (byte)0;
@@ -774,7 +777,7 @@ namespace ScoutConfig.StandManagerPanel
 
                 _lastTasks.Clear();
                 _configTransport.SendUpdate(new[] { TerminalId }, firmwareList.ToArray());
-                var res = EnterTask(ConfigurationTasksType.TerminalFirmware, 
+                var res = EnterTask(ConfigurationTasksType.UpdateFirmWare, 
                                     "Не удалось обновить прошивку!", 
                                     "Прошивка успешно обновлена!", 
                                     timeout);
@@ -804,7 +807,7 @@ namespace ScoutConfig.StandManagerPanel
                     PrintErrorToLog("Не удалось перезагрузить устройство");
                     return false;
                 }
-                return EnterTask(ConfigurationTasksType.ResetTerminal, "Не удалось перезагрузить устройство!", "Устройство перезагружено!");
+                return EnterTask(ConfigurationTasksType.Reset, "Не удалось перезагрузить устройство!", "Устройство перезагружено!");
             }
             catch (Exception ex)
             {
@@ -874,7 +877,7 @@ namespace ScoutConfig.StandManagerPanel
                 } 
                 _configTransport.SendMainConfig(TerminalId, hash.ToArray());
                 Thread.Sleep(200);
-                return EnterTask(ConfigurationTasksType.UpdateTerminalConfigMain, "Не удалось обновить общие настройки устройства", "Общие настройки успешно обновлены!");
+                return EnterTask(ConfigurationTasksType.UpdateMainConfig, "Не удалось обновить общие настройки устройства", "Общие настройки успешно обновлены!");
             }
             catch (Exception ex)
             {
@@ -937,7 +940,7 @@ namespace ScoutConfig.StandManagerPanel
                 _lastTasks.Clear();
                 _configTransport.SendMainConfig(TerminalId, hash.ToArray());
                 _configTransport.SendWireConfig(TerminalId, wiresSettings);
-                return EnterTask(ConfigurationTasksType.UpdateTerminalConfigMainWire, "Не удалось обновить настройки устройства", "Настройки успешно обновлены!");
+                return EnterTask(ConfigurationTasksType.UpdateWireConfig, "Не удалось обновить настройки устройства", "Настройки успешно обновлены!");
             }
             catch (Exception ex)
             {

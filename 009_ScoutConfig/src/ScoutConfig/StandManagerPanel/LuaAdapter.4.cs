@@ -39,15 +39,15 @@ namespace ScoutConfig.StandManagerPanel
                 return false;
             }
             WireValues wireValue = device.Wires[port];
-            if (wireValue.SupportedProtocols.Exists(x => x.ProtocolType == Protocols.CanJ1939) == false)
+            if (wireValue.SupportedProtocols.Exists(x => x.ProtocolType == Protocols.J1939) == false)
             {
                 PrintErrorToLog("Данный порт не поддерживает протокол: J1939!");
                 return false;
             }
             DispatcherInvoke(() =>
                 {
-                    ProtocolCapabilities capabilities = wireValue.SupportedProtocols.Find(x => x.ProtocolType == Protocols.CanJ1939);
-                    wireValue.Protocol = Protocols.CanJ1939;
+                    ProtocolCapabilities capabilities = wireValue.SupportedProtocols.Find(x => x.ProtocolType == Protocols.J1939);
+                    wireValue.Protocol = Protocols.J1939;
                     wireValue.ProtocolParameters[0].Value = speed;
                     wireValue.ProtocolParameters[1].Value = 1;
                     // The old sensor list is replaced by one sensor for each data type the J1939
@@ -255,12 +255,13 @@ namespace ScoutConfig.StandManagerPanel
             // Pending tasks are cleared before each request, so EnterTask waits for the answer to
             // this request rather than an earlier one.
             _lastTasks.Clear();
-            // Over a local connection the terminal is asked for its address and the reply decides
-            // the result. Other transports judge only from the device's work mode.
+            // Over a local connection the terminal is asked for its node information (its address)
+            // and the reply decides the result. Other transports judge only from the device's work
+            // mode.
             if (_configTransport is LocalConnect)
             {
-                (_configTransport as LocalConnect).SendConfiguration(ConfigurationTasksType.TerminalAddress, TerminalId, new byte[]{});
-                return EnterTask(ConfigurationTasksType.TerminalAddress);
+                (_configTransport as LocalConnect).SendConfiguration(ConfigurationTasksType.GetNodeInfo, TerminalId, new byte[]{});
+                return EnterTask(ConfigurationTasksType.GetNodeInfo);
             }
             DeviceInformation information = GetCurrentDevice();
             if (information != null)
@@ -288,21 +289,25 @@ namespace ScoutConfig.StandManagerPanel
             DispatchState();
 
             _lastTasks.Clear();
-            // Over a local connection the address is confirmed first, then states and version are
-            // requested. The version text comes from _lastNodePack, not from these calls' results.
+            // Over a local connection the node information (address and version) is asked first,
+            // then states and version where the protocol has such requests. The version text comes
+            // from _lastNodePack, not from these calls' results.
             if (_configTransport is LocalConnect)
             {
-                (_configTransport as LocalConnect).SendConfiguration(ConfigurationTasksType.TerminalAddress, TerminalId, new byte[] { });
-                if (EnterTask(ConfigurationTasksType.TerminalAddress) == false)
+                (_configTransport as LocalConnect).SendConfiguration(ConfigurationTasksType.GetNodeInfo, TerminalId, new byte[] { });
+                if (EnterTask(ConfigurationTasksType.GetNodeInfo) == false)
                 {
                     return "";
                 }
+                // This protocol has no stand state and version request packs; the node information above brings the NodePack.
+#if OTHER_VERSION
                 _lastTasks.Clear();
                 (_configTransport as LocalConnect).SendCommand(TerminalId, (ushort)PackType.StandStatesRequestPack);
                 EnterTask(ConfigurationTasksType.TerminalCommand);
                 _lastTasks.Clear();
                 (_configTransport as LocalConnect).SendCommand(TerminalId, (ushort)PackType.StandVersionRequestPack);
                 EnterTask(ConfigurationTasksType.TerminalCommand);
+#endif
             }
             else
             {
@@ -341,8 +346,8 @@ namespace ScoutConfig.StandManagerPanel
             if (_configTransport is LocalConnect)
             {
                 _lastTasks.Clear();
-                (_configTransport as LocalConnect).SendConfiguration(ConfigurationTasksType.TerminalId, TerminalId, new byte[] { });
-                return EnterTask(ConfigurationTasksType.TerminalId);
+                (_configTransport as LocalConnect).SendConfiguration(ConfigurationTasksType.SetId, TerminalId, new byte[] { });
+                return EnterTask(ConfigurationTasksType.SetId);
             }
             // Transports other than a local connection report success without sending a request.
             return true;
@@ -367,7 +372,7 @@ namespace ScoutConfig.StandManagerPanel
             }
             byte[] passwordHash = CryptoHelper.CreateDevicePasswordHash(password, serialNumber);
 
-            MemoryClearPack memoryPack = PacksFactory.Instance.CreatePack(PackType.MemoryClearPack) as MemoryClearPack;
+            MemoryClearPack memoryPack = PacksFactory.Instance.CreatePack(PackType.MemoryClear) as MemoryClearPack;
             if (memoryPack == null)
             {
                 return false;
@@ -382,7 +387,7 @@ namespace ScoutConfig.StandManagerPanel
             _lastTasks.Clear();
             // The pack type travels as its own argument, and the payload is only the data bytes.
             _configTransport.SendCommand(TerminalId, (ushort)memoryPack.Type, memoryPack.GetDataBytes().ToArray());
-            return EnterTask(ConfigurationTasksType.TerminalCommand,
+            return EnterTask(ConfigurationTasksType.SendCommand,
                              "Не удалось очистить память (" + memoryPack.ClearType.ToLozalizationString() + ")",
                              "Успешено выполнена задача очистки !(" + memoryPack.ClearType.ToLozalizationString() + ")");
         }
@@ -397,7 +402,7 @@ namespace ScoutConfig.StandManagerPanel
         {
             DispatchState();
 
-            StateBytePack stateBytePack = PacksFactory.Instance.CreatePack(PackType.StateBytePack) as StateBytePack;
+            StateBytePack stateBytePack = PacksFactory.Instance.CreatePack(PackType.DST) as StateBytePack;
             if (stateBytePack == null)
             {
                 return false;
@@ -416,7 +421,7 @@ namespace ScoutConfig.StandManagerPanel
             bytes.AddRange(stateBytePack.GetDataBytes());
             _lastTasks.Clear();
             _configTransport.SendCommand(TerminalId, (ushort)stateBytePack.Type, stateBytePack.GetDataBytes().ToArray());
-            return EnterTask(ConfigurationTasksType.TerminalCommand, "Не удалось установить значение выхода", "Значение выхода установлено!");
+            return EnterTask(ConfigurationTasksType.SendCommand, "Не удалось установить значение выхода", "Значение выхода установлено!");
         }
 
         public bool LuaSetPortValue(byte netPort, byte sensorNumber, string type, string value)
@@ -430,7 +435,7 @@ namespace ScoutConfig.StandManagerPanel
                 PrintErrorToLog("Не удалось определить тип пакета!");
                 return false;
             }
-            DataPack pack = _factory.CreatePack(dataTypeWithCaption.DataType) as DataPack;
+            DataPack pack = _factory.CreatePack((PackType)dataTypeWithCaption.DataType) as DataPack;
             if (pack == null)
             {
                 return false;
@@ -483,7 +488,7 @@ namespace ScoutConfig.StandManagerPanel
             bytes.AddRange(pack.GetDataBytes());
             _lastTasks.Clear();
             _configTransport.SendCommand(TerminalId, (ushort) pack.Type, pack.GetDataBytes().ToArray());
-            return EnterTask(ConfigurationTasksType.TerminalCommand, "Не удалось установить значение выхода", "Значение выхода установлено!");
+            return EnterTask(ConfigurationTasksType.SendCommand, "Не удалось установить значение выхода", "Значение выхода установлено!");
         }
 
         /// <summary>
@@ -494,7 +499,7 @@ namespace ScoutConfig.StandManagerPanel
         {
             try
             {
-                BeepPack pack = (BeepPack) _factory.CreatePack(PackType.BeepPack);
+                BeepPack pack = (BeepPack) _factory.CreatePack(PackType.Beep);
                 pack.BeepLength = 2000;
                 pack.BeepsNumber = 2;
                 pack.PauseLength = 1000;
@@ -502,7 +507,7 @@ namespace ScoutConfig.StandManagerPanel
 
                 _lastTasks.Clear();
                 _configTransport.SendCommand(TerminalId, (ushort)pack.Type, pack.GetDataBytes().ToArray());
-                EnterTask(ConfigurationTasksType.TerminalCommand, "Команда подачи звукового сигнала на зумер не отправлена!",
+                EnterTask(ConfigurationTasksType.SendCommand, "Команда подачи звукового сигнала на зумер не отправлена!",
                           "Команда подачи звукового сигнала на зумер отправлена");
             }
             catch (Exception e)
@@ -515,7 +520,7 @@ namespace ScoutConfig.StandManagerPanel
         {
             try
             {
-                BeepPack pack = (BeepPack)_factory.CreatePack(PackType.BeepPack);
+                BeepPack pack = (BeepPack)_factory.CreatePack(PackType.Beep);
                 // The casts are unchecked by default, so values outside the target range wrap. For
                 // example, a beepLength of 70000 becomes 4464.
                 pack.BeepLength = (ushort)beepLength;
@@ -525,7 +530,7 @@ namespace ScoutConfig.StandManagerPanel
 
                 _lastTasks.Clear();
                 _configTransport.SendCommand(TerminalId, (ushort)pack.Type, pack.GetDataBytes().ToArray());
-                EnterTask(ConfigurationTasksType.TerminalCommand, "Команда подачи звукового сигнала на зумер не отправлена!",
+                EnterTask(ConfigurationTasksType.SendCommand, "Команда подачи звукового сигнала на зумер не отправлена!",
                           "Команда подачи звукового сигнала на зумер отправлена");
             }
             catch (Exception e)
@@ -540,7 +545,7 @@ namespace ScoutConfig.StandManagerPanel
         {
             try
             {
-                SmsPack pack = (SmsPack) _factory.CreatePack(PackType.SmsPack);
+                SmsPack pack = (SmsPack) _factory.CreatePack(PackType.Sms);
                 pack.IsClearPack = false;
                 pack.IsSourceData = false;
                 pack.NetPort = netPort;
@@ -548,11 +553,11 @@ namespace ScoutConfig.StandManagerPanel
                 pack.SensorNumber = sensorNumber;
                 pack.PhoneNumber = phoneNumber;
                 pack.Text = text;
-                pack.Status = SmsPack.SmsStatus.MessageToSend;
+                pack.Status = SmsPack.SmsStatus.ReadyToSend;
                 pack.SendDate = DateTime.Now;
                 _lastTasks.Clear();
                 _configTransport.SendCommand(TerminalId, (ushort)pack.Type, pack.GetDataBytes().ToArray());
-                EnterTask(ConfigurationTasksType.TerminalCommand, "Смс не отправлена", "Смс отправлена");
+                EnterTask(ConfigurationTasksType.SendCommand, "Смс не отправлена", "Смс отправлена");
             }
             catch (Exception e)
             {
@@ -569,11 +574,16 @@ namespace ScoutConfig.StandManagerPanel
                 pack.End = new DateTime(2017, 11, 30);
                 // Camera mask 1 selects only the first camera.
                 pack.CameraNumbers = (CameraNumber)1;
+                // This FileTypeMask has no "all" value (the pack sends one file type); the "photo" function asks for images.
+#if OTHER_VERSION
                 pack.FileType = FileTypeMask.All;
+#else
+                pack.FileType = FileTypeMask.Image;
+#endif
 
                 _lastTasks.Clear();
                 _configTransport.SendCommand(TerminalId, (ushort)pack.Type, pack.GetDataBytes().ToArray());
-                EnterTask(ConfigurationTasksType.TerminalCommand, "Команда на создание списка файлов не отправлена!",
+                EnterTask(ConfigurationTasksType.SendCommand, "Команда на создание списка файлов не отправлена!",
                           "Команда на создание списка файлов отправлена");
             }
             catch (Exception e)
@@ -610,14 +620,14 @@ namespace ScoutConfig.StandManagerPanel
                 _lastFileInfoPack = null;
 
                 SnapshotPack pack = new SnapshotPack();
-                pack.Type = PackType.SnapshotRequestPack;
-                pack.CameraNumbers = (CameraNumber)camByte;
+                pack.Type = PackType.CreateSnapshot;
+                pack.CamMask = camByte;
                 pack.ImageResolution = 0;
                 pack.CompressionRatio = 80;
 
                 _lastTasks.Clear();
                 _configTransport.SendCommand(TerminalId, (ushort)pack.Type, pack.GetDataBytes().ToArray());
-                EnterTask(ConfigurationTasksType.TerminalCommand,"Команда GetSnapshot не отправлена!",
+                EnterTask(ConfigurationTasksType.SendCommand,"Команда GetSnapshot не отправлена!",
                           "Команда GetSnapshot отправлена");
                 // The poll allows 1200 steps of 100 ms, about 120 seconds, for a file list that
                 // names a snapshot.
@@ -631,9 +641,9 @@ namespace ScoutConfig.StandManagerPanel
                     {
                         foreach (FileInfo item in _lastFileInfoPack.FileInfo)
                         {
-                            // Only the first entry recorded as a snapshot is used. Other entries
-                            // in the same list are ignored.
-                            if (item.RecordReason == RecordReason.Snapshot)
+                            // Only the first entry recorded on request (the snapshot) is used.
+                            // Other entries in the same list are ignored.
+                            if (item.RecordReason == RecordReason.OnRequest)
                             {
                                 fileName = item.FileName;
                                 break;
@@ -656,7 +666,7 @@ namespace ScoutConfig.StandManagerPanel
 
                 _lastTasks.Clear();
                 _configTransport.SendCommand(TerminalId, (ushort)PackType.FileByNameRequestPack, filePack.GetDataBytes().ToArray());
-                EnterTask(ConfigurationTasksType.TerminalCommand, "Команда GetFileByNamePack не отправлена!",
+                EnterTask(ConfigurationTasksType.SendCommand, "Команда GetFileByNamePack не отправлена!",
                           "Команда GetFileByNamePack отправлена", 400000);
 
                 // The transfer wait allows 4000 steps of 100 ms, about 400 seconds, for the whole
@@ -697,16 +707,16 @@ namespace ScoutConfig.StandManagerPanel
             try
             {
                 SnapshotPack pack = new SnapshotPack();
-                pack.Type = PackType.SnapshotRequestPack;
+                pack.Type = PackType.CreateSnapshot;
                 // 0x0F sets all four camera bits (1, 2, 4 and 8), so every camera is asked for a
                 // snapshot. Nothing waits here for the resulting files.
-                pack.CameraNumbers = (CameraNumber)0x0F;
+                pack.CamMask = 0x0F;
                 pack.ImageResolution = 0;
                 pack.CompressionRatio = 80;
 
                 _lastTasks.Clear();
                 _configTransport.SendCommand(TerminalId, (ushort)pack.Type, pack.GetDataBytes().ToArray());
-                EnterTask(ConfigurationTasksType.TerminalCommand, "Команда CreateSnapshot не отправлена!",
+                EnterTask(ConfigurationTasksType.SendCommand, "Команда CreateSnapshot не отправлена!",
                           "Команда CreateSnapshot отправлена");
             }
             catch (Exception e)

@@ -11,6 +11,7 @@ using Scout.Common.Libraries.Converting.HexStrings;
 using Scout.Common.Libraries.Data;
 using Scout.MT600;
 using Scout.MT600.Configuration;
+using Scout.MT600.Crc;
 using Scout.MT600.PackTransport;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.DataPacks;
@@ -53,7 +54,7 @@ namespace ScoutConfig.StandManagerPanel
                 pack.DateTime = DateTime.UtcNow.AddMinutes(-10.0);
                 _lastTasks.Clear();
                 _configTransport.SendCommand(TerminalId, (ushort)pack.Type, pack.GetDataBytes().ToArray());
-                EnterTask(ConfigurationTasksType.TerminalEmulatingCommunication, "Команда CreateSreenshot не отправлена!", "Команда CreateSreenshot отправлена!");
+                EnterTask(ConfigurationTasksType.SendCommand, "Команда CreateSreenshot не отправлена!", "Команда CreateSreenshot отправлена!");
             }
             catch (Exception ex)
             {
@@ -84,7 +85,7 @@ namespace ScoutConfig.StandManagerPanel
                 PrintErrorToLog("Не удалось определить тип пакета!");
                 return false;
             }
-            var p = _factory.CreatePack(dataTypeWithCaption.DataType) as DataPack;
+            var p = _factory.CreatePack((PackType)dataTypeWithCaption.DataType) as DataPack;
             if (p == null)
             {
                 return false;
@@ -118,7 +119,7 @@ namespace ScoutConfig.StandManagerPanel
 
                 ((RetransmitPack)p).Protocol = (protocols.Exists(x => x.ToString().ToUpper() == table["Protocol"].ToString()))
                                                    ? protocols.First(x => x.ToString().ToUpper() == table["Protocol"].ToString())
-                                                   : Protocols.None;
+                                                   : Protocols.OFF;
 
                 ((RetransmitPack)p).RetransmitPort = ushort.Parse(table["RetransmitPort"].ToString());
             }
@@ -186,14 +187,14 @@ namespace ScoutConfig.StandManagerPanel
                 // script sees.
                 PrintErrorToLog("Проверьте подключение терминала");
             }
-            return EnterTask(ConfigurationTasksType.TerminalEmulatingCommunication, "Не удалось установить значение датчика", "Значение датчика установлено!");
+            return EnterTask(ConfigurationTasksType.SendCommand, "Не удалось установить значение датчика", "Значение датчика установлено!");
         }
 
         public bool LuaSetCurrentTime()
         {
             DispatchState();
 
-            var dateTimePack = ((DateTimePack)_factory.CreatePack(PackType.SetDate));
+            var dateTimePack = ((DateTimePack)_factory.CreatePack(PackType.Dat));
             // Both timestamps are sent in UTC.
             dateTimePack.DateState = DateTime.Now.ToUniversalTime();
             dateTimePack.DateTime = DateTime.Now.ToUniversalTime();
@@ -205,7 +206,7 @@ namespace ScoutConfig.StandManagerPanel
             _lastTasks.Clear();
             _configTransport.SendCommand(TerminalId, (ushort)dateTimePack.Type, dateTimePack.GetDataBytes().ToArray());
 
-            return EnterTask(ConfigurationTasksType.TerminalEmulatingCommunication, "Не удалось установить текущую дату", "Текущая дата установлена!");
+            return EnterTask(ConfigurationTasksType.SendCommand, "Не удалось установить текущую дату", "Текущая дата установлена!");
         }
 
         public byte LuaModemState(bool getState)
@@ -243,10 +244,10 @@ namespace ScoutConfig.StandManagerPanel
             data.AddRange(ByteArrayConverter.ToByteArray(newId));
 
             _lastTasks.Clear();
-            ((LocalConnect)_configTransport).SendConfiguration(ConfigurationTasksType.SetTerminalDeviceId, TerminalId, data.ToArray());
+            ((LocalConnect)_configTransport).SendConfiguration(ConfigurationTasksType.SetId, TerminalId, data.ToArray());
 
             // Returns an empty string on failure and the requested ID on success.
-            if (!EnterTask(ConfigurationTasksType.SetTerminalDeviceId, "Не удалось сменить ID терминала на : " + serialId, "Id успешно изменен на: " + serialId))
+            if (!EnterTask(ConfigurationTasksType.SetId, "Не удалось сменить ID терминала на : " + serialId, "Id успешно изменен на: " + serialId))
             {
                 return "";
             }
@@ -297,11 +298,12 @@ namespace ScoutConfig.StandManagerPanel
                 return 0;
             }
 
-            var workMode = WorkModes.Exchange1;
-            if (currentDevice.WorkMode == VirtualWorkMode.Work) workMode = WorkModes.Exchange1;
-            else if (currentDevice.WorkMode == VirtualWorkMode.Slave) workMode = WorkModes.Slave;
-            // Receiving happens in Normal mode; the previous mode is restored after the wait.
-            LuaChangeWorkMode((byte)WorkModes.Normal);
+            var workMode = WorkModes.Wrk;
+            if (currentDevice.WorkMode == VirtualWorkMode.Work) workMode = WorkModes.Wrk;
+            else if (currentDevice.WorkMode == VirtualWorkMode.Slave) workMode = WorkModes.Slv;
+            // Receiving happens in Default (normal work) mode; the previous mode is restored after
+            // the wait.
+            LuaChangeWorkMode((byte)WorkModes.Default);
 
             var timer = DateTime.Now;
             TimeSpan diff;
@@ -314,8 +316,8 @@ namespace ScoutConfig.StandManagerPanel
             } while (diff.TotalSeconds < time);
 
             // Only LocalConnect returns to the mode derived from the device; every other transport
-            // goes back to Exchange1.
-            workMode = (_configTransport is LocalConnect) ? workMode : WorkModes.Exchange1;
+            // goes back to Wrk.
+            workMode = (_configTransport is LocalConnect) ? workMode : WorkModes.Wrk;
             LuaChangeWorkMode((byte)workMode);
             lock (_lastPacks)
             {
@@ -435,6 +437,8 @@ namespace ScoutConfig.StandManagerPanel
                 {
                     var retransmitPack = (RetransmitPack) packValue;
                     result["AdditionalInfo"] = retransmitPack.Protocol.ToString();
+                    // This Protocols has no Mifare or Umt4 (another protocol version): every protocol is shown as hex.
+#if OTHER_VERSION
                     switch (retransmitPack.Protocol)
                     {
                         // Mifare data is decoded as code-page 1251 text; every other protocol is
@@ -449,6 +453,9 @@ namespace ScoutConfig.StandManagerPanel
                             result["Value"] = retransmitPack.Data.ToHexString();
                             break;
                     }
+#else
+                    result["Value"] = HexStringConverter.ToHexString(retransmitPack.Data);
+#endif
                 }
                 else if (packValue is StateFlagsPack)
                 {
@@ -563,10 +570,10 @@ namespace ScoutConfig.StandManagerPanel
             Lua.NewTable("LuaGetDataPacksSize");
             Lua["LuaGetDataPacksSize.HasValue"] = true;
 
-            var transport = new ServerPackTransportInfo(ExchangeModes.GeneralRequest, "");
+            var transport = new ServerPackTransportInfo(ExchangeModes.NotEncrypted, "");
             foreach (var packTemp in _allDataPacks)
             {
-                // Every pack is stamped with the same GeneralRequest transport info before
+                // Every pack is stamped with the same NotEncrypted transport info before
                 // ToByteArray, so the size reflects that framing.
                 packTemp.TransportInfo = transport;
             }

@@ -10,7 +10,9 @@ using Microsoft.Win32;
 
 using NLua;
 
+using Scout.Common.Enums;
 using Scout.Common.Libraries.Data;
+using Scout.MT600;
 using Scout.MT600.Configuration;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.Enums;
@@ -391,7 +393,7 @@ namespace ScoutConfig.StandManagerPanel
 
             byte[] retbuf = new byte[0];
 
-            var pack = (MemoryDumpPack)((MemoryDumpPack)_factory.CreatePack(PackType.MemoryDumpPack));
+            var pack = (MemoryDumpPack)((MemoryDumpPack)_factory.CreatePack(PackType.MemoryDump));
             pack.Address = address;
             pack.DumpSize = (ushort)size;
             pack.Dump = new byte[0];
@@ -399,7 +401,7 @@ namespace ScoutConfig.StandManagerPanel
             _lastTasks.Clear();
             _configTransport.SendCommand(TerminalId, (ushort)pack.Type, pack.GetDataBytes().ToArray());
 
-            if (EnterTask(ConfigurationTasksType.MemoryDumpPack, string.Format("Не удалось получить данные памяти по адресу {0}", address), string.Format("Значение памяти по адресу: {0} получено!", address)))
+            if (EnterTask(ConfigurationTasksType.SendCommand, string.Format("Не удалось получить данные памяти по адресу {0}", address), string.Format("Значение памяти по адресу: {0} получено!", address)))
             {
                 // After the task succeeds, the dump pack may arrive slightly later. Polls 100 × 10
                 // ms, about 1 second, for a non-empty dump.
@@ -457,7 +459,7 @@ namespace ScoutConfig.StandManagerPanel
         {
             if (GetCurrentDevice() is ScoutDevice)
             {
-                var pack = (StartTestPack)PacksFactory.Instance.CreatePack(PackType.StartTestPack);
+                var pack = (StartTestPack)PacksFactory.Instance.CreatePack(PackType.StartTest);
                 if (pack == null) return false;
 
                 pack.IsClearPack = false;
@@ -473,7 +475,7 @@ namespace ScoutConfig.StandManagerPanel
 
                 PrintSuccessToLog("Команда на запуск теста отправлена");
 
-                return EnterTask(ConfigurationTasksType.SendCommad,
+                return EnterTask(ConfigurationTasksType.SendCommand,
                     "Не удалось выполнить запуск теста",
                     "Успешено выполнен запуск теста");
             }
@@ -490,7 +492,7 @@ namespace ScoutConfig.StandManagerPanel
         {
             if (GetCurrentDevice() is ScoutDevice)
             {
-                var pack = PacksFactory.Instance.CreatePack(PackType.StartTestPackV2) as StartTestPackV2;
+                var pack = PacksFactory.Instance.CreatePack(PackType.StartTestV2) as StartTestPackV2;
                 if (pack == null) return false;
 
                 pack.IsClearPack = false;
@@ -507,7 +509,7 @@ namespace ScoutConfig.StandManagerPanel
 
                 PrintSuccessToLog("Команда на запуск теста отправлена");
 
-                return EnterTask(ConfigurationTasksType.SendCommad,
+                return EnterTask(ConfigurationTasksType.SendCommand,
                     "Не удалось выполнить запуск теста",
                     "Успешно выполнен запуск теста");
             }
@@ -526,7 +528,7 @@ namespace ScoutConfig.StandManagerPanel
         {
             byte[] tmp = device.GetWireConfigTable(wire);
 
-            var pack = PacksFactory.Instance.CreatePack(PackType.FileTransferPack) as FileTransferPack;
+            var pack = PacksFactory.Instance.CreatePack(PackType.FileTransfer) as FileTransferPack;
             if (pack == null) return false;
 
             pack.IsClearPack = false;
@@ -549,7 +551,7 @@ namespace ScoutConfig.StandManagerPanel
                 }
             }
 
-            return EnterTask(ConfigurationTasksType.WiresConfigTransfer, "Настройки порта не сохранились", "Настройки порта сохранились"); 
+            return EnterTask(ConfigurationTasksType.SendCommand, "Настройки порта не сохранились", "Настройки порта сохранились"); 
         }
     }
 }

@@ -254,11 +254,12 @@ namespace ScoutConfig.StandManagerPanel
                     // and 2048, then a request at 2500 gets an empty dump.
                     while (true)
                     {
-                        // Work mode Normal is set on the net number 8 device before the first
-                        // request and again after every 15 requests, with a 1 s pause each time.
+                        // Work mode Default (normal work) is set on the net number 8 device before
+                        // the first request and again after every 15 requests, with a 1 s pause
+                        // each time.
                         if (tryCount == 0)
                         {
-                            _configTransport.SetWorkMode(terminal.Identificator, (byte) GrannyMode.Normal);
+                            _configTransport.SetWorkMode(terminal.Identificator, (byte) WorkModes.Default);
                             Thread.Sleep(1000);
 
                             tryCount = 15;
@@ -299,7 +300,7 @@ namespace ScoutConfig.StandManagerPanel
                             return response;
                         }
 
-                        if (!EnterTask(ConfigurationTasksType.GetFirmware, "Не удалось получить файл!", "Файл получен!", 30000))
+                        if (!EnterTask(ConfigurationTasksType.SendCommand, "Не удалось получить файл!", "Файл получен!", 30000))
                         {
                             response.IsOk = false;
                             isAborted = true;
@@ -536,7 +537,7 @@ namespace ScoutConfig.StandManagerPanel
             _lastTasks.Clear();
             _configTransport.SendCommand(TerminalId, (ushort) pack.Type, pack.GetDataBytes().ToArray());
 
-            return EnterTask(ConfigurationTasksType.GetFirmware, "Не удалось откалибровать параметр", "Калибровка параметра");
+            return EnterTask(ConfigurationTasksType.SendCommand, "Не удалось откалибровать параметр", "Калибровка параметра");
         }
 
         /// <summary>
@@ -644,8 +645,8 @@ namespace ScoutConfig.StandManagerPanel
             // both journals.
             string pass = (string) result["input"] ?? "";
 
-            var witemType = (byte) JournalType.TransactionsJournal;
-            var evitemType = (byte) JournalType.EventsJournal;
+            var witemType = (byte) MemoryClearPack.MemoryClearType.ClearMeasureLog;
+            var evitemType = (byte) MemoryClearPack.MemoryClearType.ClearEventLog;
 
             var resultTrans = LuaClearMemory(witemType, pass);
             var resultEvents = LuaClearMemory(evitemType, pass);
@@ -698,7 +699,7 @@ namespace ScoutConfig.StandManagerPanel
 
             _configTransport.SendCommand(TerminalId, (ushort) pack.Type, data);
 
-            EnterTask(ConfigurationTasksType.GetFirmware, "Не удалось отправить команду", "Команда успешно отправлена");
+            EnterTask(ConfigurationTasksType.SendCommand, "Не удалось отправить команду", "Команда успешно отправлена");
 
             CancellationTokenSource countingCancellationTokenSource = new CancellationTokenSource();
             // The first wait lasts timeout / 3 seconds using integer division. For example, 60
@@ -883,6 +884,19 @@ namespace ScoutConfig.StandManagerPanel
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// Waits one 100 ms poll step and returns every received pack of the given type with
+        /// LocalSender below 9, oldest first, as a new list. The same packs come back on every
+        /// call, so the caller has to filter, for example by Guid, and loops on its own timer.
+        /// </summary>
+        private IEnumerable<TPackType> AwaitPackList<TPackType>() where TPackType : BasePack
+        {
+            System.Threading.Thread.Sleep(100);
+
+            List<BasePack> localList = new List<BasePack>(this._allDataPacks);
+            return localList.OfType<TPackType>().Where(pack => pack.LocalSender < 9).ToList();
         }
 
         private void DispatcherInvoke(Action action)

@@ -38,7 +38,7 @@ namespace ScoutConfig.StandManagerPanel
             // Подписка на событие приема данных с последовательного порта
             this.portServer.OnGetEventsQuene += new Transport.Transport.GetEventsQueueDelegate(GetEventsQuene);
             // Errors from portServer and errors caught in this class both leave through OnError.
-            this.portServer.OnError += new Scout.MT600.Common.ErrorLog.ErrorDelegate(OnGetError);
+            this.portServer.OnError += new Transport.Informator.ErrorDelegate(OnGetError);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace ScoutConfig.StandManagerPanel
                     // Removal works with new delegate instances because delegates compare by
                     // target and method, so these match the subscriptions made in the constructor.
                     portServer.OnGetEventsQuene -= new Transport.Transport.GetEventsQueueDelegate(GetEventsQuene);
-                    portServer.OnError -= new Scout.MT600.Common.ErrorLog.ErrorDelegate(OnGetError);
+                    portServer.OnError -= new Transport.Informator.ErrorDelegate(OnGetError);
 
                     // From here on, the wrapped calls report a null reference through OnError and
                     // return false. SubscribeTerminalToDataEvents, UnsubscribeTerminalToDataEvents
@@ -115,7 +115,7 @@ namespace ScoutConfig.StandManagerPanel
         {
             // This runs synchronously on the caller's thread, unlike the reset, work mode,
             // password, ID, log, debug and command requests.
-            return SendConfiguration(ConfigurationTasksType.Update, terminalId, data);
+            return SendConfiguration(ConfigurationTasksType.UpdateFirmWare, terminalId, data);
         }
         /// <summary>
         /// Отправляет конфигурацию сетевой и проводной частей
@@ -124,7 +124,7 @@ namespace ScoutConfig.StandManagerPanel
         /// <param name="data">конфигурацию сетевой и проводной частей</param>
         public bool SendWireConfig(UniqueTerminalId terminalId, byte[] data)
         {
-            return SendConfiguration(ConfigurationTasksType.Update, terminalId, data);
+            return SendConfiguration(ConfigurationTasksType.UpdateWireConfig, terminalId, data);
         }
         /// <summary>
         /// Отправляет основную конфигурацию прибору
@@ -133,7 +133,7 @@ namespace ScoutConfig.StandManagerPanel
         /// <param name="data">конфигурацию</param>
         public bool SendMainConfig(UniqueTerminalId terminalId, byte[] data)
         {
-            return SendConfiguration(ConfigurationTasksType.SetResources, terminalId, data);
+            return SendConfiguration(ConfigurationTasksType.UpdateMainConfig, terminalId, data);
         }
 
         /// <summary>
@@ -431,7 +431,7 @@ namespace ScoutConfig.StandManagerPanel
             // There is no return value to report, so a failure is visible only through OnError.
             try
             {
-                portServer.GetValidTerminals(null);
+                portServer.GetValidTerminals();
             }
             catch (Exception ex)
             {

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.Text;
 
 namespace Scout.Common.Libraries.Converting.HexStrings
@@ -21,6 +23,25 @@ namespace Scout.Common.Libraries.Converting.HexStrings
         public static string ToHexString(this byte value)
         {
             return value.ToString("X2");
+        }
+
+        /// <summary>
+        /// The reverse of ToHexString: two hex digits a byte, no separator, either case, so "0AFF"
+        /// gives { 0x0A, 0xFF }. Null or empty gives an empty array; an odd number of digits or a
+        /// character that is no hex digit throws FormatException.
+        /// </summary>
+        public static byte[] FromHexString(string hex)
+        {
+            if (string.IsNullOrEmpty(hex))
+                return new byte[0];
+
+            if (hex.Length % 2 != 0)
+                throw new FormatException("A hex string needs two digits for each byte.");
+
+            var result = new byte[hex.Length / 2];
+            for (int i = 0; i < result.Length; i++)
+                result[i] = byte.Parse(hex.Substring(i * 2, 2), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture);
+            return result;
         }
 
         /// <summary>

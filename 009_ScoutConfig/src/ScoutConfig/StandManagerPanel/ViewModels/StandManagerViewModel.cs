@@ -102,6 +102,12 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
 
         public bool LuaIsAvalible { get; set; }
 
+        /// <summary>
+        /// The dispatcher of the thread that built the view model (the UI thread, where the view
+        /// creates it); the log and the adapter hand their work to it.
+        /// </summary>
+        public Dispatcher Dispatcher { get; } = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+
         public ObservableCollection<ScriptFile> ScriptFiles
         {
             get { return _scriptFiles; }
@@ -229,7 +235,7 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
         }
 
         /// <summary>
-        /// Converts the GDI+ color to a WPF color. Every line is logged as Info, whatever its
+        /// Converts the GDI+ color to a WPF color. Every line is logged as Default, whatever its
         /// color.
         /// </summary>
         private void LuaAdapterOnPrintLog(System.Drawing.Color color, string text)
@@ -238,7 +244,7 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
                 new Action(() =>
                     {
                         this._logItemsSource.Add(
-                            new DataLogItem(text, LogTypes.Info, System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B)));
+                            new DataLogItem(text, LogTypes.Default, System.Windows.Media.Color.FromArgb(color.A, color.R, color.G, color.B)));
                     }),
                 DispatcherPriority.Normal);
         }

@@ -638,6 +638,49 @@ namespace Scout.MT600.Packs.Enums
         MultiPack = MLT,
         // A file request of the firmware, and a placeholder pack that is no answer to anything.
         GetFirmWareFile = 0x7FCE,
-        StubPack = 0x7FCD
+        StubPack = 0x7FCD,
+
+        // Command packs of the stand manager (wireless sensors, Bluetooth devices, camera files)
+        // whose classes stand in Scout/MT600/Packs.
+        /// <summary>
+        /// Starts a scan for wireless sensors (and for Bluetooth devices). The number is chosen
+        /// here because the tree gives none: the next free command code after StubPack.
+        /// </summary>
+        ScanWireless = 0x7FCC,
+        /// <summary>
+        /// Requests the list of wireless sensors found by the scan (GetWirelessPack). The number is
+        /// chosen here because the tree gives none.
+        /// </summary>
+        GetWireless = 0x7FCB,
+        /// <summary>
+        /// Binds a wireless sensor to a port (BindWirelessPack). The number is chosen here because
+        /// the tree gives none.
+        /// </summary>
+        BindWirelessSensor = 0x7FCA,
+        /// <summary>
+        /// Requests the list of Bluetooth devices found by the scan (ScanDataPack). The number is
+        /// chosen here because the tree gives none.
+        /// </summary>
+        GetBluetoothScan = 0x7FC9,
+        /// <summary>
+        /// Binds a Bluetooth device to a port and sensor (BindBluetoothDevicePack). The number is
+        /// chosen here because the tree gives none.
+        /// </summary>
+        BindBluetoothDevice = 0x7FC8,
+        /// <summary>
+        /// Requests the list of camera files (FileListRequestPack). The number is chosen here
+        /// because the tree gives none.
+        /// </summary>
+        FileListRequestPack = 0x7FC7,
+        /// <summary>
+        /// Requests a camera file by its name; the file comes back in parts (FileByNamePack). The
+        /// number is chosen here because the tree gives none.
+        /// </summary>
+        FileByNameRequestPack = 0x7FC6,
+        /// <summary>
+        /// Asks for a screenshot of a camera at a given time (SсreenshotPack). The number is chosen
+        /// here because the tree gives none.
+        /// </summary>
+        CreateScreenshot = 0x7FC5
     }
 }
