@@ -37,28 +37,6 @@ namespace Telerik.Windows.Controls
         public int Position { get; set; }
     }
 
-    public static partial class ChildrenOfTypeExtensions
-    {
-        public static System.Collections.Generic.IEnumerable<T> ChildrenOfType<T>(this DependencyObject element)
-        {
-            foreach (var child in LogicalTreeHelper.GetChildren(element))
-            {
-                if (child is T)
-                {
-                    yield return (T)child;
-                }
-                var dependencyChild = child as DependencyObject;
-                if (dependencyChild != null)
-                {
-                    foreach (var descendant in ChildrenOfType<T>(dependencyChild))
-                    {
-                        yield return descendant;
-                    }
-                }
-            }
-        }
-    }
-
     public partial class Theme
     {
     }
