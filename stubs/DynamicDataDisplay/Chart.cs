@@ -121,7 +121,16 @@ namespace Microsoft.Research.DynamicDataDisplay.PointMarkers
         public Brush Fill { get; set; }
     }
 
-    public class CircleElementPointMarker : ElementPointMarker
+    /// <summary>
+    /// A marker drawn as a shape; its tooltip text comes from the data source's mapping.
+    /// </summary>
+    public abstract class ShapeElementPointMarker : ElementPointMarker
+    {
+        public static readonly DependencyProperty ToolTipTextProperty =
+            DependencyProperty.RegisterAttached("ToolTipText", typeof(string), typeof(ShapeElementPointMarker));
+    }
+
+    public class CircleElementPointMarker : ShapeElementPointMarker
     {
     }
 

@@ -20,7 +20,13 @@ namespace Microsoft.Research.DynamicDataDisplay.DataSources
         public ObservableDataSource()
         {
             Collection = new ObservableCollection<T>();
+            Collection.CollectionChanged += (sender, e) => DataChanged?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// Raised when the collection changes.
+        /// </summary>
+        public event EventHandler DataChanged;
 
         public ObservableCollection<T> Collection { get; private set; }
     }
@@ -32,6 +38,7 @@ namespace Microsoft.Research.DynamicDataDisplay.DataSources
     {
         private readonly IEnumerable<T> _data;
         private Func<T, Point> _mapping;
+        private readonly Dictionary<DependencyProperty, Func<T, object>> _propertyMappings = new Dictionary<DependencyProperty, Func<T, object>>();
 
         public EnumerableDataSource(IEnumerable<T> data)
         {
@@ -41,6 +48,24 @@ namespace Microsoft.Research.DynamicDataDisplay.DataSources
         public void SetXYMapping(Func<T, Point> mapping)
         {
             _mapping = mapping;
+        }
+
+        /// <summary>
+        /// A value that each item gives a property of its marker (a tooltip text, for example).
+        /// </summary>
+        public void AddMapping(DependencyProperty property, Func<T, object> mapping)
+        {
+            _propertyMappings[property] = mapping;
+        }
+
+        /// <summary>
+        /// Raised by RaiseDataChanged when the items have changed.
+        /// </summary>
+        public event EventHandler DataChanged;
+
+        public void RaiseDataChanged()
+        {
+            DataChanged?.Invoke(this, EventArgs.Empty);
         }
 
         public IEnumerable<Point> GetPoints()

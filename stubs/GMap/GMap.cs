@@ -102,5 +102,9 @@ namespace GMap.NET.WindowsPresentation
         public bool ShowCenter { get; set; }
         public MouseButton DragButton { get; set; }
         public string CacheLocation { get; set; }
+
+        public void ReloadMap()
+        {
+        }
     }
 }

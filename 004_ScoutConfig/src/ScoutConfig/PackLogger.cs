@@ -99,8 +99,13 @@ namespace ScoutConfig
         public void Logger_OnDeviceDisconnect(UniqueTerminalId terminalId)
         {
             // A disconnect is recorded as a SetWorkMode pack with mode Fault, so a replay of the
-            // file sees where the link dropped.
+            // file sees where the link dropped. Fault is a mode of another version of the
+            // protocol; here the mark is mode Off.
+#if OTHER_VERSION
             setWorkMode(WorkModes.Fault);
+#else
+            setWorkMode(WorkModes.Off);
+#endif
         }
 
         public void Logger_OnAddedDataPacks(UniqueTerminalId terminalId, List<BasePack> dataPacks)
@@ -118,8 +123,8 @@ namespace ScoutConfig
             if (terminalId.SerialId == SerialId)
             {
                 // A pack without transport info cannot serialize itself and is wrapped with
-                // primary-mode server transport info; other packs keep their own.
-                var buffer = dataPack.TransportInfo == null ? PackTransport.PackToByteArray(dataPack, new ServerPackTransportInfo(ExchangeModes.Primary, "")) : dataPack.ToByteArray();
+                // unencrypted server transport info; other packs keep their own.
+                var buffer = dataPack.TransportInfo == null ? PackTransport.PackToByteArray(dataPack, new ServerPackTransportInfo(ExchangeModes.NotEncrypted, "")) : dataPack.ToByteArray();
                 _pSerTest.Write(buffer);
             }
         }
@@ -131,7 +136,7 @@ namespace ScoutConfig
             if (configurationSetWorkModePack == null) return;
 
             configurationSetWorkModePack.WorkMode = mode;
-            configurationSetWorkModePack.TransportInfo = new ServerPackTransportInfo(ExchangeModes.Primary, "");
+            configurationSetWorkModePack.TransportInfo = new ServerPackTransportInfo(ExchangeModes.NotEncrypted, "");
             _pSerTest.Write(configurationSetWorkModePack.ToByteArray());
         }
 

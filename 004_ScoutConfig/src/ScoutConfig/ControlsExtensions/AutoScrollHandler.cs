@@ -6,6 +6,7 @@ using System.Collections.Specialized;
 using System.Windows.Controls;
 using ScoutConfig.SharedClasses;
 using System.Collections.Generic;
+using ErrorLogClass = Scout.MT600.Common.ErrorLog.ErrorLogClass;
 
 namespace ScoutConfig.ControlsExtensions
 {

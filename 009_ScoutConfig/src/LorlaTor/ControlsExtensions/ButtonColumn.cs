@@ -17,7 +17,7 @@ namespace ScoutConfig.ControlsExtensions
 
             OwnButton ce = new OwnButton
             {
-                Content = Resources.ButtonColumn_Fill
+                Content = Main.Properties.Resources.ButtonColumn_Fill
             };
 
             ce.SetBinding(this.BindingTarget, this.CreateValueBinding());

@@ -170,13 +170,13 @@ namespace ScoutConfig.ControlsExtensions
                     case VirtualWorkMode.Work:
                     case VirtualWorkMode.Slave:
                         tag = (byte)4/*0x04*/;
-                        toolTip = Resources.MyTerminalPanel_SetWorkModeCalibration;
+                        toolTip = Main.Properties.Resources.MyTerminalPanel_SetWorkModeCalibration;
                         imageUri = SharedStaticClass.GetImagePathByWorkMode(VirtualWorkMode.Calibration);
                         break;
                     case VirtualWorkMode.Command:
                     case VirtualWorkMode.Calibration:
                         tag = (byte)2/*0x02*/;
-                        toolTip = Resources.MyTerminalPanel_SetWorkModeWork;
+                        toolTip = Main.Properties.Resources.MyTerminalPanel_SetWorkModeWork;
                         imageUri = SharedStaticClass.GetImagePathByWorkMode(VirtualWorkMode.Work);
                         break;
                 }

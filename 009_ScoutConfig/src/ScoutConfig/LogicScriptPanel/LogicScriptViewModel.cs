@@ -31,6 +31,12 @@ namespace ScoutConfig.LogicScriptPanel
         /// </summary>
         private readonly byte _scriptVersion = 1;
 
+        /// <summary>
+        /// The dispatcher of the thread that made this view model (the UI thread), as a
+        /// DependencyObject has it; work from other threads reaches the view through it.
+        /// </summary>
+        private System.Windows.Threading.Dispatcher Dispatcher { get; } = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+
         public LogicScriptViewModel()
         {
             _luaAdapter = LuaAdapter.Instance;
@@ -204,11 +210,19 @@ namespace ScoutConfig.LogicScriptPanel
                 // transfer result.
                 WorkModes workmode = (WorkModes) _luaAdapter.LuaGetWorkMode();
                 // The transfer runs in Debug or Logic mode. Any other mode is switched to Debug
-                // first.
+                // first. Debug and Logic are modes of another version of the protocol; here a
+                // file is written in the command mode, PackTransportMode.
+#if OTHER_VERSION
                 if (workmode != WorkModes.Debug && workmode != WorkModes.Logic)
                 {
                     _luaAdapter.LuaSetWorkMode((int) WorkModes.Debug);
                 }
+#else
+                if (workmode != WorkModes.PackTransportMode)
+                {
+                    _luaAdapter.LuaSetWorkMode((int) WorkModes.PackTransportMode);
+                }
+#endif
                 // File number 13 is the same one ReadFromDeviceExecute requests.
                 var res = _luaAdapter.LuaTransferFileData(data, 13/* 0x0D */);
                 _luaAdapter.LuaSetWorkMode((int)workmode);

@@ -61,5 +61,16 @@ namespace Scout.Common.Libraries.Converting.HexStrings
             }
             return sb.ToString();
         }
+
+        /// <summary>
+        /// The same bytes in reverse order, as a driver token is shown: "0AFF" gives
+        /// { 0xFF, 0x0A }.
+        /// </summary>
+        public static byte[] FromInvertHexString(string hex)
+        {
+            byte[] data = FromHexString(hex);
+            Array.Reverse(data);
+            return data;
+        }
     }
 }

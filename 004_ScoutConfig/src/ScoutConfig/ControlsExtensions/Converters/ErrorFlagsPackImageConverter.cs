@@ -33,6 +33,9 @@ namespace ScoutConfig.ControlsExtensions.Converters
             {
                 // Each known flag shows its normal icon when present in the list and a disabled
                 // icon when absent.
+                // ERR_OK, PARSE_ERR, EVENT_ERR, KSG_ERR and MEMORY_ERR are error flags of another
+                // version of the protocol; here only the two memory errors have an icon.
+#if OTHER_VERSION
                 case ErrorFlagsPack.ErrorType.ERR_OK:
                     imagePath = _errorTypes.Contains(errorType) ? "/ScoutConfig;component/Images/Icons/OKError.png" : "/ScoutConfig;component/Images/Icons/OKErrorDisabled.png";
                     break;
@@ -48,6 +51,12 @@ namespace ScoutConfig.ControlsExtensions.Converters
                 case ErrorFlagsPack.ErrorType.MEMORY_ERR:
                     imagePath = _errorTypes.Contains(errorType) ? "/ScoutConfig;component/Images/Icons/MEMORY_ERR.png" : "/ScoutConfig;component/Images/Icons/MEMORY_ERR_DISABLED.png";
                     break;
+#else
+                case ErrorFlagsPack.ErrorType.MainMemoryError:
+                case ErrorFlagsPack.ErrorType.ReservMemoryError:
+                    imagePath = _errorTypes.Contains(errorType) ? "/ScoutConfig;component/Images/Icons/MEMORY_ERR.png" : "/ScoutConfig;component/Images/Icons/MEMORY_ERR_DISABLED.png";
+                    break;
+#endif
                 default:
                     break;
             }

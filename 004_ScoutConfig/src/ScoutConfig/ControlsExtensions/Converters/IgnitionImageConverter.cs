@@ -13,11 +13,15 @@ namespace ScoutConfig.ControlsExtensions.Converters {
 			var converter = value as StateBytePack;
 			if (converter != null) {
 				// The raw state byte is cast straight to IgnitionStates. Only Wait gets its own
-				// icon.
+				// icon. Wait is a state of another version of the protocol; here On gets that icon.
 				var val = converter.State;
 				Uri resourceUri = new Uri("/ScoutConfig;component/Resources/small/AC0_small.png", UriKind.Relative);
 				switch ((IgnitionPack.IgnitionStates)val) {
+#if OTHER_VERSION
 					case IgnitionPack.IgnitionStates.Wait:
+#else
+					case IgnitionPack.IgnitionStates.On:
+#endif
 						resourceUri = new Uri("/ScoutConfig;component/Resources/small/ACP_small.png", UriKind.Relative);
 						break;
 					// Every other state, including values with no named member, shows the off

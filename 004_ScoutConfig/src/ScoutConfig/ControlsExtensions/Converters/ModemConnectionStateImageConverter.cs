@@ -14,12 +14,12 @@ namespace ScoutConfig.ControlsExtensions.Converters {
 			// other converters, which return null.
 			var val = (ModemStatePack.ServerConnectState)value;
 			Uri resourceUri = new Uri("/ScoutConfig;component/Resources/small/Siteover_small.png", UriKind.Relative);
-			// States not listed keep the over icon set above, the same as UnconnectedNoseek.
+			// States not listed keep the over icon set above, the same as NoConnect.
 			switch (val) {
-				case ModemStatePack.ServerConnectState.UnconnectedNoseek:
+				case ModemStatePack.ServerConnectState.NoConnect:
 					resourceUri = new Uri("/ScoutConfig;component/Resources/small/Siteover_small.png", UriKind.Relative);
 					break;
-				case ModemStatePack.ServerConnectState.Seek:
+				case ModemStatePack.ServerConnectState.Connecting:
 					resourceUri = new Uri("/ScoutConfig;component/Resources/small/Siteems_small.png", UriKind.Relative);
 					break;
 				case ModemStatePack.ServerConnectState.Connected:

@@ -24,17 +24,23 @@ namespace ScoutConfig.ControlsExtensions.Converters
             // a default icon.
             ModemStatePack.NetworkRegistrationState networkRegistrationState = (ModemStatePack.NetworkRegistrationState)value;
             // Any state not listed below keeps this initial icon, the same one used for
-            // NOT_REGISTERED, so an unknown state looks unregistered.
+            // NoRegistration, so an unknown state looks unregistered.
             Uri uri = new Uri(jwdeUOMX0Jl2rl7tdh1.i9WckMM7FJWX767u1ZW.pUAoq95LOX(3940));
             switch (networkRegistrationState)
             {
-                case ModemStatePack.NetworkRegistrationState.NOT_REGISTERED:
+                case ModemStatePack.NetworkRegistrationState.NoRegistration:
                     uri = new Uri(jwdeUOMX0Jl2rl7tdh1.i9WckMM7FJWX767u1ZW.pUAoq95LOX(3940));
                     break;
+                // SEARCHING is a state of another version of the protocol; here a modem in
+                // roaming is registered too and shows the registered icon.
+#if OTHER_VERSION
                 case ModemStatePack.NetworkRegistrationState.SEARCHING:
                     uri = new Uri(jwdeUOMX0Jl2rl7tdh1.i9WckMM7FJWX767u1ZW.pUAoq95LOX(4080));
                     break;
-                case ModemStatePack.NetworkRegistrationState.REGISTERED:
+#else
+                case ModemStatePack.NetworkRegistrationState.Rouming:
+#endif
+                case ModemStatePack.NetworkRegistrationState.HomeNetwork:
                     uri = new Uri(jwdeUOMX0Jl2rl7tdh1.i9WckMM7FJWX767u1ZW.pUAoq95LOX(4218));
                     break;
             }

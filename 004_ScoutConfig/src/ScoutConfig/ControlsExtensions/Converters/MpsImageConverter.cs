@@ -11,7 +11,7 @@ namespace ScoutConfig.ControlsExtensions.Converters
     public class MpsImageConverter : IValueConverter
     {
         /// <summary>
-        /// Shows zp_1 only for On. Off and every other state show zp_0. Values that are not a
+        /// Shows zp_1 only for Park. NotParck and every other state show zp_0. Values that are not a
         /// StateBytePack give null.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
@@ -24,10 +24,10 @@ namespace ScoutConfig.ControlsExtensions.Converters
 
             switch ((MechanizmParkState.ParkStates)val)
 	            {
-                    case MechanizmParkState.ParkStates.Off:
+                    case MechanizmParkState.ParkStates.NotParck:
                         uri = new Uri("Resources/zp_0.png");
                     break;
-                    case MechanizmParkState.ParkStates.On:
+                    case MechanizmParkState.ParkStates.Park:
                         uri = new Uri("Resources/zp_1.png");
                     break;
 	            }

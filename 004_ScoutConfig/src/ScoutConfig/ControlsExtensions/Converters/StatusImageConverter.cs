@@ -34,6 +34,8 @@ namespace ScoutConfig.ControlsExtensions.Converters
         /// <summary>
         /// Returns an image even though the declared target is String. States outside the four
         /// listed get the gray icon. Values that are not an EventErrorState give null.
+        /// Critical, Warning and Fixed are states of another version of the event log; here only
+        /// Error has its own icon.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -41,14 +43,18 @@ namespace ScoutConfig.ControlsExtensions.Converters
             {
                 switch ((Scout.MT600.EventLog.EventErrorState)value)
                 {
+#if OTHER_VERSION
                     case Scout.MT600.EventLog.EventErrorState.Critical:
                         return new BitmapImage(new Uri("Resources/ico/red.png"));
+#endif
                     case Scout.MT600.EventLog.EventErrorState.Error:
                         return new BitmapImage(new Uri("Resources/ico/orange.png"));
+#if OTHER_VERSION
                     case Scout.MT600.EventLog.EventErrorState.Warning:
                         return new BitmapImage(new Uri("Resources/ico/yellow.png"));
                     case Scout.MT600.EventLog.EventErrorState.Fixed:
                         return new BitmapImage(new Uri("Resources/ico/checked.png"));
+#endif
                     default:
                         return new BitmapImage(new Uri("Resources/ico/gray.png"));
                 }

@@ -19,6 +19,13 @@ namespace ScoutConfig.ControlsExtensions.Views
     public partial class LargePortView : UserControl, IDisposable, INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Protocol of the port last shown large. Static, so all views share it; PortItemViewModel
+        /// sets it and the stand manager reads it.
+        /// </summary>
+        public static Protocols CurrentProtocol { get; set; }
+
         protected void OnPropertyChanged(string propertyName)
         {
             var handler = PropertyChanged;
@@ -380,8 +387,8 @@ namespace ScoutConfig.ControlsExtensions.Views
             if (Wire.Sensors.Count == 1 && Wire.ProtocolCapability.MaxSensorCount!=0)
             {
                 MessageBox.Show(
-                    Properties.Resources.LargePortView_BtnDeleteSensorClick_CantDeleteSensor,
-                    Properties.Resources.LargePortView_BtnDeleteSensorClick_DeleteSensor, MessageBoxButton.OK,
+                    Main.Properties.Resources.LargePortView_BtnDeleteSensorClick_CantDeleteSensor,
+                    Main.Properties.Resources.LargePortView_BtnDeleteSensorClick_DeleteSensor, MessageBoxButton.OK,
                     MessageBoxImage.Warning);
                 return;
             }

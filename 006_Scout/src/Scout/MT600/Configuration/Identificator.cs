@@ -20,6 +20,11 @@ namespace Scout.MT600.Configuration
             Output3 = 4,
             Output4 = 5,
             Attachments = 6,
+            /// <summary>
+            /// A master card. The number is chosen here because the tree gives none: the next free
+            /// bit of the permissions byte.
+            /// </summary>
+            MasterCard = 7,
 
         }
 

@@ -30,8 +30,13 @@ namespace ScoutConfig.ControlsExtensions.Converters
                         {
                             // This mapping is repeated in the Sensor branch below, so change both
                             // switches together. D_OUT, DriveStyle and SAE_J1939 share one view.
+                            // The data types of these cases but TextMessage belong to another
+                            // version of the protocol; here the data types of the same kinds
+                            // (discrete, park, voltage, frequency, SMS, discrete output,
+                            // retransmitted data) choose the views.
                             switch (wObj.ProtocolCapability.DefaultDataType.DataType)
                             {
+#if OTHER_VERSION
                                 case DataType.DST:
                                     // FindResource throws when the key cannot be found from the
                                     // container. Every key used here must therefore be defined in
@@ -49,10 +54,27 @@ namespace ScoutConfig.ControlsExtensions.Converters
 
                                 case DataType.Modem_SMS:
                                     return element.FindResource("SmsView") as DataTemplate;
+#else
+                                case DataType.DiscreteState:
+                                    return element.FindResource("DstView") as DataTemplate;
+
+                                case DataType.MechanismPositionState:
+                                    return element.FindResource("MpsView") as DataTemplate;
+
+                                case DataType.Voltage:
+                                    return element.FindResource("AnalogView") as DataTemplate;
+
+                                case DataType.Frequency:
+                                    return element.FindResource("FrqView") as DataTemplate;
+
+                                case DataType.Sms:
+                                    return element.FindResource("SmsView") as DataTemplate;
+#endif
 
                                 case DataType.TextMessage:
                                     return element.FindResource("TextMessageView") as DataTemplate;
 
+#if OTHER_VERSION
                                 case DataType.D_OUT:
                                 case DataType.DriveStyle:
                                 case DataType.SAE_J1939:
@@ -60,6 +82,13 @@ namespace ScoutConfig.ControlsExtensions.Converters
 
                                 case DataType.ID20:
                                     return element.FindResource("RDataView") as DataTemplate;
+#else
+                                case DataType.DiscreteOutputState:
+                                    return element.FindResource("DriveStyleView") as DataTemplate;
+
+                                case DataType.RetransmitData:
+                                    return element.FindResource("RDataView") as DataTemplate;
+#endif
                             }
                         }
                     }
@@ -75,8 +104,11 @@ namespace ScoutConfig.ControlsExtensions.Converters
                         // Only a sensor whose current capability is an output gets a typed editor.
                         if (sObj.CurrentCapability != null && sObj.CurrentCapability.IsOutput)
                         {
+                            // As above, the data types of another version of the protocol stay
+                            // under OTHER_VERSION.
                             switch (sObj.CurrentCapability.DataType.DataType)
                             {
+#if OTHER_VERSION
                                 case DataType.DST:
                                     return element.FindResource("DstView") as DataTemplate;
 
@@ -91,10 +123,27 @@ namespace ScoutConfig.ControlsExtensions.Converters
 
                                 case DataType.Modem_SMS:
                                     return element.FindResource("SmsView") as DataTemplate;
+#else
+                                case DataType.DiscreteState:
+                                    return element.FindResource("DstView") as DataTemplate;
+
+                                case DataType.MechanismPositionState:
+                                    return element.FindResource("MpsView") as DataTemplate;
+
+                                case DataType.Voltage:
+                                    return element.FindResource("AnalogView") as DataTemplate;
+
+                                case DataType.Frequency:
+                                    return element.FindResource("FrqView") as DataTemplate;
+
+                                case DataType.Sms:
+                                    return element.FindResource("SmsView") as DataTemplate;
+#endif
 
                                 case DataType.TextMessage:
                                     return element.FindResource("TextMessageView") as DataTemplate;
 
+#if OTHER_VERSION
                                 case DataType.D_OUT:
                                 case DataType.DriveStyle:
                                 case DataType.SAE_J1939:
@@ -102,6 +151,13 @@ namespace ScoutConfig.ControlsExtensions.Converters
 
                                 case DataType.ID20:
                                     return element.FindResource("RDataView") as DataTemplate;
+#else
+                                case DataType.DiscreteOutputState:
+                                    return element.FindResource("DriveStyleView") as DataTemplate;
+
+                                case DataType.RetransmitData:
+                                    return element.FindResource("RDataView") as DataTemplate;
+#endif
                             }
                         }
 

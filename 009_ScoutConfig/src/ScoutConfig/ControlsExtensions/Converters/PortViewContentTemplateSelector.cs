@@ -53,8 +53,13 @@ namespace ScoutConfig.ControlsExtensions.Converters
                         // This mapping differs from the one for SensorAndItsWire. Here ErrorState
                         // maps to SFlagsPortView, and StateFlags has no case and falls to
                         // PortView.
+                        // The data types of these cases but ErrorState and Status belong to
+                        // another version of the protocol; here the data types of the same kinds
+                        // (identifier, moving state, navigation, open case, ignition, gap weight,
+                        // acceleration, park state, tachograph state) choose the views.
                         switch (wObj.Sensors[0].DataType)
                         {
+#if OTHER_VERSION
                             case DataType.ID20:
                             case DataType.ID30:
                             case DataType.ID40:
@@ -82,6 +87,31 @@ namespace ScoutConfig.ControlsExtensions.Converters
 
                             case DataType.MPSSignal:
                                 return element.FindResource("MpsPortView") as DataTemplate;
+#else
+                            case DataType.IdData:
+                                return element.FindResource("IdDataPortView") as DataTemplate;
+
+                            case DataType.MovingState:
+                                return element.FindResource("MvsPortView") as DataTemplate;
+
+                            case DataType.Navigation:
+                                return element.FindResource("NvdPortView") as DataTemplate;
+
+                            case DataType.OpenCase:
+                                return element.FindResource("OscPortView") as DataTemplate;
+
+                            case DataType.Ignition:
+                                return element.FindResource("IgnitionPortView") as DataTemplate;
+
+                            case DataType.GapWeight:
+                                return element.FindResource("GapWeightPortView") as DataTemplate;
+
+                            case DataType.Acceleration:
+                                return element.FindResource("AccelPortView") as DataTemplate;
+
+                            case DataType.MechanismPositionState:
+                                return element.FindResource("MpsPortView") as DataTemplate;
+#endif
 
                             case DataType.ErrorState:
                                 return element.FindResource("SFlagsPortView") as DataTemplate;
@@ -89,7 +119,11 @@ namespace ScoutConfig.ControlsExtensions.Converters
                             case DataType.Status:
                                 return element.FindResource("StatusPortView") as DataTemplate;
 
+#if OTHER_VERSION
                             case DataType.TahoStateErrors:
+#else
+                            case DataType.TahoState:
+#endif
                                 return element.FindResource("TahoStatePortView") as DataTemplate;
 
                             default:
@@ -120,8 +154,11 @@ namespace ScoutConfig.ControlsExtensions.Converters
                         return element.FindResource("PortView") as DataTemplate;
                     else
                     {
+                        // As above, the data types of another version of the protocol stay
+                        // under OTHER_VERSION.
                         switch (sAiw.Sensor.DataType)
                         {
+#if OTHER_VERSION
                             case DataType.ID20:
                             case DataType.ID30:
                             case DataType.ID40:
@@ -149,6 +186,31 @@ namespace ScoutConfig.ControlsExtensions.Converters
 
                             case DataType.MPSSignal:
                                 return element.FindResource("MpsPortView") as DataTemplate;
+#else
+                            case DataType.IdData:
+                                return element.FindResource("IdDataPortView") as DataTemplate;
+
+                            case DataType.MovingState:
+                                return element.FindResource("MvsPortView") as DataTemplate;
+
+                            case DataType.Navigation:
+                                return element.FindResource("NvdPortView") as DataTemplate;
+
+                            case DataType.OpenCase:
+                                return element.FindResource("OscPortView") as DataTemplate;
+
+                            case DataType.Ignition:
+                                return element.FindResource("IgnitionPortView") as DataTemplate;
+
+                            case DataType.GapWeight:
+                                return element.FindResource("GapWeightPortView") as DataTemplate;
+
+                            case DataType.Acceleration:
+                                return element.FindResource("AccelPortView") as DataTemplate;
+
+                            case DataType.MechanismPositionState:
+                                return element.FindResource("MpsPortView") as DataTemplate;
+#endif
 
                             case DataType.StateFlags:
                                 return element.FindResource("StateFlagsPortView") as DataTemplate;
@@ -159,7 +221,11 @@ namespace ScoutConfig.ControlsExtensions.Converters
                             case DataType.Status:
                                 return element.FindResource("StatusPortView") as DataTemplate;
 
+#if OTHER_VERSION
                             case DataType.TahoStateErrors:
+#else
+                            case DataType.TahoState:
+#endif
                                 return element.FindResource("TahoStatePortView") as DataTemplate;
 
                             default:

@@ -48,10 +48,14 @@ namespace ScoutConfig.ControlsExtensions.Converters
                 {
                     return StringCTemplate;
                 }
+                // ByteArray is a parameter type of another version of the capabilities; no
+                // parameter here has it.
+#if OTHER_VERSION
                 else if (parameter.Type.Type == typeof(ByteArray))
                 {
                     return ByteArrayTemplate;
                 }
+#endif
                 else
                     if (parameter.Type.AllowableValues != null && parameter.Type.AllowableValues.Count > 0)
                     {

@@ -17,6 +17,9 @@ namespace ScoutConfig.ControlsExtensions.Converters
             {
                 var dataType = rtpack.Protocol;
 
+                // RS-485 is a protocol of another version; no protocol here has this layout, so
+                // every pack uses its own text.
+#if OTHER_VERSION
                 switch (dataType)
                 {
                     case Protocols._485:
@@ -33,6 +36,7 @@ namespace ScoutConfig.ControlsExtensions.Converters
                             Encoding.GetEncoding(1251).GetString(rtpack.Data),
                             rtpack.DateTimeFixed.ToLocalTime());
                 }
+#endif
 
                 // Protocols other than RS-485 use the pack's own text.
                 return rtpack.ToString();

@@ -24,10 +24,13 @@ namespace ScoutConfig.ControlsExtensions.Converters
             {
                 // The item is unboxed as DataType, so a non-null item of an unrelated type throws
                 // here.
+                // Most data types of these cases belong to another version of the protocol; they
+                // stay under OTHER_VERSION, and the data types here of the same kinds choose.
                 switch ((DataType)item)
                 {
                     // These numeric kinds all share the chart view. A new numeric DataType must be
                     // added to this list, or it falls through to ClearTemplate.
+#if OTHER_VERSION
                     case DataType.ArqueToSensor:
                     case DataType.CanSensor:
                     case DataType.RelateMMSensor:
@@ -111,27 +114,91 @@ namespace ScoutConfig.ControlsExtensions.Converters
                     case DataType.ShelterCondition2:
                     case DataType.ShelterCondition3:
                     case DataType.LiqoMaster:
+#else
+                    case DataType.Frequency:
+                    case DataType.Voltage:
+                    case DataType.Count:
+                    case DataType.PulseWithModulation:
+                    case DataType.FuelLevel:
+                    case DataType.FuelRate:
+                    case DataType.EngineSpeed:
+                    case DataType.Temperature:
+                    case DataType.Pressure:
+                    case DataType.EngineMoveTime:
+                    case DataType.EngineStopTime:
+                    case DataType.ParkTime:
+                    case DataType.TotalFuelRate:
+                    case DataType.TotalEngineTime:
+                    case DataType.AxelWeight:
+                    case DataType.TrailerWeight:
+                    case DataType.CargoWeight:
+                    case DataType.TotalRun:
+                    case DataType.VoltageEx:
+                    case DataType.FrequencyEx:
+                    case DataType.CountEx:
+                    case DataType.FuelRateEx:
+                    case DataType.Current:
+                    case DataType.VibrationLevel:
+                    case DataType.Density:
+                    case DataType.AccelToSide:
+                    case DataType.VLT_ACC:
+                    case DataType.VLT_SUP:
+                    case DataType.LevelGauge:
+                    case DataType.NavigationMileage:
+                    case DataType.VehicleSpeed:
+                    case DataType.AccelZ:
+                    case DataType.VibrationLevelEx:
+                    case DataType.HeadwayMeasurement:
+                    case DataType.OpeningAngle:
+                    case DataType.BattaryPercentage:
+                    case DataType.InductionValue:
+                    case DataType.CurExt:
+                    case DataType.CraneLoadRadius:
+                    case DataType.CraneBoomAngle:
+                    case DataType.TemperatureExt:
+                    case DataType.Hit:
+#endif
                         // FindResource throws if the key is not found in scope. The as-cast gives
                         // null if the resource under that key is not a DataTemplate.
                         template = element.FindResource("ChartViewTemplate") as DataTemplate;
                         break;
                     // Coordinates, course angle and passive mode info are all shown on the map.
+#if OTHER_VERSION
                     case DataType.Coodinates:
                     case DataType.Navigation83CourseAngle:
                     case DataType.NavigationPassiveModeInfo:
+#else
+                    case DataType.Navigation:
+#endif
                         template = element.FindResource("MapTemplate") as DataTemplate;
                         break;
+#if OTHER_VERSION
                     case DataType.Retransmit:
+#else
+                    case DataType.RetransmitData:
+#endif
                         template = element.FindResource("RetransmitTemplate") as DataTemplate;
                         break;
+#if OTHER_VERSION
                     case DataType.SMS:
+#else
+                    case DataType.Sms:
+#endif
                         template = element.FindResource("SmsTemplate") as DataTemplate;
                         break;
+#if OTHER_VERSION
                     case DataType.Errors:
+#else
+                    case DataType.ErrorState:
+#endif
                         template = element.FindResource("ErrorFlagsTemplate") as DataTemplate;
                         break;
                     // AllState shares StateFlagsTemplate with DutState below.
+#if OTHER_VERSION
                     case DataType.AllState:
+#else
+                    case DataType.StateFlags:
+#endif
                         template = element.FindResource("StateFlagsTemplate") as DataTemplate;
                         break;
                     case DataType.Status:
@@ -140,14 +207,22 @@ namespace ScoutConfig.ControlsExtensions.Converters
                     case DataType.TextMessage:
                         template = element.FindResource("TextMessageTemplate") as DataTemplate;
                         break;
+#if OTHER_VERSION
                     // Same template as AllState.
                     case DataType.DutState:
                         template = element.FindResource("StateFlagsTemplate") as DataTemplate;
                         break;
+#endif
                     // Protocol information, Debug and Tire share the identifier view.
+#if OTHER_VERSION
                     case DataType.ProtocolInformation:
                     case DataType.Debug:
                     case DataType.Tire:
+#else
+                    case DataType.IdData:
+                    case DataType.IdFueler:
+                    case DataType.IdAttachments:
+#endif
                         template = element.FindResource("IdTemplate") as DataTemplate;
                         break;
                     // Each remaining kind maps to its own dedicated resource key. The key names
@@ -161,10 +236,14 @@ namespace ScoutConfig.ControlsExtensions.Converters
                     case DataType.AccidentGost:
                         template = element.FindResource("AccidentGostTemplate") as DataTemplate;
                         break;
+#if OTHER_VERSION
                     case DataType.DutStateError:
                         template = element.FindResource("DutErrorStateTemplate") as DataTemplate;
                         break;
                     case DataType.SignalPower:
+#else
+                    case DataType.ModemState:
+#endif
                         template = element.FindResource("SignalPowerTemplate") as DataTemplate;
                         break;
                     // Unlisted kinds get ClearTemplate, so no view from an earlier item is left

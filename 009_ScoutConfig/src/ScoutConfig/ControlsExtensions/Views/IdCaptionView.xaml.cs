@@ -50,7 +50,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                 if (SensorValue.LastPack.Pack is SimpleIdDataPack)
                     System.Windows.Clipboard.SetText((SensorValue.LastPack.Pack as SimpleIdDataPack).Identificator);
                 if (SensorValue.LastPack.Pack is IdAttachmentsPack)
-                    System.Windows.Clipboard.SetText((SensorValue.LastPack.Pack as IdAttachmentsPack).Identificator);
+                    System.Windows.Clipboard.SetText((SensorValue.LastPack.Pack as IdAttachmentsPack).CreateIdString());
             }
         }
 

@@ -177,7 +177,7 @@ namespace ScoutConfig.ControlsExtensions.Views
             {
                 case "DstView_On":
                     // Создадим пакет
-                    var pack = PacksFactory.Instance.CreatePack(PackType.HandBrake) as StateBytePack;
+                    var pack = PacksFactory.Instance.CreatePack(PackType.DST) as StateBytePack;
 
                     // Проверим создался ли пакет
                     if (pack == null) return;
@@ -205,7 +205,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     break;
                 case "DstView_Off":
                     // Создадим пакет
-                    var pack1 = PacksFactory.Instance.CreatePack(PackType.HandBrake) as StateBytePack;
+                    var pack1 = PacksFactory.Instance.CreatePack(PackType.DST) as StateBytePack;
 
                     // Проверим создался ли пакет
                     if (pack1 == null) return;
@@ -231,7 +231,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                 case "Park_On":
 
                     // Создадим пакет
-                    var pack2 = PacksFactory.Instance.CreatePack(PackType.MechanizmParkState) as MechanizmParkState;
+                    var pack2 = PacksFactory.Instance.CreatePack(PackType.MPS) as MechanizmParkState;
 
                     // Проверим создался ли пакет
                     if (pack2 == null) return;
@@ -243,9 +243,9 @@ namespace ScoutConfig.ControlsExtensions.Views
                     pack2.NetPort = ((WireCapabilities)Wire).NetNumber;
                     pack2.NetNumber = Device.NetNumber;
                     pack2.SensorNumber = Sensor.Number;
-                    // This button always reports the In state. No other park state is produced
+                    // This button always reports the Park state. No other park state is produced
                     // from this view.
-                    pack2.ParkState = MechanizmParkState.ParkStates.In;
+                    pack2.ParkState = MechanizmParkState.ParkStates.Park;
 
                     // Создадим пакет
                     OnCreatePack(this, new CreatePackDataEventArgs
@@ -264,7 +264,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     if (UInt16.TryParse(Value, out v1))
                     {
                         // Создадим пакет
-                        var pack3 = PacksFactory.Instance.CreatePack(PackType.DigitalSignal) as StateUShortPack;
+                        var pack3 = PacksFactory.Instance.CreatePack(PackType.VLT) as StateUShortPack;
 
                         // Проверим создался ли пакет
                         if (pack3 == null) return;
@@ -300,7 +300,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     if (UInt16.TryParse(Value, out v2))
                     {
                         // Создадим пакет
-                        var pack4 = PacksFactory.Instance.CreatePack(PackType.FrqSignal) as StateUShortPack;
+                        var pack4 = PacksFactory.Instance.CreatePack(PackType.FRQ) as StateUShortPack;
 
                         // Проверим создался ли пакет
                         if (pack4 == null) return;
@@ -342,7 +342,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     // second. Both fields are cleared once the pack is raised.
                     sms.PhoneNumber = Value;
                     sms.Text = AddValue;
-                    sms.Status = SmsPack.SmsStatus.ForSending;
+                    sms.Status = SmsPack.SmsStatus.ReadyToSend;
                     sms.SendDate = DateTime.Now;
 
                     // Создадим пакет
@@ -385,7 +385,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     break;
                 case "SendRData":
                     // Создадим пакет
-                    var re = PacksFactory.Instance.CreatePack(PackType.Retransmit) as RetransmitPack;
+                    var re = PacksFactory.Instance.CreatePack(PackType.RData) as RetransmitPack;
 
                     // Проверим создался ли пакет
                     if (re == null) return;

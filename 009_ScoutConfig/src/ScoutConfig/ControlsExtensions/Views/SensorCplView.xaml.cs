@@ -365,7 +365,7 @@ namespace ScoutConfig.ControlsExtensions.Views
       {
         case LineGraphType.Filter:
           {
-            if (this.FilterDataType != null && this.FilterDataType.DataType == DataType.ThreeAxisAcceleration)
+            if (this.FilterDataType != null && this.FilterDataType.DataType == DataType.Acceleration)
             {
               //first dataset
               _filterSource = new EnumerableDataSource<DateTimePoint>(from dp in SensorValue.LastDataPacks.FilterPoints.Collection
@@ -412,7 +412,7 @@ namespace ScoutConfig.ControlsExtensions.Views
           {
             // Three-axis filter data hides the source line. This check runs only when source lines
             // are rebuilt, and a change of FilterDataType alone does not rebuild them.
-            if ((this.FilterDataType == null || (this.FilterDataType.DataType != DataType.ThreeAxisAcceleration)) && this.SourceDataType != null)
+            if ((this.FilterDataType == null || (this.FilterDataType.DataType != DataType.Acceleration)) && this.SourceDataType != null)
             {
               _sourceSource = new EnumerableDataSource<DateTimePoint>(SensorValue.LastDataPacks.SourcePoints.Collection);
               _sourceSource.SetXYMapping(dp => new Point(this._dtAxis.ConvertToDouble(dp.Date), dp.Value));

@@ -26,11 +26,11 @@ namespace ScoutConfig.ControlsExtensions.Views
         public static DependencyProperty DeviceProperty = DependencyProperty.Register("Device", typeof(ScoutDevice), typeof(SensorView));
         public static DependencyProperty WireProperty = DependencyProperty.Register("Wire", typeof(WireValues), typeof(SensorView));
         public static DependencyProperty SensorProperty = DependencyProperty.Register("Sensor", typeof(Sensor), typeof(SensorView));
-        private DelegateCommand _sensorButtonCommand;
+        private DelegateCommand<object> _sensorButtonCommand;
         public SensorView()
         {
             InitializeComponent();
-            SensorButtonCommand = new DelegateCommand(OnSensorButtonClick);
+            SensorButtonCommand = new DelegateCommand<object>(OnSensorButtonClick);
         }
 
         /// <summary>
@@ -72,12 +72,17 @@ namespace ScoutConfig.ControlsExtensions.Views
             LuaAdapter.Instance.DevicesInformation = win.ViewModel.DevicesInformation;
             LuaAdapter.Instance.TerminalTasks = win.ViewModel.TerminalTasks;
             LuaAdapter.Instance.Dispatcher = Dispatcher;
+            // CommandModesEnum belongs to another version; here the terminal's protocol is MT600.
+#if OTHER_VERSION
             LuaAdapter.Instance.LuaSetTerminalserialId(Device.Identificator.SerialId, (int) CommandModesEnum.NextAt);
+#else
+            LuaAdapter.Instance.LuaSetTerminalserialId(Device.Identificator.SerialId, (int) Scout.Common.Protocols.Enums.ProtocolCode.MT600);
+#endif
             LuaAdapter.Instance.TerminalId = Device.Identificator;
             LuaAdapter.Instance.Start();
         }
 
-        public DelegateCommand SensorButtonCommand
+        public DelegateCommand<object> SensorButtonCommand
         {
             get { return _sensorButtonCommand; }
             set { _sensorButtonCommand = value; }

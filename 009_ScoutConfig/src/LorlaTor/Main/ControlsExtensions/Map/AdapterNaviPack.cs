@@ -15,8 +15,8 @@ namespace ScoutConfig.Main.ControlsExtensions.Map
         private static double LastLongitude;
 
         /// <summary>
-        /// Returns true only for one of three navigation pack types whose position differs from the
-        /// previous one. Latitude and Longitude are written before the duplicate check, so they
+        /// Returns true only for a navigation pack (of three types in another version of the
+        /// protocol, one here) whose position differs from the previous one. Latitude and Longitude are written before the duplicate check, so they
         /// hold the pack's values even when false is returned.
         /// </summary>
         public static bool ConverterNaviPack(DataPack dataPack)
@@ -27,8 +27,12 @@ namespace ScoutConfig.Main.ControlsExtensions.Map
                     return Flag;
                 }
 
-                switch (dataPack.DataType)
+                switch (dataPack.DataType.DataType)
                 {
+                    // NaviPackExtKnsTcp, NavigationPackExtValidFlag and NavigationPack20 are data
+                    // types of another version of the protocol; here a navigation pack has the one
+                    // data type Navigation and is a NaviPack.
+#if OTHER_VERSION
                     case DataType.NaviPackExtKnsTcp:
 
                         // DataType and the runtime class must agree. On a mismatch the coordinates
@@ -59,6 +63,9 @@ namespace ScoutConfig.Main.ControlsExtensions.Map
                         }
                         break;
                     case DataType.NavigationPack20:
+#else
+                    case DataType.Navigation:
+#endif
                         var PackMdmNavigation = dataPack as NaviPack;
                         if (PackMdmNavigation != null)
                         {

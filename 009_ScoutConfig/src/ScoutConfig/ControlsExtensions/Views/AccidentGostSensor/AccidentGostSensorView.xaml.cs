@@ -273,11 +273,18 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor {
             switch (type) {
                 case LineGraphType.Filter:
                     // An Accident filter type suppresses the filter line. The Source branch checks
-                    // the same condition, so it hides both lines.
+                    // the same condition, so it hides both lines. Accident is a data type of
+                    // another version of the protocol; here only a missing filter type does.
+#if OTHER_VERSION
                     if (((FilterDataType != null) && (FilterDataType.DataType == DataType.Accident))
                         || FilterDataType == null) {
                         return;
                     }
+#else
+                    if (FilterDataType == null) {
+                        return;
+                    }
+#endif
 
                     _filterSource = new EnumerableDataSource<DataPackExtension>(SensorValue.LastDataPacks.Packs);
                     _filterSource.SetXYMapping(dataPackExtension => new Point(_dtAxis.ConvertToDouble(dataPackExtension.Time), ((AccidentGostStatePack)dataPackExtension.Pack).Asi15Value));
@@ -292,9 +299,11 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor {
                     break;
 
                 case LineGraphType.Source:
+#if OTHER_VERSION
                     if ((FilterDataType != null) && (FilterDataType.DataType == DataType.Accident)) {
                         return;
                     }
+#endif
 
                     if (SourceDataType == null) {
                         return;

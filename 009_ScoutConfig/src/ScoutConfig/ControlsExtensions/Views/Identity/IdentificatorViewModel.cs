@@ -54,44 +54,44 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity
 
         public bool IsFueler
         {
-            get { return CheckPermission(Identificator.DriverPermissions.AllowFuel); }
-            set { SetPermission(Identificator.DriverPermissions.AllowFuel, value); }
+            get { return CheckPermission(Identificator.DriverPermissions.Fueler); }
+            set { SetPermission(Identificator.DriverPermissions.Fueler, value); }
         }
 
         public bool IsDriver
         {
-            get { return CheckPermission(Identificator.DriverPermissions.AllowWork); }
-            set { SetPermission(Identificator.DriverPermissions.AllowWork, value); }
+            get { return CheckPermission(Identificator.DriverPermissions.Driver); }
+            set { SetPermission(Identificator.DriverPermissions.Driver, value); }
         }
 
         public bool IsOutput1
         {
-            get { return CheckPermission(Identificator.DriverPermissions.AllowOutput1); }
-            set { SetPermission(Identificator.DriverPermissions.AllowOutput1, value); }
+            get { return CheckPermission(Identificator.DriverPermissions.Output1); }
+            set { SetPermission(Identificator.DriverPermissions.Output1, value); }
         }
 
         public bool IsOutput2
         {
-            get { return CheckPermission(Identificator.DriverPermissions.AllowOutput2); }
-            set { SetPermission(Identificator.DriverPermissions.AllowOutput2, value); }
+            get { return CheckPermission(Identificator.DriverPermissions.Output2); }
+            set { SetPermission(Identificator.DriverPermissions.Output2, value); }
         }
 
         public bool IsOutput3
         {
-            get { return CheckPermission(Identificator.DriverPermissions.AllowOutput3); }
-            set { SetPermission(Identificator.DriverPermissions.AllowOutput3, value); }
+            get { return CheckPermission(Identificator.DriverPermissions.Output3); }
+            set { SetPermission(Identificator.DriverPermissions.Output3, value); }
         }
 
         public bool IsOutput4
         {
-            get { return CheckPermission(Identificator.DriverPermissions.AllowOutput4); }
-            set { SetPermission(Identificator.DriverPermissions.AllowOutput4, value); }
+            get { return CheckPermission(Identificator.DriverPermissions.Output4); }
+            set { SetPermission(Identificator.DriverPermissions.Output4, value); }
         }
 
         public bool IsAttachments
         {
-            get { return CheckPermission(Identificator.DriverPermissions.AllowAttachments); }
-            set { SetPermission(Identificator.DriverPermissions.AllowAttachments, value); }
+            get { return CheckPermission(Identificator.DriverPermissions.Attachments); }
+            set { SetPermission(Identificator.DriverPermissions.Attachments, value); }
         }
 
         public bool IsMasterCard

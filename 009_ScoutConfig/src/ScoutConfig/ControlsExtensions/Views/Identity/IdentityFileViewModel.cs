@@ -36,6 +36,12 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity
         /// </summary>
         private const int MaxIdentityCount = 2000;
 
+        /// <summary>
+        /// The dispatcher of the thread that made this view model (the UI thread), as a
+        /// DependencyObject has it; work from other threads reaches the view through it.
+        /// </summary>
+        private System.Windows.Threading.Dispatcher Dispatcher { get; } = System.Windows.Threading.Dispatcher.CurrentDispatcher;
+
         #region commands
 
         public DelegateCommand AddCommand { get; set; }
@@ -293,12 +299,21 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity
                 if (_luaAdapter.ConfigTransport is LocalConnect)
                 {                    
                     // Local transfers need one of the two transmit work modes. The terminal's
-                    // previous mode is set back after the transfer.
+                    // previous mode is set back after the transfer. The transmit modes belong to
+                    // another version of the protocol; here a file is written in the command
+                    // mode, PackTransportMode.
                     var currentMode = (WorkModes) _luaAdapter.LuaGetWorkMode();
+#if OTHER_VERSION
                     if (currentMode != WorkModes.TransmitDriverToDevice && currentMode != WorkModes.TransmitUnknownToDevice)
                     {
                         _luaAdapter.LuaSetWorkMode((int)(WorkModes.TransmitUnknownToDevice));                        
                     }
+#else
+                    if (currentMode != WorkModes.PackTransportMode)
+                    {
+                        _luaAdapter.LuaSetWorkMode((int)(WorkModes.PackTransportMode));
+                    }
+#endif
                     
                     result = _luaAdapter.LuaTransferFileData(data, (byte) SelectedFileType.FileType);                    
                     _luaAdapter.LuaSetWorkMode((int)currentMode);

@@ -49,7 +49,7 @@ namespace ScoutConfig.ControlsExtensions.Views.DebugData.View
                     e.Cancel = true;
                     return;
                 }
-                rgv.ShowCollapseColumnWhenGrouping(e.Action, group.Member);
+                SharedStaticClass.ShowCollapseColumnWhenGrouping(rgv, e.Action, group.Member);
             }
             else if (e.GroupDescriptor is ColumnGroupDescriptor)
             {
@@ -59,7 +59,7 @@ namespace ScoutConfig.ControlsExtensions.Views.DebugData.View
                     e.Cancel = true;
                     return;
                 }
-                rgv.ShowCollapseColumnWhenGrouping(e.Action, group.Column.UniqueName);
+                SharedStaticClass.ShowCollapseColumnWhenGrouping(rgv, e.Action, group.Column.UniqueName);
             }
         }
         #endregion

@@ -19,6 +19,7 @@ using System.Windows;
 using Scout.Common.Libraries.Data;
 using Scout.MT600;
 using Scout.MT600.Common.ErrorLog;
+using ScoutConfig.Transport.ConfigurationService;
 
 namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
 {
@@ -48,6 +49,12 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
         #endregion
 
         #region Приватные свойства
+
+        /// <summary>
+        /// The dispatcher of the thread that made this view model (the UI thread), as a
+        /// DependencyObject has it; work from other threads reaches the view through it.
+        /// </summary>
+        private System.Windows.Threading.Dispatcher Dispatcher { get; } = System.Windows.Threading.Dispatcher.CurrentDispatcher;
 
         Dictionary<string, MainPreference> _referenceInfo;
 
@@ -469,7 +476,8 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
                 return;
             }
             // The message goes out through the first wire using the ModemGsm protocol, via the
-            // first telemetry sensor on that wire.
+            // first telemetry sensor on that wire. Telemetria is a data type of another version of
+            // the protocol; here it is the first SMS sensor.
             WireValues modemWire = device.Wires
                 .Where(w => w.Protocol == Protocols.ModemGsm)
                 .FirstOrDefault();
@@ -478,9 +486,15 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
                 MessageBox.Show("Отсутствует внутрненний порт ModemGsm");
                 return;
             }
+#if OTHER_VERSION
             Sensor modemSensor = modemWire.Sensors
                 .Where(s => s.DataType == Scout.Common.Enums.DataType.Telemetria)
                 .FirstOrDefault();
+#else
+            Sensor modemSensor = modemWire.Sensors
+                .Where(s => s.DataType == Scout.Common.Enums.DataType.Sms)
+                .FirstOrDefault();
+#endif
             if (modemSensor == null)
             {
                 MessageBox.Show("Не найден датчик sms");
