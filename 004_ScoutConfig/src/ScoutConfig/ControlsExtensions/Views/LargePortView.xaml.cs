@@ -47,13 +47,6 @@ namespace ScoutConfig.ControlsExtensions.Views
 
         #endregion Events
 
-        /// <summary>
-        /// Protocol of the port last opened large (set by PortItemViewModel). Static, so the stand
-        /// manager reads the same value: wireless sensors of this protocol are listed first, and a
-        /// manual bind uses it.
-        /// </summary>
-        public static Protocols CurrentProtocol { get; set; }
-
         private DependencyPropertyDescriptor _wireChangedDescriptor;
         private WireValues _wirePrev;
         private ObservableCollection<Sensor> _sensorsPrev;
