@@ -62,6 +62,16 @@ namespace ScoutConfig.LogicScriptPanel
             }
             StringBuilder resultString = new StringBuilder();
             AntlrInputStream testInputStream = new AntlrInputStream(ScriptText);
+            // The lexer's and the parser's syntax errors go to resultString instead of the console.
+            var errorListener = new Antlr.CustomErrorListener();
+            errorListener.ErrorEventHandler += (sender, args) => resultString.AppendLine(args.Message);
+            var lexer = new terminal_grammarLexer(testInputStream);
+            lexer.RemoveErrorListeners();
+            lexer.AddErrorListener(errorListener);
+            var parser = new terminal_grammarParser(new CommonTokenStream(lexer));
+            parser.RemoveErrorListeners();
+            parser.AddErrorListener(errorListener);
+            var prog = parser.prog();
 
             if (resultString.Length > 0)
             {
@@ -83,6 +93,15 @@ namespace ScoutConfig.LogicScriptPanel
             {
                 HasErrors = true;
                 resultString.Append("Превышена максимальная длина текста скрипта (максимум - " + MaxScriptLength + " байт)");
+                ErrorText = resultString.ToString();
+            }
+
+            // Each condition of the tree may hold at most MaxConditionTokenLength nodes of its own.
+            var conditionRules = FlattenTree(prog).Where(rule => rule is terminal_grammarParser.ConditionContext).ToArray();
+            if (conditionRules.Any(rule => ChildNodeCount(rule) - conditionRules.Length + 1 > MaxConditionTokenLength))
+            {
+                HasErrors = true;
+                resultString.Append("Превышена сложность условия (максимум - " + MaxConditionTokenLength + ")");
                 ErrorText = resultString.ToString();
             }
             WriteToDeviceCommand.RaiseCanExecuteChanged();
