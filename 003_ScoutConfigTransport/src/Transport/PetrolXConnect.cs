@@ -213,6 +213,9 @@ namespace ScoutConfig.Transport.Transport
                 CreateDate = DateTime.Now,
                 UniqueID = _petrolXDevice.UniqueId
             };
+            // No bus scan after the upload (the device is read again by its own search); the port
+            // server turns the scan on again after every upload, so it is turned off before each.
+            _portServer.GetTerminalListAfterUpdate = false;
             return ExecuteTask(taskSignature, timeOut, () => _portServer.SendConfiguration(taskSignature, firmware), updateTaskState);
         }
 
@@ -319,6 +322,8 @@ namespace ScoutConfig.Transport.Transport
                 UniqueID = petrolXDevice.UniqueId
             };
 
+            // As before a firmware upload: no bus scan after it.
+            _portServer.GetTerminalListAfterUpdate = false;
             var result =  ExecuteTask(taskSignature, waitingTimeout, () => _portServer.SendConfiguration(taskSignature, data));
 
             _portServer.SubscribeTerminalToDataEvents(petrolXDevice.UniqueId);

@@ -28,9 +28,10 @@ namespace ScoutConfig.PetrolX.Views
         public PrivaDorViewModel(PrivaDorSettingsModel model)
         {
             _model = model;
-            // Up is allowed while NetNumber <= 7, so a step from 7 gives 8. Down is disabled at 0,
-            // which keeps the byte from wrapping to 255.
-            UpNetNumberCommand = new DelegateCommand(() => { NetNumber++; }, () => { return NetNumber <= MaxValue; });
+            // Up is allowed while NetNumber < 7, so a step never leaves the sensor net numbers 0..7
+            // that the search visits (8 is the terminal's). Down is disabled at 0, which keeps the
+            // byte from wrapping to 255.
+            UpNetNumberCommand = new DelegateCommand(() => { NetNumber++; }, () => { return NetNumber < MaxValue; });
             DownNetNumberCommand = new DelegateCommand(() => { NetNumber--; }, () => { return NetNumber > 0; });
         }
 
