@@ -362,6 +362,9 @@ namespace ScoutConfig.Transport.Core
                         Firm = Resources.OwedbyeqL2,
                         IsConnected = true,
                         ProtocolName = GetParentPrivaDorDeviceName(),
+                        // The protocol the node ids carry (GetUniqueId): the devices the program
+                        // makes from this entry then have the ids the node events come with.
+                        ProtocolCode = (int)ProtocolCode.Privador,
                         CanChangeMainPreferences = true
                     };
                     OnTerminalListReceived(new[] { _mainTerminalInfo });
@@ -487,6 +490,7 @@ namespace ScoutConfig.Transport.Core
                         Firm = Resources.OwedbyeqL2,
                         IsConnected = true,
                         ProtocolName = GetParentPrivaDorDeviceName(),
+                        ProtocolCode = (int)ProtocolCode.Privador,
                         CanChangeMainPreferences = true
                     };
                     OnTerminalListReceived(new[] { _mainTerminalInfo });
@@ -819,6 +823,7 @@ namespace ScoutConfig.Transport.Core
                                                                             Firm = Resources.OwedbyeqL2,
                                                                             IsConnected = true,
                                                                             ProtocolName = GetParentPrivaDorDeviceName(),
+                                                                            ProtocolCode = (int)ProtocolCode.Privador,
                                                                             CanChangeMainPreferences = true
                                                                         };
                                                 

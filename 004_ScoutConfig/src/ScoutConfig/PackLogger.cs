@@ -122,9 +122,9 @@ namespace ScoutConfig
             // data source.
             if (terminalId.SerialId == SerialId)
             {
-                // A pack without transport info cannot serialize itself and is wrapped with
-                // unencrypted server transport info; other packs keep their own.
-                var buffer = dataPack.TransportInfo == null ? PackTransport.PackToByteArray(dataPack, new ServerPackTransportInfo(ExchangeModes.NotEncrypted, "")) : dataPack.ToByteArray();
+                // Every pack is written with unencrypted server transport info, the framing the
+                // emulator replays a track in; the informator hands packs on in local framing.
+                var buffer = PackTransport.PackToByteArray(dataPack, new ServerPackTransportInfo(ExchangeModes.NotEncrypted, ""));
                 _pSerTest.Write(buffer);
             }
         }

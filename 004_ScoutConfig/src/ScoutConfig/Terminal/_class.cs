@@ -11,6 +11,9 @@ namespace ScoutConfig.Terminal
     using System.Linq;
     using Microsoft.Research.DynamicDataDisplay.DataSources;
 
+    // The transport builds DataPackExtension (ScoutConfig.Transport, ScoutConfig/Terminal) and 009
+    // holds the built DataPackExtensionQueue and DateTimePoint; these copies stay out of the build.
+#if OLDER_VERSION_004
     public class DataPackExtension: INotifyPropertyChanged
     {
         public DateTime Time
@@ -93,8 +96,6 @@ namespace ScoutConfig.Terminal
         DataPack _pack;
     }
 
-    // 009 holds the built DataPackExtensionQueue and DateTimePoint; these copies stay out of the build.
-#if OLDER_VERSION_004
     public class DataPackExtensionQueue : IEnumerable<DataPackExtension>, INotifyCollectionChanged
     {
         Queue<DataPackExtension> _queue;

@@ -1147,8 +1147,9 @@ namespace ScoutConfig.ConnectClasses
             }
             else
             {
-                // An empty offline pack marks the end of a debug data request.
-                if (pack.DebugMessages.Count == 0)
+                // An empty offline pack from the terminal marks the end of a debug data request;
+                // the transport's own request (from address 9) is reported here too.
+                if (pack.DebugMessages.Count == 0 && pack.LocalSender != 9)
                 {
                     DebugDataViewModel.Instance.MainInfo = "Запрос данных завершен";
                     return;

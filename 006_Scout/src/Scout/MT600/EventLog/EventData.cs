@@ -134,7 +134,8 @@ namespace Scout.MT600.EventLog
                 State = (EventErrorState) br.ReadByte(),
                 Protocol = (Protocols) br.ReadByte(),
                 Sender = br.ReadString(),
-                Time = UnixTimeConverter.ConvertFromUnixTimestamp((int) br.ReadUInt32()),
+                // Stored as Unix seconds by WriteToStream; shown in local time, as it was read.
+                Time = UnixTimeConverter.ConvertFromUnixTimestamp((int) br.ReadUInt32()).ToLocalTime(),
                 LogAddress = br.ReadUInt32(),
                 Lenght = br.ReadUInt32(),
             };

@@ -4335,9 +4335,11 @@ namespace ScoutConfig.Main.Windows
 
         public void DispatcherBeginInvoke(Action action)
         {
+            // On the UI thread the action runs on the thread pool (a delegate's BeginInvoke
+            // throws on .NET).
             if (Dispatcher.Thread == Thread.CurrentThread)
             {
-                action.BeginInvoke(ar => { }, null);
+                System.Threading.Tasks.Task.Run(action);
 
                 return;
             }
