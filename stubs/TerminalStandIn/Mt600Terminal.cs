@@ -12,8 +12,10 @@ using Scout.Common.Converting.Bytes;
 using Scout.MT600;
 using Scout.MT600.Crc;
 using Scout.MT600.EventLog;
+using Scout.MT600.EventLog.DebugData;
 using Scout.MT600.PackTransport;
 using Scout.MT600.Packs;
+using Scout.MT600.Packs.DataPacks;
 using Scout.MT600.Packs.Enums;
 
 namespace TerminalStandIn
@@ -46,8 +48,8 @@ namespace TerminalStandIn
         public string Password { get; private set; }
         public WorkModes Mode { get; private set; }
         public int Resets { get; private set; }
-        public byte[] Settings { get; private set; } = new byte[0];
-        public byte[] WireSettings { get; private set; } = new byte[0];
+        public byte[] Settings { get; set; } = new byte[0];
+        public byte[] WireSettings { get; set; } = new byte[0];
         public byte[] CalibrationTable { get; private set; } = new byte[0];
 
         /// <summary>
@@ -63,6 +65,20 @@ namespace TerminalStandIn
         /// </summary>
         public List<EventInfo> EventsLog { get; } = new List<EventInfo>();
         public byte[] Memory { get; set; } = new byte[0];
+
+        /// <summary>
+        /// Live readings answered to a MultiPack poll, and the debug messages answered to
+        /// DebugData1 (by date, in pieces, then an empty answer) and DebugInfo requests (by index).
+        /// </summary>
+        public List<DataPack> Values { get; } = new List<DataPack>();
+        public List<DebugMessage> DebugMessages { get; } = new List<DebugMessage>();
+
+        /// <summary>
+        /// Files sent by TransferFile, by kind, and the addresses of the firmware blocks received.
+        /// </summary>
+        public Dictionary<TransferFileType, byte[]> Files { get; } = new Dictionary<TransferFileType, byte[]>();
+        public List<uint> FirmwareBlocks { get; } = new List<uint>();
+        private int _debugCursor;
 
         public void Open()
         {
@@ -187,6 +203,7 @@ namespace TerminalStandIn
                             {
                                 _firmware.SetLength(0);
                             }
+                            FirmwareBlocks.Add(block.Address);
                             _firmware.Position = block.Address;
                             _firmware.Write(block.Dump, 0, block.Dump.Length);
                         }
@@ -212,9 +229,43 @@ namespace TerminalStandIn
                         Type = PackType.DebugData, Address = asked.Address, DumpSize = (ushort)size,
                         Dump = Memory.Skip((int)asked.Address).Take(size).ToArray()
                     };
+                case PackType.MultiPack:
+                    var values = new MultiPack { Type = PackType.MultiPack };
+                    Values.ForEach(values.Add);
+                    return values;
+                case PackType.DebugData1:
+                    return DebugMessagesAnswer((DebugData1Pack)request);
+                case PackType.DebugInfo:
+                    var info = (DebugInfoPack)request;
+                    var next = DebugMessages.Where(m => m.Index >= info.OffsetIndex).Take(2).ToList();
+                    if (next.Count == 0)
+                    {
+                        return Reply(request, AnswerErrorCodes.NoData);
+                    }
+                    var infoAnswer = new DebugInfoPack { Type = PackType.DebugInfo, DateFrom = info.DateFrom, DateTo = info.DateTo, OffsetIndex = next.Last().Index + 1 };
+                    infoAnswer.DebugMessages.AddRange(next);
+                    return infoAnswer;
+                case PackType.TransferFile:
+                    var file = (FileTransferPack)request;
+                    var held = Files.TryGetValue(file.FileType, out var kept) && file.Offset > 0 ? kept.Take((int)file.Offset) : new byte[0];
+                    Files[file.FileType] = held.Concat(file.Dump ?? new byte[0]).ToArray();
+                    return Reply(request, AnswerErrorCodes.Ok);
                 default:
                     return null;
             }
+        }
+
+        /// <summary>
+        /// The messages of the range go two to an answer; the request that follows the last piece
+        /// gets an answer without messages, and a new range starts from the first again.
+        /// </summary>
+        private BasePack DebugMessagesAnswer(DebugData1Pack asked)
+        {
+            var range = DebugMessages.Where(m => m.Date >= asked.DateFrom && m.Date <= asked.DateTo).ToList();
+            var answer = new DebugData1Pack { Type = PackType.DebugData1, DateFrom = asked.DateFrom, DateTo = asked.DateTo };
+            answer.DebugMessages.AddRange(range.Skip(_debugCursor).Take(2));
+            _debugCursor = answer.DebugMessages.Count == 0 ? 0 : _debugCursor + answer.DebugMessages.Count;
+            return answer;
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ using Scout.MT600.Packs;
 using Scout.MT600.Packs.Enums;
 using Scout.MT600.ServerAdditionals;
 using ScoutConfig.Transport.ConfigurationService;
+using ScoutConfig.Transport.Informator;
 using ScoutConfig.Transport.Transport;
 using TerminalStandIn;
 using Xunit;
@@ -27,7 +28,7 @@ namespace Scout.Tests.Transport
     /// aborted, and its scan gives each net number one answer timeout, so a scan whose answer came
     /// late (a slow first answer) is run again, as a user would, before any test goes on.
     /// </summary>
-    public sealed class SerialTerminalFixture : IDisposable
+    public class SerialTerminalFixture : IDisposable
     {
         public const uint FirstId = 7001;
         public readonly Mt600Terminal Terminal;
@@ -85,6 +86,8 @@ namespace Scout.Tests.Transport
                     _listed = DateTime.Now;
                 };
 
+                Attach(informator);
+
                 string error;
                 Assert.True(Connect.Login(out error), error);
                 Scan();
@@ -94,6 +97,14 @@ namespace Scout.Tests.Transport
                 Dispose();
                 throw;
             }
+        }
+
+        /// <summary>
+        /// A fixture of the program's jobs follows the transport's events from here on and gives
+        /// the terminal what it holds before the first scan.
+        /// </summary>
+        protected virtual void Attach(ITransportInformator informator)
+        {
         }
 
         private void Track(ConfigurationTasksSignature signature, bool open)
@@ -200,8 +211,14 @@ namespace Scout.Tests.Transport
         }
     }
 
+    /// <summary>
+    /// The classes that drive a terminal stand-in share this collection and run one after the
+    /// other: two serial transports polling at once miss their answer timeouts on a loaded machine.
+    /// </summary>
+    [Collection(Name)]
     public class SerialTerminalTests : IClassFixture<SerialTerminalFixture>
     {
+        public const string Name = "Serial terminal";
         private static readonly UniqueTerminalId Main = new UniqueTerminalId(ProtocolCode.Privador, 8, "");
         private static readonly Random Random = new Random();
         private readonly SerialTerminalFixture _f;
