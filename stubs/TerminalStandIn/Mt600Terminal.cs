@@ -20,7 +20,7 @@ using Scout.MT600.Packs.Enums;
 
 namespace TerminalStandIn
 {
-    public class Mt600Terminal : IDisposable
+    public partial class Mt600Terminal : IDisposable
     {
         /// <summary>
         /// Debug data is answered in pieces of at most this many bytes; the transport asks for the
@@ -74,9 +74,8 @@ namespace TerminalStandIn
         public List<DebugMessage> DebugMessages { get; } = new List<DebugMessage>();
 
         /// <summary>
-        /// Files sent by TransferFile, by kind, and the addresses of the firmware blocks received.
+        /// The addresses of the firmware blocks received (files sent by kind: Files).
         /// </summary>
-        public Dictionary<TransferFileType, byte[]> Files { get; } = new Dictionary<TransferFileType, byte[]>();
         public List<uint> FirmwareBlocks { get; } = new List<uint>();
         private int _debugCursor;
 
@@ -245,11 +244,17 @@ namespace TerminalStandIn
                     var infoAnswer = new DebugInfoPack { Type = PackType.DebugInfo, DateFrom = info.DateFrom, DateTo = info.DateTo, OffsetIndex = next.Last().Index + 1 };
                     infoAnswer.DebugMessages.AddRange(next);
                     return infoAnswer;
-                case PackType.TransferFile:
-                    var file = (FileTransferPack)request;
-                    var held = Files.TryGetValue(file.FileType, out var kept) && file.Offset > 0 ? kept.Take((int)file.Offset) : new byte[0];
-                    Files[file.FileType] = held.Concat(file.Dump ?? new byte[0]).ToArray();
-                    return Reply(request, AnswerErrorCodes.Ok);
+                case PackType.ScanWireless:
+                case PackType.GetWireless:
+                case PackType.GetBluetoothScan:
+                case PackType.BindWirelessSensor:
+                case PackType.BindBluetoothDevice:
+                case PackType.FileTransfer:
+                case PackType.Sms:
+                case PackType.Beep:
+                case PackType.CreateSnapshot:
+                case PackType.FileByNameRequestPack:
+                    return StandManagerAnswer(request);
                 default:
                     return null;
             }

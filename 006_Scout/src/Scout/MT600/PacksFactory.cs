@@ -476,15 +476,33 @@ namespace Scout.MT600
                     break;
 
                 // Answers the stand manager waits for: the wireless sensors and Bluetooth devices
-                // found by a scan, and the parts of a camera file asked for by name.
+                // found by a scan, the parts of a camera file asked for by name and the list of
+                // camera files; and its commands, which the transport rebuilds from their bytes
+                // before sending them (a scan is a clear pack like a list request).
+                case PackType.ScanWireless:
                 case PackType.GetWireless:
                     res = new Packs.GetWirelessPack();
+                    break;
+                case PackType.BindWirelessSensor:
+                    res = new Packs.BindWirelessPack();
+                    break;
+                case PackType.BindBluetoothDevice:
+                    res = new Packs.BindBluetoothDevicePack();
                     break;
                 case PackType.GetBluetoothScan:
                     res = new Packs.ScanDataPack();
                     break;
                 case PackType.FileByNameRequestPack:
                     res = new Packs.FileByNamePack();
+                    break;
+                case PackType.FileListRequestPack:
+                    res = new Packs.FileListRequestPack();
+                    break;
+                case PackType.FileInfo:
+                    res = new Packs.FileInfoPack();
+                    break;
+                case PackType.CreateScreenshot:
+                    res = new Packs.SсreenshotPack();
                     break;
 
                 // Returning here skips the Type assignment below, so no half-built object is ever

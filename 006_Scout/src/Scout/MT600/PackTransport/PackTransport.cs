@@ -126,7 +126,9 @@ namespace Scout.MT600.PackTransport
                 var receiver = (byte) ((addresses | 15) >> 4);
                 // Создание объекта
                 var pack = BasePack.ReadPack(br, (ushort) (ln - 2), factory);
-                pack.TransportInfo = new LocalPackTransportInfo(sender, receiver, br.ReadByte());
+                // The checksum is the frame's last byte, also when a pack leaves data unread (a
+                // file request whose size field is no data length).
+                pack.TransportInfo = new LocalPackTransportInfo(sender, receiver, packData[ln - 1]);
                 return pack;
             }
         }

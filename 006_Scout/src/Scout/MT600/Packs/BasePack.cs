@@ -78,6 +78,8 @@ namespace Scout.MT600.Packs
                 (pack as DebugInfoPack).IsFirstRequest = isSource;
             else if (pack is FileTransferPack)
                 (pack as FileTransferPack).IsRequest = isSource;
+            else if (pack is FileByNamePack)
+                (pack as FileByNamePack).IsRequest = isSource;
             // A size of exactly 2 means the pack carries only its type word. Such a pack is marked
             // clear and its data reader is never called.
             int dataSize = size - sizeof(ushort);
@@ -195,7 +197,8 @@ namespace Scout.MT600.Packs
                             this is EventPack && (this as EventPack).IsOnlineData ||
                             this is DebugData1Pack && (this as DebugData1Pack).IsFirstRequest ||
                             this is DebugInfoPack && (this as DebugInfoPack).IsFirstRequest ||
-                            this is FileTransferPack && (this as FileTransferPack).IsRequest;
+                            this is FileTransferPack && (this as FileTransferPack).IsRequest ||
+                            this is FileByNamePack && (this as FileByNamePack).IsRequest;
 
             packTypeAndData.AddRange(ByteArrayConverter.ToByteArray((ushort)(isSource ? (PackType)((ushort)Type | 0x8000) : Type)));
             packTypeAndData.AddRange(dataList.ToArray());

@@ -9,7 +9,8 @@ namespace Scout.MT600.Packs
 {
 	/// <summary>
 	/// Holds either a file request (name only) or one chunk of a file. IsRequest selects the layout
-	/// and must be set before reading.
+	/// and must be set before reading; on the wire it is bit 15 of the type word, as for
+	/// FileTransferPack, so ReadPack sets it.
 	/// </summary>
 	public class FileByNamePack : BasePack
 	{
@@ -183,7 +184,7 @@ namespace Scout.MT600.Packs
 			for (int i = 0; i < RecordsNumber; i++)
 			{
 				result.Add((byte)FileInfo[i].RecordReason);
-				result.AddRange(Encoding.GetEncoding(1251).GetBytes(FileInfo[i].FileName));
+				WriteString(result, FileInfo[i].FileName);
 			}
 
 			return result;

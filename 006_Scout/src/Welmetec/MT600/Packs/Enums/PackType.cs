@@ -681,6 +681,11 @@ namespace Scout.MT600.Packs.Enums
         /// Asks for a screenshot of a camera at a given time (SсreenshotPack). The number is chosen
         /// here because the tree gives none.
         /// </summary>
-        CreateScreenshot = 0x7FC5
+        CreateScreenshot = 0x7FC5,
+        /// <summary>
+        /// The list of camera files (FileInfoPack) a terminal sends for a file list request and
+        /// when it has taken a snapshot. The number is chosen here because the tree gives none.
+        /// </summary>
+        FileInfo = 0x7FC4
     }
 }
