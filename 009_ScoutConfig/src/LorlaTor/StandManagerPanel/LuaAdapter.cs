@@ -324,8 +324,17 @@ namespace ScoutConfig.StandManagerPanel
             //делаем запрос
             if (_configTransport is LocalConnect)
             {
+                _lastMainSettingsDataPack = null;
                 ((LocalConnect)_configTransport).SendCommand(TerminalId, (ushort)PackType.Settings, new byte[0]);
-                EnterTask(ConfigurationTasksType.SendCommand, "", "");
+                // The informator raises a batch's packs after its task states, so the answer may
+                // be stored just after the task is seen finished: it is waited for as in GetFile.
+                if (EnterTask(ConfigurationTasksType.SendCommand, "", ""))
+                {
+                    for (var wait = 0; wait < 3 && _lastMainSettingsDataPack == null; wait++)
+                    {
+                        Thread.Sleep(100);
+                    }
+                }
             }
 
             mainSettingsPack = _lastMainSettingsDataPack;

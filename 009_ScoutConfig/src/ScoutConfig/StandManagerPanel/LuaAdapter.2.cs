@@ -587,7 +587,9 @@ namespace ScoutConfig.StandManagerPanel
                 Lua.DoString(ScriptText, "chunk");
 
             }
-            catch (AbortException)
+            // NLua hands an exception thrown in a registered function back wrapped in a
+            // LuaScriptException, so the stop from DispatchState arrives as its inner exception.
+            catch (Exception ex) when (ex is AbortException || ex.InnerException is AbortException)
             {
                 Print(Color.Red, "Прервано пользователем.");
             }

@@ -665,7 +665,8 @@ namespace ScoutConfig.StandManagerPanel
                 filePack.IsRequest = true;
 
                 _lastTasks.Clear();
-                _configTransport.SendCommand(TerminalId, (ushort)PackType.FileByNameRequestPack, filePack.GetDataBytes().ToArray());
+                // Bit 15 of the type word marks the request, as GetFile marks a FileTransferPack one.
+                _configTransport.SendCommand(TerminalId, (ushort)((ushort)PackType.FileByNameRequestPack | 0x8000), filePack.GetDataBytes().ToArray());
                 EnterTask(ConfigurationTasksType.SendCommand, "Команда GetFileByNamePack не отправлена!",
                           "Команда GetFileByNamePack отправлена", 400000);
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Text;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
@@ -40,8 +41,10 @@ namespace ScoutConfig.StandManagerPanel
             // Log output is on from the start.
             _isLogOutput = true;
 
-            // The terminal id starts from the default net number 8 and an empty serial id.
-            _terminalId = new UniqueTerminalId(ProtocolCode.ScoutBinary, _netNumber, _serialId);
+            // The terminal id starts from the default net number 8 and an empty serial id, under
+            // the protocol code the serial transport gives local nodes (its work modes and tasks
+            // are keyed by it).
+            _terminalId = new UniqueTerminalId(ProtocolCode.Privador, _netNumber, _serialId);
 
             _onlineCheckMessageBoxViewModels =
                 new ConcurrentDictionary<string, LuaOnlineCheckMessageBoxViewModel>();
@@ -55,6 +58,8 @@ namespace ScoutConfig.StandManagerPanel
             try
             {
                 Lua = new Lua();
+                // Texts cross to Lua as UTF-8 (NLua's default is ASCII, which turns Cyrillic into '?').
+                Lua.State.Encoding = Encoding.UTF8;
                 // Creates the global "device" table that scripts can use before any function is
                 // registered.
                 Lua.NewTable("device");

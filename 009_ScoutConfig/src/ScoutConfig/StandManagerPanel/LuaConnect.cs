@@ -170,7 +170,7 @@ namespace ScoutConfig.StandManagerPanel
             // The work runs on a thread-pool thread. True only means the request was queued, and
             // the result of portServer.TerminalReset never reaches the caller. Failures are
             // visible only through OnError, raised on that worker thread.
-            new Transport.Transport.ResetTerminalDelegate(TerminalReset_DoWork).BeginInvoke(terminalId, null, null);
+            System.Threading.Tasks.Task.Run(() => TerminalReset_DoWork(terminalId));
             return true;
         }
 
@@ -190,7 +190,7 @@ namespace ScoutConfig.StandManagerPanel
                 UniqueID = terminalId
             };
             // This is queued like TerminalReset, so true does not reflect the device's answer.
-            new Transport.Transport.SetWorkModeEventsDelegate(SetWorkMode_DoWork).BeginInvoke(tasksSignature, workMode, null, null);
+            System.Threading.Tasks.Task.Run(() => SetWorkMode_DoWork(tasksSignature, workMode));
             return true;
         }
 
@@ -204,7 +204,7 @@ namespace ScoutConfig.StandManagerPanel
         {
             // The arrays are handed to the worker thread by reference. Changing them after this
             // returns can change what is passed to portServer.
-            new Transport.Transport.SetPasswordDelegate(SetPassword_DoWork).BeginInvoke(terminalId, oldPasswordHash, newPassword, null, null);
+            System.Threading.Tasks.Task.Run(() => SetPassword_DoWork(terminalId, oldPasswordHash, newPassword));
             return true;
         }
 
@@ -216,7 +216,7 @@ namespace ScoutConfig.StandManagerPanel
         /// <param name="newID">новый Id</param>
         public bool SetId(UniqueTerminalId terminalId, byte[] oldPasswordHash, uint newID)
         {
-            new Transport.Transport.SetIdDelegate(SetID_DoWork).BeginInvoke(terminalId, oldPasswordHash, newID, null, null);
+            System.Threading.Tasks.Task.Run(() => SetID_DoWork(terminalId, oldPasswordHash, newID));
             return true;
         }
 
@@ -228,7 +228,7 @@ namespace ScoutConfig.StandManagerPanel
         /// <param name="dateTo">конечная дата лога</param>
         public bool GetEventsLog(UniqueTerminalId terminalId, DateTime dateFrom, DateTime dateTo)
         {
-            new Transport.Transport.GetEventsLogDelegate(GetEventsLog_DoWork).BeginInvoke(terminalId, dateFrom, dateTo, null, null);
+            System.Threading.Tasks.Task.Run(() => GetEventsLog_DoWork(terminalId, dateFrom, dateTo));
             return true;
         }
 
@@ -240,7 +240,7 @@ namespace ScoutConfig.StandManagerPanel
         /// <param name="endAddress">конечный адрес</param>
         public bool GetDebugData(UniqueTerminalId terminalId, uint startAddress, uint endAddress)
         {
-            new Transport.Transport.GetDebugDataDelegate(GetDebugData_DoWork).BeginInvoke(terminalId, startAddress, endAddress, null, null);
+            System.Threading.Tasks.Task.Run(() => GetDebugData_DoWork(terminalId, startAddress, endAddress));
             return true;
         }
 
@@ -249,7 +249,7 @@ namespace ScoutConfig.StandManagerPanel
         /// </summary>
         public void GetValidTerminals()
         {
-            (new Transport.Transport.VoidDelegate(GetValidTerminals_DoWork)).BeginInvoke(null, this);
+            System.Threading.Tasks.Task.Run(() => GetValidTerminals_DoWork());
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace ScoutConfig.StandManagerPanel
         public bool SendCommand(UniqueTerminalId terminalId, ushort packType, byte[] data)
         {
             // As with SetPassword, data is shared with the worker thread, not copied here.
-            new Transport.Transport.SendCommandLogDelegate(TerminalResetSendCommand).BeginInvoke(terminalId, packType, data, null, null);
+            System.Threading.Tasks.Task.Run(() => TerminalResetSendCommand(terminalId, packType, data));
             return true;
         }
 

@@ -99,7 +99,7 @@ namespace ScoutConfig.StandManagerPanel.Milage
             // Same folder and extension, with a dd_MM_yy_HH_mm stamp added to the name. For
             // example, list.csv becomes listDD_MM_YY_HH_MM.csv. Two runs in the same minute
             // overwrite each other.
-            var directory = input.Directory + @"\" + Path.GetFileNameWithoutExtension(input.Name) + DateTime.Now.ToString("dd_MM_yy_HH_mm") + input.Extension;
+            var directory = Path.Combine(input.DirectoryName, Path.GetFileNameWithoutExtension(input.Name) + DateTime.Now.ToString("dd_MM_yy_HH_mm") + input.Extension);
 
             this.WriteResultToFile(directory, result);
 

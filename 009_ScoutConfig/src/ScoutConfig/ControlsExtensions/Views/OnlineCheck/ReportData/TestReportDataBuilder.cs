@@ -560,14 +560,15 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ReportData
         }
 
         /// <summary>
-        /// Every key must be a number that NLua boxes as double, or the unboxing cast throws.
+        /// Every key must be a number, or the conversion throws. NLua boxes a Lua integer as long
+        /// and any other number as double.
         /// </summary>
         private static List<double> GetSortedKeys(NLua.LuaTable table)
         {
             List<double> keys = new List<double>();
             foreach (var key in table.Keys)
             {
-                keys.Add((double)key);
+                keys.Add(Convert.ToDouble(key));
             }
             // Sorted as numbers, so key 10 comes after key 2.
             keys.Sort();
