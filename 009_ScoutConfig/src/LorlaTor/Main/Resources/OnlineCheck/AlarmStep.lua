@@ -1,1 +1,4 @@
-﻿-- online check: AlarmStep
+﻿-- Alarm button: the alarm and emergency call buttons give a reading.
+function AlarmStep()
+    return checksensors("DiscreteSensors", { "Alarm", "EmergencyCallButton" })
+end

@@ -1,1 +1,4 @@
-﻿-- online check: CountStep
+﻿-- Counters: the pulse counters give a reading.
+function CountStep()
+    return checksensors("AnalogSensors", { "Count", "CountEx" })
+end

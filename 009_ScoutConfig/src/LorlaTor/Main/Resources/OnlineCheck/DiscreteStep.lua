@@ -1,1 +1,4 @@
-﻿-- online check: DiscreteStep
+﻿-- Discrete inputs: the discrete sensors give a reading.
+function DiscreteStep()
+    return checksensors("DiscreteSensors", { "DiscreteState", "DiscreteSensors" })
+end

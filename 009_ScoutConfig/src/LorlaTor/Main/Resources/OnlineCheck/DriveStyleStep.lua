@@ -1,1 +1,4 @@
-﻿-- online check: DriveStyleStep
+﻿-- Driving style: the speed violation sensors give a reading.
+function DriveStyleStep()
+    return checksensors("CustomSensorBlockSensors", { "SpeedViolation", "AccelBrake" })
+end

@@ -1,1 +1,4 @@
-﻿-- online check: EngineSpeedStep
+﻿-- Engine speed: the engine speed sensors give a reading.
+function EngineSpeedStep()
+    return checksensors("CanSensors", { "EngineSpeed" })
+end

@@ -1,1 +1,4 @@
-﻿-- online check: IdDataStep
+﻿-- Identification: the driver, fueler and attachment readers give a reading.
+function IdDataStep()
+    return checksensors("DigitalSensors", { "IdData", "IdFueler", "IdAttachments" })
+end

@@ -1,1 +1,4 @@
-﻿-- online check: IgnitionStep
+﻿-- Ignition: the ignition sensors give a reading.
+function IgnitionStep()
+    return checksensors("DiscreteSensors", { "Ignition" })
+end

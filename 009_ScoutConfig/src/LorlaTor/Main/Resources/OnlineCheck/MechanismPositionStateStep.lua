@@ -1,1 +1,4 @@
-﻿-- online check: MechanismPositionStateStep
+﻿-- Mechanisms: the mechanism position and motion sensors give a reading.
+function MechanismPositionStateStep()
+    return checksensors("DiscreteSensors", { "MechanismPositionState", "MechanismMoveState" })
+end

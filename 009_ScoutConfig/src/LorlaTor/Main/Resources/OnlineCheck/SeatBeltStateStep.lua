@@ -1,1 +1,4 @@
-﻿-- online check: SeatBeltStateStep
+﻿-- Seat belts: the seat belt sensors give a reading.
+function SeatBeltStateStep()
+    return checksensors("CanSensors", { "SeatBeltState" })
+end

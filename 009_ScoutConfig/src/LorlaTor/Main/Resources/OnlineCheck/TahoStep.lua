@@ -1,1 +1,4 @@
-﻿-- online check: TahoStep
+﻿-- Tachograph: the tachograph state gives a reading.
+function TahoStep()
+    return checksensors("DigitalSensors", { "TahoState" })
+end

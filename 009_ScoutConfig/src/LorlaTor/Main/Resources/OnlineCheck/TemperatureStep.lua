@@ -1,1 +1,4 @@
-﻿-- online check: TemperatureStep
+﻿-- Temperature: the temperature sensors give a reading.
+function TemperatureStep()
+    return checksensors("AnalogSensors", { "Temperature", "TemperatureExt" })
+end

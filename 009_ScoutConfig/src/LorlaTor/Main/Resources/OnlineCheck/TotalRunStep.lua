@@ -1,1 +1,4 @@
-﻿-- online check: TotalRunStep
+﻿-- Total mileage: the total mileage sensors give a reading.
+function TotalRunStep()
+    return checksensors("CanSensors", { "TotalRun" })
+end
