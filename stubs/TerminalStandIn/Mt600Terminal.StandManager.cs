@@ -27,6 +27,9 @@ namespace TerminalStandIn
 
         public List<WirelessDescriptor> WirelessSensors { get; } = new List<WirelessDescriptor>();
         public List<BluetoothDescriptor> BluetoothDevices { get; } = new List<BluetoothDescriptor>();
+        /// <summary>
+        /// Added to under their own lock, as the tests read them.
+        /// </summary>
         public List<BasePack> Bindings { get; } = new List<BasePack>();
         public Dictionary<TransferFileType, byte[]> Files { get; } = new Dictionary<TransferFileType, byte[]>();
         public List<SmsPack> SmsSent { get; } = new List<SmsPack>();
@@ -73,14 +76,20 @@ namespace TerminalStandIn
                     Task.Delay(200).ContinueWith(t => Snapshot(snapshot.CamMask, request.LocalSender.Value));
                     return null;
                 case SmsPack sms:
-                    SmsSent.Add(sms);
+                    lock (SmsSent)
+                    {
+                        SmsSent.Add(sms);
+                    }
                     return Reply(request, AnswerErrorCodes.Ok);
                 case BeepPack _:
                     Beeps++;
                     return Reply(request, AnswerErrorCodes.Ok);
                 case BindWirelessPack _:
                 case BindBluetoothDevicePack _:
-                    Bindings.Add(request);
+                    lock (Bindings)
+                    {
+                        Bindings.Add(request);
+                    }
                     return Reply(request, AnswerErrorCodes.Ok);
             }
             switch (request.Type)

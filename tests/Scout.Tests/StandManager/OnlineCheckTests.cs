@@ -114,8 +114,9 @@ namespace Scout.Tests.StandManager
             // SendSms: the serial, registration number, owner and comment over the modem port's SMS
             // sensor (this capabilities database has no modem port: net port 0, sensor 1 here).
             _f.Adapter.LuaSendSms(0, 8, 1, "+7(900)123-45-67".Replace("(", "").Replace(")", "").Replace("-", ""), _f.Device.SerialId + ", A001AA, , ");
-            SerialTerminalTests.Until(() => terminal.SmsSent.Count == 1);
-            Assert.Equal(Tuple.Create("+79001234567", "7001, A001AA, , "), Tuple.Create(terminal.SmsSent[0].PhoneNumber, terminal.SmsSent[0].Text));
+            SerialTerminalTests.Until(() => _f.Serial.Copy(terminal.SmsSent).Any());
+            var sms = _f.Serial.Copy(terminal.SmsSent).First();
+            Assert.Equal(Tuple.Create("+79001234567", "7001, A001AA, , "), Tuple.Create(sms.PhoneNumber, sms.Text));
         }
     }
 }

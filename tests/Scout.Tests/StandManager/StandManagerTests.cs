@@ -8,6 +8,7 @@ using Scout.MT600.Configuration;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.Enums;
 using ScoutConfig.StandManagerPanel;
+using ScoutConfig.Transport.ConfigurationService;
 using Scout.Tests.Transport;
 using Xunit;
 
@@ -72,6 +73,28 @@ namespace Scout.Tests.StandManager
             Assert.Contains("attempt to index", log.Last());
         }
 
+        /// <summary>
+        /// As the scans and binds send their commands: each after the last one's answer (two sent
+        /// in the same tick would have the same task signature).
+        /// </summary>
+        private void Command(PackType type, byte[] data)
+        {
+            int sent;
+            lock (_f.Tasks)
+            {
+                sent = _f.Tasks.Count;
+            }
+            _f.Adapter.ConfigTransport.SendCommand(_f.Adapter.TerminalId, (ushort)type, data);
+            SerialTerminalTests.Until(() =>
+            {
+                lock (_f.Tasks)
+                {
+                    return _f.Tasks.Skip(sent).Any(t => t.TaskSignature.ConfigurationTasksType == ConfigurationTasksType.SendCommand
+                                                        && t.Task.State.ConfigurationState == ConfigurationState.Finished);
+                }
+            });
+        }
+
         [Fact]
         public void ScanAnswersReachTheAdapterAndBindingsReachTheTerminal()
         {
@@ -86,24 +109,25 @@ namespace Scout.Tests.StandManager
             var bluetooth = StandFixture.Get<ConcurrentQueue<BasePack>>(_f.Adapter, "_bluetoothDevicesPackets");
             foreach (var type in new[] { PackType.ScanWireless, PackType.GetWireless, PackType.GetWireless, PackType.GetBluetoothScan })
             {
-                _f.Adapter.ConfigTransport.SendCommand(_f.Adapter.TerminalId, (ushort)type, new byte[0]);
+                Command(type, new byte[0]);
             }
             SerialTerminalTests.Until(() => bluetooth.OfType<ScanDataPack>().Any() && wireless.OfType<GetWirelessPack>().Any());
-            var sensor = wireless.OfType<GetWirelessPack>().Single().Descriptors.Single();
+            var sensor = wireless.OfType<GetWirelessPack>().First().Descriptors.Single();
             Assert.Equal(Tuple.Create(4242u, (ushort)0x1A2B, "T-1", (short)-61), Tuple.Create(sensor.Id, sensor.IdExt, sensor.UserId, sensor.Rssi));
-            var device = bluetooth.OfType<ScanDataPack>().Single().Descriptors.Single();
+            var device = bluetooth.OfType<ScanDataPack>().First().Descriptors.Single();
             Assert.Equal(Tuple.Create("LLS", "0A1B2C3D4E5F", "B7"), Tuple.Create(device.DeviceName, device.MACHex, device.Tag));
 
             // BindWirelesSensor and BindDevice send these packs (and LuaBindDevice makes the MAC).
             var bindSensor = new BindWirelessPack { Protocol = sensor.Protocol, Id = sensor.Id, IdExt = sensor.IdExt, Port = 3, UserComment = "cab" };
             var mac = HexStringConverter.FromHexString(device.MACHex);
             var bindDevice = new BindBluetoothDevicePack { PortNum = 4, SensorNum = 1, MacSize = (byte)mac.Length, MAC = mac };
-            _f.Adapter.ConfigTransport.SendCommand(_f.Adapter.TerminalId, (ushort)PackType.BindWirelessSensor, bindSensor.GetDataBytes().ToArray());
-            _f.Adapter.ConfigTransport.SendCommand(_f.Adapter.TerminalId, (ushort)PackType.BindBluetoothDevice, bindDevice.GetDataBytes().ToArray());
-            SerialTerminalTests.Until(() => terminal.Bindings.Count == 2);
-            var boundSensor = terminal.Bindings.OfType<BindWirelessPack>().Single();
+            Command(PackType.BindWirelessSensor, bindSensor.GetDataBytes().ToArray());
+            Command(PackType.BindBluetoothDevice, bindDevice.GetDataBytes().ToArray());
+            // A command the transport sends again reaches the terminal again.
+            SerialTerminalTests.Until(() => _f.Serial.Copy(terminal.Bindings).OfType<BindBluetoothDevicePack>().Any() && _f.Serial.Copy(terminal.Bindings).OfType<BindWirelessPack>().Any());
+            var boundSensor = _f.Serial.Copy(terminal.Bindings).OfType<BindWirelessPack>().Last();
             Assert.Equal(Tuple.Create(4242u, (ushort)0x1A2B, (byte)3, "cab"), Tuple.Create(boundSensor.Id, boundSensor.IdExt, boundSensor.Port, boundSensor.UserComment));
-            Assert.Equal(mac, terminal.Bindings.OfType<BindBluetoothDevicePack>().Single().MAC);
+            Assert.Equal(mac, _f.Serial.Copy(terminal.Bindings).OfType<BindBluetoothDevicePack>().Last().MAC);
             Assert.All(wireless.OfType<AnswerPack>(), a => Assert.Equal(AnswerErrorCodes.Ok, a.ErrCode));
             StandFixture.Set(_f.Adapter, "_isSendWirelessCommand", false);
             StandFixture.Set(_f.Adapter, "_isSendBluetoothCommand", false);
