@@ -77,17 +77,11 @@ namespace Microsoft.Research.DynamicDataDisplay
     {
         public PenDescription(string description)
         {
-            Description = description;
         }
-
-        public string Description { get; private set; }
     }
 
     public class LineGraph : PlotterElement
     {
-        public IPointDataSource DataSource { get; set; }
-        public Pen LinePen { get; set; }
-        public PenDescription Description { get; set; }
     }
 
     public class LineAndMarker<T>
@@ -102,8 +96,8 @@ namespace Microsoft.Research.DynamicDataDisplay
         {
             var result = new LineAndMarker<ElementMarkerPointsGraph>
             {
-                LineGraph = new LineGraph { DataSource = pointSource, LinePen = linePen, Description = description },
-                MarkerGraph = new ElementMarkerPointsGraph { DataSource = pointSource, Marker = marker }
+                LineGraph = new LineGraph(),
+                MarkerGraph = new ElementMarkerPointsGraph()
             };
             plotter.Children.Add(result.LineGraph);
             plotter.Children.Add(result.MarkerGraph);
@@ -136,8 +130,6 @@ namespace Microsoft.Research.DynamicDataDisplay.PointMarkers
 
     public class ElementMarkerPointsGraph : PlotterElement
     {
-        public IPointDataSource DataSource { get; set; }
-        public ElementPointMarker Marker { get; set; }
     }
 }
 

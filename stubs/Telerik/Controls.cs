@@ -189,7 +189,6 @@ namespace Telerik.Windows.Controls.Docking
 
     public partial class ActivePangeChangedEventArgs : RoutedEventArgs
     {
-        public RadPane OldPane { get; set; }
         public RadPane NewPane { get; set; }
     }
 }

@@ -142,7 +142,6 @@ namespace Telerik.Windows.Controls
     public partial class SelectionChangeEventArgs : RoutedEventArgs
     {
         public IList AddedItems { get; set; }
-        public IList RemovedItems { get; set; }
     }
 
     public partial class GridViewBeginningEditRoutedEventArgs : RoutedEventArgs
@@ -155,7 +154,6 @@ namespace Telerik.Windows.Controls
         public GridViewEditAction EditAction { get; set; }
         public object OldData { get; set; }
         public object NewData { get; set; }
-        public GridViewCell Cell { get; set; }
     }
 
     public partial class GridViewCellValidatingEventArgs : RoutedEventArgs
@@ -175,7 +173,6 @@ namespace Telerik.Windows.Controls
 
     public partial class GridViewPreparingCellForEditEventArgs : RoutedEventArgs
     {
-        public FrameworkElement EditingElement { get; set; }
     }
 
     public partial class GridViewCellValidatedEventArgs : RoutedEventArgs
@@ -231,7 +228,6 @@ namespace Telerik.Windows.Controls
 
         public RadGridView()
         {
-            Columns = new GridViewColumnCollection();
             SelectedItems = new ObservableCollection<object>();
         }
 
@@ -245,7 +241,6 @@ namespace Telerik.Windows.Controls
         public event EventHandler<RowLoadedEventArgs> RowLoaded;
         public event EventHandler<SelectionChangeEventArgs> SelectionChanged;
 
-        public GridViewColumnCollection Columns { get; set; }
         public ObservableCollection<object> SelectedItems { get; private set; }
         public ObservableCollection<object> SelectedCells { get; } = new ObservableCollection<object>();
         public GroupDescriptorCollection GroupDescriptors { get; } = new GroupDescriptorCollection();
@@ -345,6 +340,5 @@ namespace Telerik.Windows.Controls.GridView
     public partial class RowLoadedEventArgs : EventArgs
     {
         public GridViewRowItem Row { get; set; }
-        public object DataElement { get; set; }
     }
 }

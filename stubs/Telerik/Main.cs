@@ -24,7 +24,6 @@ namespace Telerik.Windows.Controls
     public partial class FluidContentControlStateChangedEventArgs : RoutedEventArgs
     {
         public FluidContentControlState NewState { get; set; }
-        public FluidContentControlState OldState { get; set; }
     }
 
     public partial class RadFluidContentControl : ContentControl
@@ -60,8 +59,6 @@ namespace Telerik.Windows.Controls.Map
 {
     public partial struct Location
     {
-        public double Latitude { get; set; }
-        public double Longitude { get; set; }
     }
 }
 
@@ -71,10 +68,7 @@ namespace Telerik.Windows.Data
     {
         public PageChangingEventArgs(int newPageIndex)
         {
-            NewPageIndex = newPageIndex;
         }
-
-        public int NewPageIndex { get; private set; }
     }
 
     public interface IPagedCollectionView

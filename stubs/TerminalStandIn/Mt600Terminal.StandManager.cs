@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using Scout.MT600.PackTransport;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.DataPacks;
 using Scout.MT600.Packs.Enums;
@@ -148,13 +147,6 @@ namespace TerminalStandIn
             {
                 Write(new FileInfoPack { Type = PackType.FileInfo, RecordsNumber = (byte)taken.Length, FileInfo = taken }, to);
             }
-        }
-
-        private void Write(BasePack pack, byte to)
-        {
-            pack.TransportInfo = new LocalPackTransportInfo(NetNumber, to);
-            var bytes = pack.ToByteArray();
-            _port.Write(bytes, 0, bytes.Length);
         }
 
         /// <summary>

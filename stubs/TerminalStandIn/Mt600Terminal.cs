@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Ports;
 using System.Linq;
 using System.Text;
 using Scout.Common.Converting;
@@ -13,14 +12,13 @@ using Scout.MT600;
 using Scout.MT600.Crc;
 using Scout.MT600.EventLog;
 using Scout.MT600.EventLog.DebugData;
-using Scout.MT600.PackTransport;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.DataPacks;
 using Scout.MT600.Packs.Enums;
 
 namespace TerminalStandIn
 {
-    public partial class Mt600Terminal : IDisposable
+    public partial class Mt600Terminal : LocalPackDevice
     {
         /// <summary>
         /// Debug data is answered in pieces of at most this many bytes; the transport asks for the
@@ -28,22 +26,16 @@ namespace TerminalStandIn
         /// </summary>
         public const int DebugDataPiece = 256;
 
-        private readonly PacksFactory _factory = PacksFactory.Instance;
-        private readonly SerialPort _port;
-        private readonly List<byte> _received = new List<byte>();
         private readonly MemoryStream _firmware = new MemoryStream();
 
         public Mt600Terminal(string portName, byte netNumber, uint id, string password = "")
+            : base(portName, netNumber)
         {
-            NetNumber = netNumber;
             Id = id;
             Password = password;
             Mode = WorkModes.Default;
-            _port = new SerialPort(portName, 115200);
-            _port.DataReceived += (sender, e) => Receive();
         }
 
-        public byte NetNumber { get; private set; }
         public uint Id { get; private set; }
         public string Password { get; private set; }
         public WorkModes Mode { get; private set; }
@@ -79,75 +71,10 @@ namespace TerminalStandIn
         public List<uint> FirmwareBlocks { get; } = new List<uint>();
         private int _debugCursor;
 
-        public void Open()
-        {
-            _port.Open();
-        }
-
-        public void Dispose()
-        {
-            _port.Dispose();
-        }
-
-        /// <summary>
-        /// Local packs stand between 0xFD and 0xFE; the bytes of an unfinished pack wait for the
-        /// next read.
-        /// </summary>
-        private void Receive()
-        {
-            lock (_received)
-            {
-                var data = new byte[_port.BytesToRead];
-                if (data.Length == 0)
-                {
-                    return;
-                }
-                _received.AddRange(data.Take(_port.Read(data, 0, data.Length)));
-                int end;
-                while ((end = _received.IndexOf(0xFE)) >= 0)
-                {
-                    var start = _received.LastIndexOf(0xFD, end);
-                    var frame = start < 0 ? null : _received.GetRange(start + 1, end - start - 1).ToArray();
-                    _received.RemoveRange(0, end + 1);
-                    if (frame != null)
-                    {
-                        Handle(frame);
-                    }
-                }
-            }
-        }
-
-        private void Handle(byte[] frame)
-        {
-            try
-            {
-                var request = PackTransport.ReadLocalPack(frame, _factory);
-                if (request.LocalReceiver != NetNumber)
-                {
-                    return;
-                }
-                var answer = request.CalculateCrc() == request.TransportInfo.Crc
-                    ? Answer(request)
-                    : Reply(request, AnswerErrorCodes.BadChecksum);
-                if (answer == null)
-                {
-                    return;
-                }
-                answer.TransportInfo = new LocalPackTransportInfo(NetNumber, request.LocalSender.Value);
-                var bytes = answer.ToByteArray();
-                _port.Write(bytes, 0, bytes.Length);
-            }
-            catch (Exception ex)
-            {
-                // A pack type unknown to the factory, or one too short to read: no answer.
-                Console.Error.WriteLine("MT-600 stand-in: " + ex.Message);
-            }
-        }
-
         /// <summary>
         /// A clear pack (type word only) asks for what the terminal holds; a pack with data sets it.
         /// </summary>
-        private BasePack Answer(BasePack request)
+        protected override BasePack Answer(BasePack request)
         {
             switch (request.Type)
             {
@@ -316,20 +243,6 @@ namespace TerminalStandIn
                 apply();
             }
             return Reply(request, AnswerErrorCodes.Ok);
-        }
-
-        /// <summary>
-        /// The answer names the request by its CRC (FrameId).
-        /// </summary>
-        private AnswerPack Reply(BasePack request, AnswerErrorCodes code)
-        {
-            var answer = _factory.CreateAnswer(request);
-            answer.ErrCode = code;
-            if (code != AnswerErrorCodes.Ok)
-            {
-                answer.Type = PackType.NAck;
-            }
-            return answer;
         }
     }
 }

@@ -8,25 +8,20 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Ports;
 using System.Linq;
 using Scout.MT600;
 using Scout.MT600.Configuration;
 using Scout.MT600.Crc;
-using Scout.MT600.PackTransport;
 using Scout.MT600.Packs;
 using Scout.MT600.Packs.DataPacks;
 using Scout.MT600.Packs.Enums;
 
 namespace TerminalStandIn
 {
-    public class PetrolXSensor : IDisposable
+    public class PetrolXSensor : LocalPackDevice
     {
         public const byte DeviceType = 26;
 
-        private readonly PacksFactory _factory = PacksFactory.Instance;
-        private readonly SerialPort _port;
-        private readonly List<byte> _received = new List<byte>();
         private readonly MemoryStream _firmware = new MemoryStream();
         private readonly DeviceCapability _capability;
 
@@ -34,8 +29,8 @@ namespace TerminalStandIn
         /// The factory settings hold the net number in the sensor-bus output settings (PrivaDor).
         /// </summary>
         public PetrolXSensor(string portName, byte netNumber, uint id, byte firmwareVersion = 5, byte buildNumber = 25)
+            : base(portName, netNumber)
         {
-            NetNumber = netNumber;
             Id = id;
             FirmwareVersion = firmwareVersion;
             BuildNumber = buildNumber;
@@ -49,11 +44,8 @@ namespace TerminalStandIn
             wires.Single(w => w.Name == "PrivaDor").PortParameters.Single(p => p.Type.Name == "NetNumber").Value = netNumber;
             WireSettings = DeviceSettings.GetWireConfigTable(wires, _capability.ParserVersion, firmwareVersion, _capability);
             Settings = DeviceSettings.GetConfigTable(new List<MainPreference>(), _capability);
-            _port = new SerialPort(portName, 115200);
-            _port.DataReceived += (sender, e) => Receive();
         }
 
-        public byte NetNumber { get; private set; }
         public uint Id { get; private set; }
         public byte FirmwareVersion { get; private set; }
         public byte BuildNumber { get; private set; }
@@ -84,67 +76,7 @@ namespace TerminalStandIn
             get { lock (_firmware) return _firmware.ToArray(); }
         }
 
-        public void Open()
-        {
-            _port.Open();
-        }
-
-        public void Dispose()
-        {
-            _port.Dispose();
-        }
-
-        private void Receive()
-        {
-            lock (_received)
-            {
-                var data = new byte[_port.BytesToRead];
-                if (data.Length == 0)
-                {
-                    return;
-                }
-                _received.AddRange(data.Take(_port.Read(data, 0, data.Length)));
-                int end;
-                while ((end = _received.IndexOf(0xFE)) >= 0)
-                {
-                    var start = _received.LastIndexOf(0xFD, end);
-                    var frame = start < 0 ? null : _received.GetRange(start + 1, end - start - 1).ToArray();
-                    _received.RemoveRange(0, end + 1);
-                    if (frame != null)
-                    {
-                        Handle(frame);
-                    }
-                }
-            }
-        }
-
-        private void Handle(byte[] frame)
-        {
-            try
-            {
-                var request = PackTransport.ReadLocalPack(frame, _factory);
-                if (request == null || request.LocalReceiver != NetNumber)
-                {
-                    return;
-                }
-                var answer = request.CalculateCrc() == request.TransportInfo.Crc
-                    ? Answer(request)
-                    : Reply(request, AnswerErrorCodes.BadChecksum);
-                if (answer == null)
-                {
-                    return;
-                }
-                answer.TransportInfo = new LocalPackTransportInfo(NetNumber, request.LocalSender.Value);
-                var bytes = answer.ToByteArray();
-                _port.Write(bytes, 0, bytes.Length);
-            }
-            catch (Exception ex)
-            {
-                Console.Error.WriteLine("PetrolX stand-in: " + ex.Message);
-            }
-        }
-
-        private BasePack Answer(BasePack request)
+        protected override BasePack Answer(BasePack request)
         {
             switch (request.Type)
             {
@@ -255,17 +187,6 @@ namespace TerminalStandIn
                 apply();
             }
             return Reply(request, AnswerErrorCodes.Ok);
-        }
-
-        private AnswerPack Reply(BasePack request, AnswerErrorCodes code)
-        {
-            var answer = _factory.CreateAnswer(request);
-            answer.ErrCode = code;
-            if (code != AnswerErrorCodes.Ok)
-            {
-                answer.Type = PackType.NAck;
-            }
-            return answer;
         }
     }
 }

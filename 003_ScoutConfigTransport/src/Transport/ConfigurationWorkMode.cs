@@ -1,3 +1,5 @@
+using Scout.MT600.Packs.Enums;
+
 namespace ScoutConfig.Transport.Transport
 {
     /// <summary>
@@ -7,12 +9,12 @@ namespace ScoutConfig.Transport.Transport
     public enum ConfigurationWorkMode : byte
     {
         /// <summary>
-        /// Режим ретранслятора (WorkModes.Slv): the terminal passes the sensor bus through.
+        /// Режим ретранслятора: the terminal passes the sensor bus through.
         /// </summary>
-        SlaveWorkMode = 0x03,
+        SlaveWorkMode = (byte)WorkModes.Slv,
         /// <summary>
-        /// Режим обновления прошивки. The first code after the modes 0x00 to 0x05 of WorkModes.
+        /// Режим обновления прошивки.
         /// </summary>
-        UpdateFirmwareMode = 0x06
+        UpdateFirmwareMode = (byte)WorkModes.StartFirmwareUpdate
     }
 }

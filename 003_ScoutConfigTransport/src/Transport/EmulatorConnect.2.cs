@@ -67,9 +67,10 @@ namespace ScoutConfig.Transport.Transport
             return true;
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool SendOneWireConfig(UniqueTerminalId terminalId, ushort packType, byte[] data, out ConfigurationTasksSignature taskSignature)
         {
-            taskSignature = new ConfigurationTasksSignature();
+            taskSignature = Signature(terminalId, ConfigurationTasksType.SendCommand);
             return true;
         }
 

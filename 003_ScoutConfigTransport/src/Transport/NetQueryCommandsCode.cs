@@ -1,3 +1,5 @@
+using Scout.MT600.Packs.Enums;
+
 namespace ScoutConfig.Transport.Transport
 {
     /// <summary>
@@ -9,14 +11,14 @@ namespace ScoutConfig.Transport.Transport
         /// <summary>
         /// PackType.CalibrateParameter: one byte, the calibrated parameter.
         /// </summary>
-        RemoteCalibrate = 0x7FE5,
+        RemoteCalibrate = (ushort)PackType.CalibrateParameter,
         /// <summary>
         /// PackType.Settings: the main settings dump (MainSettingsDataPack).
         /// </summary>
-        RemoteSettingsRead = 0x7FF7,
+        RemoteSettingsRead = (ushort)PackType.Settings,
         /// <summary>
         /// PackType.WiresSettings: the wire settings dump (WireSettingsDataPack).
         /// </summary>
-        RemoteWiresSettingsRead = 0x7FF8
+        RemoteWiresSettingsRead = (ushort)PackType.WiresSettings
     }
 }

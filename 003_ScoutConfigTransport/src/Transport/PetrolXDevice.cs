@@ -57,22 +57,15 @@ namespace ScoutConfig.Transport.Transport
         }
 
         /// <summary>
-        /// Null when the database has no entry for the device, or cannot be read. A hardware
+        /// The database's entry for the device (its default entry where it has none). A hardware
         /// version of 0 is looked up as 1, the version the database gives entries without one.
         /// </summary>
         public DeviceCapability DeviceCapability
         {
             get
             {
-                try
-                {
-                    return CapabilityDevicesList.Instance.GetDevice(DeviceType, FirmwareVersion,
-                        HardwareVersion == 0 ? (byte)1 : HardwareVersion);
-                }
-                catch (Exception)
-                {
-                    return null;
-                }
+                return CapabilityDevicesList.Instance.GetDevice(DeviceType, FirmwareVersion,
+                    HardwareVersion == 0 ? (byte)1 : HardwareVersion);
             }
         }
 

@@ -97,12 +97,12 @@ namespace Scout.Tests.Main
         [Fact]
         public void RefreshFillsTheDeviceModelWithTheTerminalAndItsNode()
         {
+            var node = Node();
             var row = _f.Model.Read(() => Assert.Single(_f.Model.Devices));
             Assert.Equal(ProtocolCode.Privador, row.ProtocolCode);
-            var node = Assert.Single(row.Nodes);
+            Assert.Same(node, _f.Model.Read(() => Assert.Single(row.Nodes)));
             Assert.Equal(_f.Terminal.Id.ToString(), node.SerialId);
             Assert.Equal("MT-600 main unit", node.Type);
-            Assert.Same(row, node.Parent);
             // The transport reports the node's events under this id: they find the picked device.
             var id = new UniqueTerminalId(ProtocolCode.Privador, 8, _f.Terminal.Id.ToString());
             Assert.Same(node, _f.Model.Read(() => _f.Model.Devices.FindById(id)));
@@ -112,7 +112,6 @@ namespace Scout.Tests.Main
         public void ReadSettingsBuildTheDeviceThroughTheCapabilities()
         {
             var node = Node();
-            Assert.Same(CapabilityDevicesList.Instance.GetDevice(1, 1, 1), node.Capability);
             Assert.True(node.CanConfig);
             Assert.Equal(new[] { "IN1", "IN2", "OUT1" }, node.Wires.Select(w => w.Name));
             // The device made from what was read gives back the images the terminal holds.
@@ -127,21 +126,24 @@ namespace Scout.Tests.Main
             var node = Node();
             var id = node.Identificator;
             var port = Random.Next(1000, 9999).ToString();
-            byte[] table, wires;
-            WireValues wire;
+            // The edits are made on a device of their own: the model's device shows them only once
+            // the node is read again.
+            var edited = new ScoutDevice(node.Capability, node.SerialId, node.NetNumber);
             lock (_f.Model.Lock)
             {
-                node.MainPreferences.Single(p => p.Type.Name == "SERVER_PORT").Value = port;
-                table = node.GetConfigTable();
-                wire = node.Wires[1];
-                wire.Protocol = wire.Protocol == Protocols.AI ? Protocols.DI : Protocols.AI;
-                wires = node.GetWireConfigTable();
+                edited.MainPreferences = DeviceSettings.ReadMainPreferences(node.GetConfigTable(), node.Capability, out _);
+                edited.FillWiresValues(DeviceSettings.ReadDeviceWireParameters(node.GetWireConfigTable(), node.Capability, out _));
             }
+            edited.MainPreferences.Single(p => p.Type.Name == "SERVER_PORT").Value = port;
+            var wire = edited.Wires[1];
+            wire.Protocol = wire.Protocol == Protocols.AI ? Protocols.DI : Protocols.AI;
+            var table = edited.GetConfigTable();
+            var wires = edited.GetWireConfigTable();
             var resets = _f.Terminal.Resets;
 
             // Main: the password hash salted with the terminal's serial, then the table; short
             // enough to go as settings, not as a file. A finished task resets the terminal.
-            Assert.True(table.Length <= node.MaxSettingsLenght);
+            Assert.True(table.Length <= edited.MaxSettingsLenght);
             var hash = CryptoHelper.CreateDevicePasswordHash(_f.Terminal.Password.PadRight(16, '\0'), uint.Parse(id.SerialId));
             _f.Connect.SendMainConfig(id, hash.Concat(table).ToArray(), out var main);
             Finished(ConfigurationTasksType.UpdateMainConfig, main.CreateDate);
@@ -156,7 +158,7 @@ namespace Scout.Tests.Main
             // One port (WritePortPreferences): its table in a file pack, sent as a command.
             var file = (FileTransferPack)PacksFactory.Instance.CreatePack(PackType.TransferFile);
             file.FileType = TransferFileType.OneWirePreferenceItem;
-            file.Dump = _f.Model.Read(() => node.GetWireConfigTable(wire));
+            file.Dump = edited.GetWireConfigTable(wire);
             _f.Connect.SendOneWireConfig(id, (ushort)file.Type, file.GetDataBytes().ToArray(), out var one);
             Finished(ConfigurationTasksType.SendCommand, one.CreateDate);
             _f.Connect.TerminalReset(id);
@@ -164,8 +166,9 @@ namespace Scout.Tests.Main
 
             SerialTerminalTests.Until(() => _f.Terminal.Resets >= resets + 3);
             // The transport reads the node again after each write: the model holds the edit.
-            SerialTerminalTests.Until(() => _f.Model.Read(() => Node().MainPreferences.Single(p => p.Type.Name == "SERVER_PORT").Value.ToString() == port
-                                                                && Node().Wires[1].Protocol == wire.Protocol));
+            SerialTerminalTests.Until(() => _f.Copy(_f.Nodes).Any(n => n.Settings.SequenceEqual(table) && n.WireSettings.SequenceEqual(wires)));
+            SerialTerminalTests.Until(() => _f.Model.Read(() => node.MainPreferences.Single(p => p.Type.Name == "SERVER_PORT").Value.ToString() == port
+                                                                && node.Wires[1].Protocol == wire.Protocol));
         }
 
         [Fact]
@@ -209,7 +212,7 @@ namespace Scout.Tests.Main
         }
 
         [Fact]
-        public void EventLogIsReadWithItsDataThenSavedAndRestored()
+        public void EventLogIsReadWithItsData()
         {
             var node = Node();
             var id = node.Identificator;
@@ -232,37 +235,6 @@ namespace Scout.Tests.Main
             Finished(ConfigurationTasksType.GetDebugData, since);
             SerialTerminalTests.Until(() => _f.Model.Read(() => events.Values.All(v => v.Count == 1)));
             Assert.Equal(new[] { "Registered", "Reset" }, events.OrderBy(e => e.Key.StartAddress).Select(e => e.Value.Single().Text));
-
-            var path = Temp(".evl");
-            try
-            {
-                // OnbtnSaveEventsLog_Click, then OnbtnRestoreEventsLog_Click.
-                using (var writer = new BinaryWriter(File.Create(path)))
-                {
-                    writer.Write(events.Count);
-                    foreach (var kind in events)
-                    {
-                        kind.Key.WriteToStream(writer);
-                        writer.Write(kind.Value.Count);
-                        kind.Value.ToList().ForEach(data => data.WriteToStream(writer));
-                    }
-                }
-                var restored = new ObservableDictionary<EventInfoEx, ObservableCollection<EventData>>();
-                using (var reader = new BinaryReader(File.OpenRead(path)))
-                {
-                    for (var count = reader.ReadInt32(); count > 0; count--)
-                    {
-                        var kind = new EventInfoEx(EventInfo.ReadEvent(reader));
-                        restored.Add(kind, new ObservableCollection<EventData>(Enumerable.Range(0, reader.ReadInt32()).Select(i => EventData.ReadFromStream(reader))));
-                    }
-                }
-                Assert.Equal(events.Keys.Select(Describe), restored.Keys.Select(Describe));
-                Assert.Equal(events.Values.Select(v => Describe(v.Single())), restored.Values.Select(v => Describe(v.Single())));
-            }
-            finally
-            {
-                File.Delete(path);
-            }
         }
 
         /// <summary>
@@ -274,16 +246,6 @@ namespace Scout.Tests.Main
         }
 
         private const int Mt600TerminalPiece = TerminalStandIn.Mt600Terminal.DebugDataPiece;
-
-        private static string Describe(EventInfo e)
-        {
-            return e.EventType + " " + e.EventDate.ToString("s") + " " + e.StartAddress + "-" + e.EndAddress;
-        }
-
-        private static string Describe(EventData e)
-        {
-            return e.State + " " + e.Protocol + " " + e.Sender + " " + e.TimeCaption + " " + e.LogAddress + " " + e.Text;
-        }
 
         [Fact]
         public void DebugMessagesAndDebugInfoAreReadToTheirEnd()

@@ -14,6 +14,7 @@ using ScoutConfig.Main;
 using ScoutConfig.Transport.ConfigurationService;
 using ScoutConfig.Transport.Transport;
 using ScoutConfig.Transport.Transport.ServerSettings;
+using Scout.Tests.Transport;
 using Xunit;
 
 namespace Scout.Tests.Main
@@ -44,16 +45,6 @@ namespace Scout.Tests.Main
         public void Dispose()
         {
             _server.Dispose();
-        }
-
-        private static ConfigurationTerminalInfo[] List(IConfigurationTransport transport)
-        {
-            ConfigurationTerminalInfo[] terminals = null;
-            var listed = new ManualResetEventSlim();
-            transport.TransportInformatorObj.OnGetTerminalList += (sender, e) => { terminals = e.Terminals; listed.Set(); };
-            transport.GetValidTerminals();
-            Assert.True(listed.Wait(Wait));
-            return terminals;
         }
 
         [Fact]
@@ -90,7 +81,7 @@ namespace Scout.Tests.Main
             using (var transport = (ScoutAppServerConnect)new ServerActivator().CreateTransport(next))
             {
                 Assert.True(transport.Login(out var error), error);
-                Assert.Equal("7001", Assert.Single(List(transport)).SerialId);
+                Assert.Equal("7001", Assert.Single(ServerTransportTests.ListTerminals(transport)).SerialId);
                 Assert.True(transport.LogOut());
             }
         }
@@ -106,28 +97,28 @@ namespace Scout.Tests.Main
                 using (var transport = new ScoutAppServerConnect("127.0.0.1", _server.Port.ToString(), "dispatcher", "secret", new NetworkSettings()))
                 {
                     Assert.True(transport.Login(out var error), error);
-                    var terminals = List(transport);
+                    var terminals = ServerTransportTests.ListTerminals(transport);
                     // The device picked in the server form has the terminal's serial and protocol;
                     // OnbtnLogReportClick logs the listed terminal of that serial.
                     var id = new UniqueTerminalId((ProtocolCode)terminals[0].ProtocolCode, 8, terminals[0].SerialId);
                     var terminal = terminals.Single(t => t.SerialId == id.SerialId);
-                    var got = new ManualResetEventSlim();
-                    transport.TransportInformatorObj.OnAddedDataPacks += (packId, packs) => got.Set();
 
                     var logger = new PackLogger(terminal);
                     Assert.True(logger.IsAvalible);
                     transport.TransportInformatorObj.OnAddedDataPacks += logger.Logger_OnAddedDataPacks;
                     transport.TransportInformatorObj.OnDeviceConnect += logger.Logger_OnDeviceConnect;
                     transport.TransportInformatorObj.OnDeviceDisconnect += logger.Logger_OnDeviceDisconnect;
+                    // Handlers run in the order added: the reading is known to be written once this one runs.
+                    var got = new ManualResetEventSlim();
+                    transport.TransportInformatorObj.OnAddedDataPacks += (packId, packs) => got.Set();
                     transport.SubscribeTerminalToDataEvents(id);
 
                     // The server passes on a reading of the terminal once the subscription (made
                     // in the background) stands; the refresh-state button asks for it.
                     var reading = new StateUShortPack { Type = PackType.VLT, NetNumber = 8, NetPort = 1, State = 12001, DateTime = new DateTime(2026, 5, 1, 8, 0, 0) };
-                    var framed = PackTransport.PackToByteArray(reading, new LocalPackTransportInfo(8, 9));
                     Assert.True(SpinWait.SpinUntil(() =>
                     {
-                        _server.AppServer.AddNotification(id.SerialId, id.ToByteArray().Concat(framed.Skip(1).Take(framed.Length - 2)).ToArray());
+                        _server.AppServer.AddNotification(id.SerialId, id.ToByteArray().Concat(InformatorAndEmulatorTests.LocalBody(reading, 8, 9)).ToArray());
                         transport.RefreshState();
                         return got.Wait(200);
                     }, Wait));

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
-using OfficeOpenXml;
 using Scout.MT600.Configuration;
 using Scout.MT600.Crc;
 using Scout.MT600.Packs;
@@ -33,17 +31,13 @@ namespace Scout.Tests.PetrolX
         public readonly PetrolXSensor Sensor;
         public readonly PetrolXConnect Connect;
         public PetrolXDevice Device;
-        private readonly Process _socat;
-        private readonly string _link = Path.Combine(Path.GetTempPath(), "petrolx-" + Guid.NewGuid().ToString("N"));
+        private readonly PtyPair _pty = new PtyPair("petrolx");
 
         public PetrolXFixture()
         {
-            _socat = Process.Start(new ProcessStartInfo("socat", "-d -d pty,raw,echo=0,link=" + _link + "-a pty,raw,echo=0,link=" + _link + "-b") { RedirectStandardError = true });
-            _socat.BeginErrorReadLine();
             try
             {
-                SerialTerminalTests.Until(() => File.Exists(_link + "-a") && File.Exists(_link + "-b"), 5);
-                Sensor = new PetrolXSensor(_link + "-a", Net, SensorId);
+                Sensor = new PetrolXSensor(_pty.A, Net, SensorId);
                 Sensor.Readings["IntensityFuelLevel"] = 2345;
                 Sensor.Readings["Frequency"] = 812;
                 Sensor.Readings["Temperature"] = -7;
@@ -51,7 +45,7 @@ namespace Scout.Tests.PetrolX
                 Sensor.Readings["Source"] = 3456;
                 Sensor.Readings["ErrorFlags"] = 0;
                 Sensor.Open();
-                Connect = new PetrolXConnect(_link + "-b");
+                Connect = new PetrolXConnect(_pty.B);
                 Find();
             }
             catch
@@ -89,14 +83,7 @@ namespace Scout.Tests.PetrolX
         {
             Connect?.Dispose();
             Sensor?.Dispose();
-            if (!_socat.HasExited)
-            {
-                _socat.Kill();
-            }
-            _socat.WaitForExit();
-            _socat.Dispose();
-            File.Delete(_link + "-a");
-            File.Delete(_link + "-b");
+            _pty.Dispose();
         }
     }
 
@@ -156,46 +143,17 @@ namespace Scout.Tests.PetrolX
         }
 
         /// <summary>
-        /// SetEmptyExecute sends the calibration command; the calibration table takes a row of the
-        /// readings per step (CalibrationViewModel.AddExecute) and SaveExcelExecute writes it.
+        /// SetEmptyExecute sends the calibration command; the sensor calibrates on what it reads
+        /// then. (The table's export, SaveExcelExecute, begins with a WPF file dialog.)
         /// </summary>
         [Fact]
-        public void CalibrationIsSentAndTheTableExported()
+        public void CalibrationCommandReachesTheSensor()
         {
             _f.Sensor.Readings["Source"] = 1111;
             SerialTerminalTests.Until(() => Value(PetrolXWireType.Source) == 1111);
             Assert.True(_f.Connect.CalibrateParameter(_f.Device, (byte)CalibrateParameterPack.CalibrationParameterType.EmptyFuelLever));
             SerialTerminalTests.Until(() => _f.Sensor.Calibrations.ContainsKey(0));
             Assert.Equal(1111, _f.Sensor.Calibrations[0]);
-
-            var table = new List<CalibrationItem> { Row(0) };
-            _f.Sensor.Readings["IntensityFuelLevel"] = 2600;
-            SerialTerminalTests.Until(() => Value(PetrolXWireType.IntensityFuelLevel) == 2600);
-            table.Add(Row(table.Max(x => x.Litre) + 5));
-            var path = Path.Combine(Path.GetTempPath(), _f.Device.DeviceId + "_" + DateTime.Today.ToString("dd.MM.yy") + ".xlsx");
-            using (var file = File.Create(path))
-            using (var package = new ExcelPackage(file))
-            {
-                var sheet = package.Workbook.Worksheets.Add("ДУТ: " + _f.Device.DeviceId + " таблица от " + DateTime.Now.ToString("dd.MM.yy HH:mm"));
-                var rows = new[] { new object[] { Resources.CalibrationView_LitreCaption, Resources.CalibrationView_PrivaDorCaption, Resources.CalibrationView_FrqCaption,
-                                                  Resources.CalibrationView_LLSCaption } }
-                    .Concat(table.Select(item => new object[] { item.Litre, item.PrivaDorValue, item.FrqValue, item.LlsValue })).ToList();
-                for (var r = 0; r < rows.Count; r++)
-                {
-                    for (var c = 0; c < 4; c++)
-                    {
-                        sheet.SetValue(r + 1, c + 1, rows[r][c]);
-                    }
-                }
-                package.Save();
-            }
-            using (var package = new ExcelPackage(new System.IO.FileInfo(path)))
-            {
-                var cells = package.Workbook.Worksheets.Single().Cells;
-                var row = table[1];
-                Assert.Equal(new object[] { 5d, 2600d, (double)row.FrqValue, (double)row.LlsValue }, Enumerable.Range(1, 4).Select(c => cells[3, c].Value));
-            }
-            File.Delete(path);
         }
 
         /// <summary>
@@ -268,15 +226,6 @@ namespace Scout.Tests.PetrolX
         /// <summary>
         /// A row of the readings as the calibration window takes them from the fuel view model.
         /// </summary>
-        private CalibrationItem Row(int litre)
-        {
-            return new CalibrationItem
-            {
-                Litre = litre, PrivaDorValue = (long)Value(PetrolXWireType.IntensityFuelLevel),
-                FrqValue = (long)Value(PetrolXWireType.Frequency), LlsValue = (long)Value(PetrolXWireType.IntensityLLS)
-            };
-        }
-
         /// <summary>
         /// The model of the wire settings the sensor holds.
         /// </summary>

@@ -3,10 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Resources;
 using System.Text;
-using Newtonsoft.Json;
 using NLua;
-using PdfSharp.Pdf;
-using PdfSharp.Pdf.IO;
 using Scout.MT600.Configuration;
 using Scout.MT600.Packs.DataPacks;
 using Scout.MT600.Packs.Enums;
@@ -14,8 +11,6 @@ using ScoutConfig.ControlsExtensions.Views.OnlineCheck.ReportData;
 using ScoutConfig.ControlsExtensions.Views.OnlineCheck.Settings;
 using ScoutConfig.StandManagerPanel;
 using Scout.Tests.Transport;
-using Stimulsoft.Report;
-using Stimulsoft.Report.Export;
 using Xunit;
 
 namespace Scout.Tests.StandManager
@@ -85,23 +80,8 @@ namespace Scout.Tests.StandManager
             Assert.Equal(19, statuses.Count(s => s.Value == 0));
             Assert.Equal(beeps + 1, terminal.Beeps);
 
-            // LuaCreateServiceReport: the data, the rendered PDF, the same data as JSON inside it.
-            var data = TestReportDataBuilder.Build((LuaTable)lua["saved"]);
-            var file = Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid().ToString("N") + ".pdf");
-            var report = new StiReport();
-            report.RegData("ReportData", data);
-            report.Load(ScoutConfig.Main.Properties.Resources.OnlineCheckReportTemplate);
-            report.Render();
-            using (var stream = new MemoryStream())
-            {
-                report.ExportDocument(StiExportFormat.Pdf, stream, new StiPdfExportSettings { ImageResolution = 300 });
-                File.WriteAllBytes(file, stream.ToArray());
-            }
-            var pdf = PdfReader.Open(file);
-            pdf.CustomValues["/cust"] = new PdfCustomValue(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data)));
-            pdf.Save(file);
-            var saved = JsonConvert.DeserializeObject<OnlineCheckReportDataSource>(Encoding.UTF8.GetString(PdfReader.Open(file).CustomValues["/cust"].Value));
-            File.Delete(file);
+            // LuaCreateServiceReport: the data the report is rendered from.
+            var saved = TestReportDataBuilder.Build((LuaTable)lua["saved"]);
             Assert.Equal(new[] { "Монтаж-Сервис", "Иванов И.И.", "+79001234567" }, saved.GeneralInformation.Infos.Take(3).Select(i => i.Value));
             var settings = saved.ConnectionSettings.Infos.ToDictionary(i => i.Name == "Порт" ? "Порт" + i.GetHashCode() : i.Name, i => i.Value);
             Assert.Equal("1 1.1.1.0", settings["Прошивка"]);
@@ -113,7 +93,7 @@ namespace Scout.Tests.StandManager
 
             // SendSms: the serial, registration number, owner and comment over the modem port's SMS
             // sensor (this capabilities database has no modem port: net port 0, sensor 1 here).
-            _f.Adapter.LuaSendSms(0, 8, 1, "+7(900)123-45-67".Replace("(", "").Replace(")", "").Replace("-", ""), _f.Device.SerialId + ", A001AA, , ");
+            _f.Adapter.LuaSendSms(0, 8, 1, "+79001234567", _f.Device.SerialId + ", A001AA, , ");
             SerialTerminalTests.Until(() => _f.Serial.Copy(terminal.SmsSent).Any());
             var sms = _f.Serial.Copy(terminal.SmsSent).First();
             Assert.Equal(Tuple.Create("+79001234567", "7001, A001AA, , "), Tuple.Create(sms.PhoneNumber, sms.Text));

@@ -105,32 +105,40 @@ namespace Scout.Tests.StandManager
             // these commands and read the packs the adapter queues.
             StandFixture.Set(_f.Adapter, "_isSendWirelessCommand", true);
             StandFixture.Set(_f.Adapter, "_isSendBluetoothCommand", true);
-            var wireless = StandFixture.Get<ConcurrentQueue<BasePack>>(_f.Adapter, "_wirelessSensorsPackets");
-            var bluetooth = StandFixture.Get<ConcurrentQueue<BasePack>>(_f.Adapter, "_bluetoothDevicesPackets");
-            foreach (var type in new[] { PackType.ScanWireless, PackType.GetWireless, PackType.GetWireless, PackType.GetBluetoothScan })
+            try
             {
-                Command(type, new byte[0]);
-            }
-            SerialTerminalTests.Until(() => bluetooth.OfType<ScanDataPack>().Any() && wireless.OfType<GetWirelessPack>().Any());
-            var sensor = wireless.OfType<GetWirelessPack>().First().Descriptors.Single();
-            Assert.Equal(Tuple.Create(4242u, (ushort)0x1A2B, "T-1", (short)-61), Tuple.Create(sensor.Id, sensor.IdExt, sensor.UserId, sensor.Rssi));
-            var device = bluetooth.OfType<ScanDataPack>().First().Descriptors.Single();
-            Assert.Equal(Tuple.Create("LLS", "0A1B2C3D4E5F", "B7"), Tuple.Create(device.DeviceName, device.MACHex, device.Tag));
+                var wireless = StandFixture.Get<ConcurrentQueue<BasePack>>(_f.Adapter, "_wirelessSensorsPackets");
+                var bluetooth = StandFixture.Get<ConcurrentQueue<BasePack>>(_f.Adapter, "_bluetoothDevicesPackets");
+                foreach (var type in new[] { PackType.ScanWireless, PackType.GetWireless, PackType.GetWireless, PackType.GetBluetoothScan })
+                {
+                    Command(type, new byte[0]);
+                }
+                SerialTerminalTests.Until(() => bluetooth.OfType<ScanDataPack>().Any() && wireless.OfType<GetWirelessPack>().Any());
+                var sensor = wireless.OfType<GetWirelessPack>().First().Descriptors.Single();
+                Assert.Equal(Tuple.Create(4242u, (ushort)0x1A2B, "T-1", (short)-61), Tuple.Create(sensor.Id, sensor.IdExt, sensor.UserId, sensor.Rssi));
+                var device = bluetooth.OfType<ScanDataPack>().First().Descriptors.Single();
+                Assert.Equal(Tuple.Create("LLS", "0A1B2C3D4E5F", "B7"), Tuple.Create(device.DeviceName, device.MACHex, device.Tag));
 
-            // BindWirelesSensor and BindDevice send these packs (and LuaBindDevice makes the MAC).
-            var bindSensor = new BindWirelessPack { Protocol = sensor.Protocol, Id = sensor.Id, IdExt = sensor.IdExt, Port = 3, UserComment = "cab" };
-            var mac = HexStringConverter.FromHexString(device.MACHex);
-            var bindDevice = new BindBluetoothDevicePack { PortNum = 4, SensorNum = 1, MacSize = (byte)mac.Length, MAC = mac };
-            Command(PackType.BindWirelessSensor, bindSensor.GetDataBytes().ToArray());
-            Command(PackType.BindBluetoothDevice, bindDevice.GetDataBytes().ToArray());
-            // A command the transport sends again reaches the terminal again.
-            SerialTerminalTests.Until(() => _f.Serial.Copy(terminal.Bindings).OfType<BindBluetoothDevicePack>().Any() && _f.Serial.Copy(terminal.Bindings).OfType<BindWirelessPack>().Any());
-            var boundSensor = _f.Serial.Copy(terminal.Bindings).OfType<BindWirelessPack>().Last();
-            Assert.Equal(Tuple.Create(4242u, (ushort)0x1A2B, (byte)3, "cab"), Tuple.Create(boundSensor.Id, boundSensor.IdExt, boundSensor.Port, boundSensor.UserComment));
-            Assert.Equal(mac, _f.Serial.Copy(terminal.Bindings).OfType<BindBluetoothDevicePack>().Last().MAC);
-            Assert.All(wireless.OfType<AnswerPack>(), a => Assert.Equal(AnswerErrorCodes.Ok, a.ErrCode));
-            StandFixture.Set(_f.Adapter, "_isSendWirelessCommand", false);
-            StandFixture.Set(_f.Adapter, "_isSendBluetoothCommand", false);
+                // BindWirelesSensor and BindDevice send these packs (and LuaBindDevice makes the MAC).
+                var bindSensor = new BindWirelessPack { Protocol = sensor.Protocol, Id = sensor.Id, IdExt = sensor.IdExt, Port = 3, UserComment = "cab" };
+                var mac = HexStringConverter.FromHexString(device.MACHex);
+                var bindDevice = new BindBluetoothDevicePack { PortNum = 4, SensorNum = 1, MacSize = (byte)mac.Length, MAC = mac };
+                Command(PackType.BindWirelessSensor, bindSensor.GetDataBytes().ToArray());
+                Command(PackType.BindBluetoothDevice, bindDevice.GetDataBytes().ToArray());
+                // A command the transport sends again reaches the terminal again.
+                SerialTerminalTests.Until(() => _f.Serial.Copy(terminal.Bindings).OfType<BindBluetoothDevicePack>().Any() && _f.Serial.Copy(terminal.Bindings).OfType<BindWirelessPack>().Any());
+                var boundSensor = _f.Serial.Copy(terminal.Bindings).OfType<BindWirelessPack>().Last();
+                Assert.Equal(Tuple.Create(4242u, (ushort)0x1A2B, (byte)3, "cab"), Tuple.Create(boundSensor.Id, boundSensor.IdExt, boundSensor.Port, boundSensor.UserComment));
+                Assert.Equal(mac, _f.Serial.Copy(terminal.Bindings).OfType<BindBluetoothDevicePack>().Last().MAC);
+                var answers = wireless.OfType<AnswerPack>().ToList();
+                Assert.NotEmpty(answers);
+                Assert.All(answers, a => Assert.Equal(AnswerErrorCodes.Ok, a.ErrCode));
+            }
+            finally
+            {
+                StandFixture.Set(_f.Adapter, "_isSendWirelessCommand", false);
+                StandFixture.Set(_f.Adapter, "_isSendBluetoothCommand", false);
+            }
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Scout.Tests.Transport
     {
         private static readonly UniqueTerminalId Terminal = new UniqueTerminalId(ProtocolCode.MT600, 8, "7001");
 
-        private static byte[] LocalBody(BasePack pack, byte sender, byte receiver)
+        internal static byte[] LocalBody(BasePack pack, byte sender, byte receiver)
         {
             var framed = PackTransport.PackToByteArray(pack, new LocalPackTransportInfo(sender, receiver));
             return framed.Skip(1).Take(framed.Length - 2).ToArray();

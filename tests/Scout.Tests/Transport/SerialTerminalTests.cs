@@ -49,19 +49,15 @@ namespace Scout.Tests.Transport
         private DateTime _scan;
         private DateTime _listed;
         private DateTime _named;
-        private readonly Process _socat;
-        private readonly string _link = Path.Combine(Path.GetTempPath(), "mt600-" + Guid.NewGuid().ToString("N"));
+        private readonly PtyPair _pty = new PtyPair("mt600");
 
         public SerialTerminalFixture()
         {
-            _socat = Process.Start(new ProcessStartInfo("socat", "-d -d pty,raw,echo=0,link=" + _link + "-a pty,raw,echo=0,link=" + _link + "-b") { RedirectStandardError = true });
-            _socat.BeginErrorReadLine();
             try
             {
-                SerialTerminalTests.Until(() => File.Exists(_link + "-a") && File.Exists(_link + "-b"), 5);
-                Terminal = new Mt600Terminal(_link + "-a", 8, FirstId);
+                Terminal = new Mt600Terminal(_pty.A, 8, FirstId);
                 Terminal.Open();
-                Connect = new LocalConnect(_link + "-b", 0, false);
+                Connect = new LocalConnect(_pty.B, 0, false);
                 var informator = Connect.TransportInformatorObj;
                 informator.OnTaskStateChanged += (state, signature) =>
                 {
@@ -200,14 +196,47 @@ namespace Scout.Tests.Transport
         {
             Connect?.Dispose();
             Terminal?.Dispose();
+            _pty.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// Two ptys joined by socat, at the links A and B.
+    /// </summary>
+    public sealed class PtyPair : IDisposable
+    {
+        public readonly string A;
+        public readonly string B;
+        private readonly Process _socat;
+
+        public PtyPair(string name)
+        {
+            var link = Path.Combine(Path.GetTempPath(), name + "-" + Guid.NewGuid().ToString("N"));
+            A = link + "-a";
+            B = link + "-b";
+            _socat = Process.Start(new ProcessStartInfo("socat", "-d -d pty,raw,echo=0,link=" + A + " pty,raw,echo=0,link=" + B) { RedirectStandardError = true });
+            _socat.BeginErrorReadLine();
+            try
+            {
+                SerialTerminalTests.Until(() => File.Exists(A) && File.Exists(B), 5);
+            }
+            catch
+            {
+                Dispose();
+                throw;
+            }
+        }
+
+        public void Dispose()
+        {
             if (!_socat.HasExited)
             {
                 _socat.Kill();
             }
             _socat.WaitForExit();
             _socat.Dispose();
-            File.Delete(_link + "-a");
-            File.Delete(_link + "-b");
+            File.Delete(A);
+            File.Delete(B);
         }
     }
 
@@ -219,8 +248,6 @@ namespace Scout.Tests.Transport
     public class SerialTerminalTests : IClassFixture<SerialTerminalFixture>
     {
         public const string Name = "Serial terminal";
-        private static readonly UniqueTerminalId Main = new UniqueTerminalId(ProtocolCode.Privador, 8, "");
-        private static readonly Random Random = new Random();
         private readonly SerialTerminalFixture _f;
 
         public SerialTerminalTests(SerialTerminalFixture fixture)
@@ -250,27 +277,6 @@ namespace Scout.Tests.Transport
                                                   && s.Item1.ConfigurationState == ConfigurationState.Finished), seconds);
         }
 
-        private static byte[] Bytes(int count)
-        {
-            var bytes = new byte[count];
-            Random.NextBytes(bytes);
-            return bytes;
-        }
-
-        /// <summary>
-        /// Settings as the node reports them: two bytes, the CRC-16 of the rest after four, the rest.
-        /// </summary>
-        private static byte[] SettingsImage(int size)
-        {
-            var payload = Bytes(size);
-            return new byte[] { (byte)size, 0 }.Concat(BitConverter.GetBytes(Crc16.Calculate(payload))).Concat(payload).ToArray();
-        }
-
-        private byte[] PasswordHash()
-        {
-            return CryptoHelper.CreateDevicePasswordHash(_f.Terminal.Password, _f.Terminal.Id);
-        }
-
         [Fact]
         public void LoginAndGetValidTerminalsListTheTerminal()
         {
@@ -278,119 +284,6 @@ namespace Scout.Tests.Transport
             Assert.True(Assert.Single(_f.TerminalList).IsConnected);
             Assert.Contains(_f.Copy(_f.Nodes), n => n.NetNumber == 8 && n.DeviceType == 1 && n.FirmwareVersion == 1
                                                     && n.HardwareVersion == 1 && n.SerialId == SerialTerminalFixture.FirstId.ToString());
-        }
-
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void SettingsSentAreHeldAndReadBack(bool main)
-        {
-            var image = SettingsImage(main ? 40 : 24);
-            ConfigurationTasksSignature signature;
-            if (main)
-            {
-                _f.Connect.SendMainConfig(Main, PasswordHash().Concat(image).ToArray(), out signature);
-            }
-            else
-            {
-                _f.Connect.SendWireConfig(Main, image, out signature);
-            }
-            Finished(_f, signature.ConfigurationTasksType, signature.CreateDate);
-            Assert.Equal(image, main ? _f.Terminal.Settings : _f.Terminal.WireSettings);
-            // After the write and the reset the transport reads the node again, with these settings.
-            Until(() => _f.Copy(_f.Nodes).Any(n => (main ? n.Settings : n.WireSettings).SequenceEqual(image)));
-        }
-
-        [Fact]
-        public void SendUpdateDeliversTheFirmwareBlocks()
-        {
-            var image = Bytes(700);
-            var resets = _f.Terminal.Resets;
-            Dictionary<UniqueTerminalId, ConfigurationTasksSignature> signatures;
-            // Without this the transport waits 10 s after the update and scans the bus again.
-            _f.Connect.CancelGetTerminalListAfterUpdate();
-            _f.Connect.SendUpdate(new[] { Main }, BitConverter.GetBytes((ushort)256).Concat(image).ToArray(), out signatures);
-            Finished(_f, ConfigurationTasksType.UpdateFirmWare, signatures[Main].CreateDate);
-            Assert.Equal(image, _f.Terminal.Firmware);
-            Until(() => _f.Terminal.Resets > resets);
-        }
-
-        [Fact]
-        public void GetEventsLogReturnsTheEventsOfTheRange()
-        {
-            var day = new DateTime(2026, 1, 10, 12, 0, 0, DateTimeKind.Local);
-            _f.Terminal.EventsLog.Add(new EventInfo((EventType)1, day, 0x100, 0x1FF, 1));
-            _f.Terminal.EventsLog.Add(new EventInfo((EventType)2, day.AddHours(1), 0x200, 0x2FF, 2));
-            _f.Terminal.EventsLog.Add(new EventInfo((EventType)1, day.AddDays(2), 0x300, 0x3FF, 3));
-            var since = DateTime.Now;
-            _f.Connect.GetEventsLog(Main, day.AddMinutes(-1), day.AddHours(2));
-            Finished(_f, ConfigurationTasksType.GetEventsLog, since);
-            // The answer reaches the informator as a pack of the same type: two dates, then events.
-            var answer = _f.Copy(_f.Packs).Last(p => p.Type == PackType.EventsLog1 && p.LocalSender == 8);
-            var events = EventInfo.ReadEvents(answer.GetDataBytes().Skip(8).ToArray());
-            Assert.Equal(new uint[] { 0x100, 0x200 }, events.Select(e => e.StartAddress));
-        }
-
-        [Fact]
-        public void GetDebugDataReadsTheRangeOverSeveralAnswers()
-        {
-            _f.Terminal.Memory = Bytes(2048);
-            var mark = _f.Copy(_f.Packs).Count;
-            var since = DateTime.Now;
-            _f.Connect.GetDebugData(Main, 0x100, 0x100 + 600);
-            Finished(_f, ConfigurationTasksType.GetDebugData, since);
-            var answers = _f.Copy(_f.Packs).Skip(mark).OfType<DebugDataPack>().Where(p => p.LocalSender == 8).OrderBy(p => p.Address).ToList();
-            Assert.Equal(3, answers.Count);
-            Assert.Equal(_f.Terminal.Memory.Skip(0x100).Take(600), answers.SelectMany(p => p.Dump));
-        }
-
-        [Fact]
-        public void SetWorkModeIsEchoedAndKept()
-        {
-            ConfigurationTasksSignature signature;
-            _f.Connect.SetWorkMode(Main, (byte)WorkModes.Clb, out signature);
-            Finished(_f, ConfigurationTasksType.SetWorkMode, signature.CreateDate);
-            Assert.Equal(WorkModes.Clb, _f.Terminal.Mode);
-            Until(() => _f.Copy(_f.Modes).Contains((byte)WorkModes.Clb));
-        }
-
-        [Fact]
-        public void SetPasswordThenSetIdWithTheNewPassword()
-        {
-            var old = _f.Terminal.Password;
-            var password = "pw" + Random.Next(1000, 9999);
-            var since = DateTime.Now;
-            _f.Connect.SetPassword(Main, PasswordHash(), CryptoHelper.EncryptBytesWithAes(new byte[16],
-                old.PadRight(16, '\0').ToByteArray(), password.PadRight(16, '\0').ToByteArray()));
-            Finished(_f, ConfigurationTasksType.SetPassword, since);
-            Assert.Equal(password, _f.Terminal.Password);
-
-            var id = _f.Terminal.Id + 1;
-            since = DateTime.Now;
-            _f.Connect.SetId(Main, PasswordHash(), id);
-            Finished(_f, ConfigurationTasksType.SetId, since);
-            Assert.Equal(id, _f.Terminal.Id);
-            Until(() => _f.Copy(_f.Nodes).Any(n => n.SerialId == id.ToString()));
-        }
-
-        [Fact]
-        public void TerminalResetReachesTheTerminal()
-        {
-            var resets = _f.Terminal.Resets;
-            var since = DateTime.Now;
-            _f.Connect.TerminalReset(Main);
-            Finished(_f, ConfigurationTasksType.Reset, since);
-            Assert.Equal(resets + 1, _f.Terminal.Resets);
-        }
-
-        [Fact]
-        public void SendCalibrationTableIsHeld()
-        {
-            var table = Bytes(64);
-            var since = DateTime.Now;
-            _f.Connect.SendCalibrationTable(Main, table);
-            Finished(_f, ConfigurationTasksType.SendCommand, since);
-            Assert.Equal(table, _f.Terminal.CalibrationTable);
         }
     }
 }

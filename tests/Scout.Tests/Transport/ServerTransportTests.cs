@@ -99,7 +99,7 @@ namespace Scout.Tests.Transport
             return signature;
         }
 
-        private static ConfigurationTerminalInfo[] ListTerminals(IConfigurationTransport client)
+        internal static ConfigurationTerminalInfo[] ListTerminals(IConfigurationTransport client)
         {
             ConfigurationTerminalInfo[] terminals = null;
             var listed = new ManualResetEventSlim();

@@ -11,9 +11,6 @@ namespace ScoutConfig.Terminal
     using System.Linq;
     using Microsoft.Research.DynamicDataDisplay.DataSources;
 
-    // The transport builds DataPackExtension (ScoutConfig.Transport, ScoutConfig/Terminal) and 009
-    // holds the built DataPackExtensionQueue and DateTimePoint; these copies stay out of the build.
-#if OLDER_VERSION_004
     public class DataPackExtension: INotifyPropertyChanged
     {
         public DateTime Time
@@ -269,5 +266,4 @@ namespace ScoutConfig.Terminal
             Id = id;
         }
     }
-#endif
 }

@@ -683,8 +683,6 @@ namespace ScoutConfig.StandManagerPanel
             {
                 ta = () => connect.TerminalId = TerminalId;
             }
-#else
-            ta = null;
 #endif
 
             TaskInformation task = null;

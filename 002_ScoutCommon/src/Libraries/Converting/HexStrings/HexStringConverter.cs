@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Text;
 
 namespace Scout.Common.Libraries.Converting.HexStrings
@@ -32,16 +31,7 @@ namespace Scout.Common.Libraries.Converting.HexStrings
         /// </summary>
         public static byte[] FromHexString(string hex)
         {
-            if (string.IsNullOrEmpty(hex))
-                return new byte[0];
-
-            if (hex.Length % 2 != 0)
-                throw new FormatException("A hex string needs two digits for each byte.");
-
-            var result = new byte[hex.Length / 2];
-            for (int i = 0; i < result.Length; i++)
-                result[i] = byte.Parse(hex.Substring(i * 2, 2), NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture);
-            return result;
+            return string.IsNullOrEmpty(hex) ? new byte[0] : Convert.FromHexString(hex);
         }
 
         /// <summary>
