@@ -957,8 +957,7 @@ namespace ScoutConfig.StandManagerPanel
 
                 LuaOnlineChechMessageBoxView view = new LuaOnlineChechMessageBoxView
                 {
-                    Height = 150, 
-                    ViewModel = viewModel
+                    Height = 150
                 };
 
                 // Only buttons named btnMessage1, btnMessage2 and so on that exist in the view are
@@ -973,6 +972,8 @@ namespace ScoutConfig.StandManagerPanel
                 }
 
                 viewModel.CountButtons = (byte)buttonTitles.Length;
+                // Set after the titles, so the buttons' bindings read them.
+                view.ViewModel = viewModel;
 
                 view.WindowStartupLocation = WindowStartupLocation.Manual;
                 if (OwnerWindow != null)
