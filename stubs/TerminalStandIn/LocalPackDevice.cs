@@ -31,9 +31,16 @@ namespace TerminalStandIn
             _port.Open();
         }
 
+        /// <summary>
+        /// Closes under the receive lock, so a read that the port's thread has already started ends
+        /// first, and a later one sees the port closed.
+        /// </summary>
         public void Dispose()
         {
-            _port.Dispose();
+            lock (_received)
+            {
+                _port.Dispose();
+            }
         }
 
         /// <summary>
@@ -49,6 +56,10 @@ namespace TerminalStandIn
         {
             lock (_received)
             {
+                if (!_port.IsOpen)
+                {
+                    return;
+                }
                 var data = new byte[_port.BytesToRead];
                 if (data.Length == 0)
                 {
