@@ -949,6 +949,7 @@ namespace ScoutConfig.StandManagerPanel
                 if (timeout != null && int.TryParse(timeout.ToString(), out sanityTimeout))
                 {
                     viewModel.Timeout = sanityTimeout;
+                    viewModel.StartTimer();
                 }
 
                 viewModel.CloseWindow += ViewModel_CloseWindow;
