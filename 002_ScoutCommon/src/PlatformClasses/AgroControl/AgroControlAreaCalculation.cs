@@ -222,11 +222,15 @@ namespace Scout.Common.PlatformClasses.AgroControl
 			// ровный квадрат, в который вписана фигура для текущей фигуры
 			List<AcAreaCalculationData> tempAreaSegments = new List<AcAreaCalculationData>();
 			double y = Math.Round(outerArea.Value.SouthLatitude, ScanLineAccuracyPlacesCount);
-			double x0 = Math.Abs(outerArea.Value.EastLongitude - outerArea.Value.WestLongitude) / 2; // центр опорного квадрата
+			double x0 = (outerArea.Value.EastLongitude + outerArea.Value.WestLongitude) / 2; // центр опорного квадрата
+			double y0 = (outerArea.Value.NorthLatitude + outerArea.Value.SouthLatitude) / 2;
+			double aGrad = Math.Abs(outerArea.Value.EastLongitude - outerArea.Value.WestLongitude) / 2;
+			double bGrad = Math.Abs(outerArea.Value.NorthLatitude - outerArea.Value.SouthLatitude) / 2;
 			while (y <= outerArea.Value.NorthLatitude)
 			{
-				double x3 = x0 - (a / b * Math.Sqrt(b * b - y * y));
-				double x1 = x0 + (a / b * Math.Sqrt(b * b - y * y));
+				double dy = y - y0;
+				double x3 = x0 - (aGrad / bGrad * Math.Sqrt(Math.Max(0, bGrad * bGrad - dy * dy)));
+				double x1 = x0 + (aGrad / bGrad * Math.Sqrt(Math.Max(0, bGrad * bGrad - dy * dy)));
 
 				tempAreaSegments.Add(new AcAreaCalculationData(y, new[] { new AcAreaSegment(x3, x1) }));
 
@@ -536,8 +540,15 @@ namespace Scout.Common.PlatformClasses.AgroControl
 			int i = 0;
 			List<AcAreaCalculationData> result = new List<AcAreaCalculationData>(bigSegments.Count + smallSegments.Count);
 
-			while (i < bigSegments.Count)
+			while (i < bigSegments.Count || j < smallSegments.Count)
 			{
+				if (i > bigSegments.Count - 1)
+				{
+					result.Add(smallSegments[j]);
+					j++;
+					continue;
+				}
+
 				AcAreaCalculationData s1 = bigSegments[i];
 
 				// Once the shorter list is used up, the rest of the longer list is copied
@@ -706,8 +717,8 @@ namespace Scout.Common.PlatformClasses.AgroControl
 			// matched by exact latitude instead of drifting apart through accumulated
 			// floating-point error.
 			double baseScanLineLatitude = Math.Round(minScanLineLatitude, ScanLineAccuracyPlacesCount);
-			Location scanLineLocation1 = new Location(baseScanLineLatitude, minLongitude);
-			Location scanLineLocation2 = new Location(baseScanLineLatitude, maxLongitude);
+			Location scanLineLocation1 = new Location(baseScanLineLatitude, minLongitude - ScanLineDeltaGrad);
+			Location scanLineLocation2 = new Location(baseScanLineLatitude, maxLongitude + ScanLineDeltaGrad);
 			// The loop runs once per 0.00001° from south to north. A span of 0.01° gives about
 			// 1000 scan lines, each checked against every edge.
 			while (baseScanLineLatitude <= maxScanLineLatitude)
@@ -722,8 +733,8 @@ namespace Scout.Common.PlatformClasses.AgroControl
 				}
 
 				baseScanLineLatitude = Math.Round(baseScanLineLatitude + ScanLineDeltaGrad, ScanLineAccuracyPlacesCount);
-				scanLineLocation1 = new Location(baseScanLineLatitude, minLongitude);
-				scanLineLocation2 = new Location(baseScanLineLatitude, maxLongitude);
+				scanLineLocation1 = new Location(baseScanLineLatitude, minLongitude - ScanLineDeltaGrad);
+				scanLineLocation2 = new Location(baseScanLineLatitude, maxLongitude + ScanLineDeltaGrad);
 			}
 
 			return areaSegments;
