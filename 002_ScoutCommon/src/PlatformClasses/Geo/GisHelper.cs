@@ -161,14 +161,14 @@ namespace Scout.Common.PlatformClasses.Geo
                 Ltd[i] = (locations[i].Latitude*Math.PI)/180;
             }
 
-            // Each term uses the neighbours i-1 and i+1, so the first and last points serve only
-            // as neighbours.
-            for (int i = 1; i < locations.Length - 1; i++)
+            // Each term uses the neighbours i-1 and i+1, wrapping around at the first and last
+            // points.
+            for (int i = 0; i < locations.Length; i++)
             {
-                Square += Math.Abs(Math.Sin(Ltd[i])*(lg[i + 1] - lg[i - 1]));
+                Square += Math.Sin(Ltd[i])*(lg[(i + 1) % locations.Length] - lg[(i - 1 + locations.Length) % locations.Length]);
             }
 
-            double res = Math.Abs(40680631590769*Square/2);
+            double res = Math.Abs(40680631590769*Square/2)/1000000;
             return res;
         }
 
