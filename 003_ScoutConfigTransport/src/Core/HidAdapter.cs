@@ -63,7 +63,7 @@ namespace ScoutConfig.Transport.Core
         /// <summary>
         /// Indicates whether the HID device is closed.
         /// </summary>
-        private bool isClosed;
+        private bool isClosed = true;
     
         /// <summary>
         /// Initializes a new instance of the <see cref="HidAdapter"/> class.
@@ -99,9 +99,6 @@ namespace ScoutConfig.Transport.Core
         /// </summary>
         public void Open()
         {
-            // The flag is cleared before CreateFile, so IsOpen reports true even if opening then
-            // throws.
-            this.isClosed = false;
             // Get a native handle
             this.hdl = HidAdapter.CreateFile(this.deviceFileIdentifier, ReadFlag | WriteFlag, 0, IntPtr.Zero, OpenExistingFlag, 0, IntPtr.Zero);
             // CreateFile returns INVALID_HANDLE_VALUE (-1) on failure, and the last Win32 error is
@@ -116,6 +113,10 @@ namespace ScoutConfig.Transport.Core
 
             // Open stream in read/write mode
             this.fsStream = new FileStream(this.safeHandle, FileAccess.ReadWrite);
+
+            // The flag is cleared only once the device is open, so IsOpen stays false if opening
+            // throws.
+            this.isClosed = false;
 
             // Initialize task cancellation
             this.cancellationTokenSource = new CancellationTokenSource();
@@ -205,14 +206,18 @@ namespace ScoutConfig.Transport.Core
         /// <param name="ctSrc">Cancellation Token Source.</param>
         private void ReadThreadPolling(CancellationTokenSource ctSrc)
         {
-            // Each pass starts a one-byte read and waits at most 20 ms for it. A read that is
-            // still pending keeps running while the next pass starts another one.
+            // Each pass starts a one-byte read unless one is pending and waits at most 20 ms for it.
+            // A read that is still pending is waited on again by the next pass.
+            Task read = null;
             while (!ctSrc.Token.IsCancellationRequested)
             {
                 try
                 {
                     // Do delayed polling
-                    var read = this.TaskReadOneByteAsync(ctSrc);
+                    if (read == null || read.IsCompleted)
+                    {
+                        read = this.TaskReadOneByteAsync(ctSrc);
+                    }
 
                     // Prevents overflood
                     Task.WaitAny(new Task[] { read, HidAdapter.MyTask(20) }, ctSrc.Token);
@@ -251,7 +256,13 @@ namespace ScoutConfig.Transport.Core
             var tcs = new TaskCompletionSource<object>();
             // The timer is one-shot: period -1 means it fires once after the delay and then
             // completes the task.
-            new Timer(o => tcs.SetResult(null)).Change(millisecondsDelay, HidAdapter.InfiniteTimeout);
+            Timer timer = null;
+            timer = new Timer(o =>
+            {
+                tcs.SetResult(null);
+                timer.Dispose();
+            });
+            timer.Change(millisecondsDelay, HidAdapter.InfiniteTimeout);
             return tcs.Task;
         }
 
@@ -272,7 +283,8 @@ namespace ScoutConfig.Transport.Core
             ta = Task<int>.Factory.FromAsync((buf, offs, count, cb, @object) => this.fsStream.BeginRead(buf, 0, 1, cb, @object), this.fsStream.EndRead, localBuffer, 0, 1, null);
 
             // Read results are handled in the continuation, because the Begin and End calls run on
-            // another thread. Any fault, including cancellation, is swallowed.
+            // another thread. An I/O error closes the connection; any other fault, including
+            // cancellation, is swallowed.
             return ta.ContinueWith(t =>
                 {
                     // Any Exceptions are handled by AgregateException
@@ -296,6 +308,14 @@ namespace ScoutConfig.Transport.Core
                             HidAdapter.MyTask(1).Wait(ctSrc.Token);
                         }
                     }
+                    catch (AggregateException ex)
+                    {
+                        // A broken device connection ends the session, so IsOpen reports false.
+                        if (ex.InnerException is IOException && !ctSrc.IsCancellationRequested)
+                        {
+                            this.Close();
+                        }
+                    }
                     catch
                     {
                         // Do nothing
@@ -311,7 +331,7 @@ namespace ScoutConfig.Transport.Core
         {
             get
             {
-                // This is true before the first Open, because isClosed starts false.
+                // This is false before the first Open, because isClosed starts true.
                 return !this.isClosed;
             }
         }
