@@ -22,7 +22,7 @@ namespace ScoutConfig.Transport.Core
             try
             {
                 // intervalSeconds is the WMI polling interval; events may arrive up to that late.
-                var query = "select * from __InstanceOperationEvent within " + intervalSeconds + " where (TargetInstance ISA \"Win32_DeviceChangeEvent\")";
+                var query = "select * from __InstanceOperationEvent within " + intervalSeconds + " where (TargetInstance ISA \"Win32_PnPEntity\")";
                 _eventWatcher = new ManagementEventWatcher(new EventQuery(query));
                 _eventWatcher.EventArrived += eventWatcher_EventArrived;
                 _eventWatcher.Start();
@@ -77,8 +77,8 @@ namespace ScoutConfig.Transport.Core
             try
             {
                 var eventInfo = e.NewEvent;
-                // Any operation event that is not a creation, including modification events, is
-                // reported as a removal.
+                // Creation events are reported as insertions and deletion events as removals;
+                // modification events are ignored.
                 var isInsertedEvent = eventInfo.ClassPath.ClassName == "__InstanceCreationEvent";
                 var targetInstance = (ManagementBaseObject)eventInfo.GetPropertyValue("TargetInstance");
                 var classGuidStr = (string)targetInstance.GetPropertyValue("ClassGuid");
@@ -101,7 +101,7 @@ namespace ScoutConfig.Transport.Core
                     if (f != null)
                         f(this, new UsbDeviceEventHandler(deviceId));
                 }
-                else
+                else if (eventInfo.ClassPath.ClassName == "__InstanceDeletionEvent")
                 {
                     var f = DeviceRemoved;
                     if (f != null)
