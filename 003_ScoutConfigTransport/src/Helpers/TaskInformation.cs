@@ -164,7 +164,7 @@ namespace ScoutConfig.Transport.Helpers
         {
             // Produces e.g. "1234.5.Reset:\tFinished\t 50.00 %" for ProcessState 0.5, since the
             // "P" format multiplies by 100 and appends the culture's percent sign.
-            return string.Format("{0}.{1}.{2}:\t{3}\t {4}", TaskSignature.UniqueID.SerialId,TaskSignature.UniqueID.NetNumber,this.ConfigurationTasksTypeCaption, this.CurrentStateCaption,Task.State==null?"null":Task.State.ProcessState.ToString("P"));
+            return string.Format("{0}.{1}.{2}:\t{3}\t {4}", TaskSignature.UniqueID.SerialId,TaskSignature.UniqueID.NetNumber,this.ConfigurationTasksTypeCaption, Task.State==null?"null":this.CurrentStateCaption,Task.State==null?"null":Task.State.ProcessState.ToString("P"));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.NoOptimization)]
