@@ -274,7 +274,7 @@ namespace ScoutConfig.Transport.Informator
                                 }
                                 break;
                             case DeviceEventInfoType.DataPackReceived:
-                                if (OnAddedDataPacks != null)
+                                if (OnAddedDataPacks != null || OnNetAddedDataPacks != null)
                                 {
                                     var stream = new MemoryStream(@event.Data);
                                     var reader = new BinaryReader(stream);
