@@ -203,8 +203,7 @@ namespace Scout.Tests.Transport
                 Assert.True(server.ProxyFormRequests > 0);
                 Assert.Empty(errors);
 
-                // Logging out runs in the background; the client's event poller, still running
-                // until Dispose, then reports the closed channel as errors.
+                // Logging out runs in the background and stops the client's event poller.
                 Assert.True(client.LogOut());
                 Assert.True(SpinWait.SpinUntil(() => server.SessionCount == 0, Wait));
             }

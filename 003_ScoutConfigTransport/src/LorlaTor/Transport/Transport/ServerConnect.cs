@@ -292,6 +292,17 @@ namespace ScoutConfig.Transport.Transport
         {
             try
             {
+                if (m_Client.State == CommunicationState.Closed)
+                {
+                    var credentials = m_Client.ClientCredentials;
+                    var renewed = new DeviceConfigurationServiceClient(m_Client.Endpoint.Binding, m_Client.Endpoint.Address);
+                    if (credentials != null && renewed.ClientCredentials != null)
+                    {
+                        renewed.ClientCredentials.UserName.UserName = credentials.UserName.UserName;
+                        renewed.ClientCredentials.UserName.Password = credentials.UserName.Password;
+                    }
+                    m_Client = renewed;
+                }
                 m_Client.Open();
                 m_Key = m_Client.Login(m_user, m_password); 
                 LogIn = true;
@@ -332,6 +343,7 @@ namespace ScoutConfig.Transport.Transport
         {
             try
             {
+                StopEventsThread();
                 lock (obj)
                 {
                     bool result = m_Client.Logout(m_Key);
@@ -987,15 +999,28 @@ namespace ScoutConfig.Transport.Transport
                 
                 if (!this.m_ThreadMonitor.IsBusy)
                 {
+                    this.m_ThreadMonitor.DoWork -= this.m_workerDoWork;
                     this.m_workerDoWork = DoWorkFunc;
                     this.m_ThreadMonitor.DoWork += this.m_workerDoWork;
                     this.m_ThreadMonitor.RunWorkerAsync();
+                }
+                else
+                {
+                    this.m_ThreadMonitor.RunWorkerCompleted -= RestartEventsThread;
+                    this.m_ThreadMonitor.RunWorkerCompleted += RestartEventsThread;
                 }
             }
             catch (Exception ex)
             {
                 OnErrorHandler(ex);
             }
+        }
+
+        private void RestartEventsThread(object sender, RunWorkerCompletedEventArgs e)
+        {
+            this.m_ThreadMonitor.RunWorkerCompleted -= RestartEventsThread;
+            if (m_login)
+                RunEventsThread();
         }
 
         private void DoWorkFunc(object sender, DoWorkEventArgs e)
