@@ -268,6 +268,17 @@ namespace ScoutConfig.Transport.Transport {
 		{
 			try
 			{
+				if (service.State == CommunicationState.Closed)
+				{
+					var credentials = service.ClientCredentials;
+					var renewed = new DeviceConfiguratorServiceClient(service.Endpoint.Binding, service.Endpoint.Address);
+					if (credentials != null && renewed.ClientCredentials != null)
+					{
+						renewed.ClientCredentials.UserName.UserName = credentials.UserName.UserName;
+						renewed.ClientCredentials.UserName.Password = credentials.UserName.Password;
+					}
+					service = renewed;
+				}
 				service.Open();
 				lock (syncObject)
 				{
@@ -564,17 +575,17 @@ namespace ScoutConfig.Transport.Transport {
 		/// <param name="gotAction"></param>
 		private void RefreshConfigurations(DeviceId[] devicesId, Action<DeviceConfiguration[]> gotAction)
 		{
-			if (devicesId == null || devicesId.Length > 500)
+			if (devicesId != null && devicesId.Length > 500)
 				return;
 
 			// выполняем действия до тех пор пока их количество не уменьшится до 0
 			// в то же время выполняем не более 50 проверок во избежание зацикливания
-			var devicesHashSet = new HashSet<DeviceId>(devicesId);
+			var devicesHashSet = devicesId == null ? null : new HashSet<DeviceId>(devicesId);
 			var count = 50;
 			DeviceConfiguration[] configurations;
 			do
 			{
-				configurations = service.GetDevicesConfigurations(devicesHashSet.ToArray(), privousConfigurationChangeDate, token);
+				configurations = service.GetDevicesConfigurations(devicesHashSet?.ToArray(), privousConfigurationChangeDate, token);
 				foreach (var config1 in configurations)
 				{
 					this.configurations.AddOrUpdate(config1.DeviceId.GetDeviceHashCode(), config1.Configuration, (oldId, oldValue) => config1.Configuration);
@@ -582,13 +593,13 @@ namespace ScoutConfig.Transport.Transport {
 					if (config1.ChangeDate > privousConfigurationChangeDate)
 						privousConfigurationChangeDate = config1.ChangeDate;
 
-					if (devicesHashSet.Contains(config1.DeviceId))
+					if (devicesHashSet != null && devicesHashSet.Contains(config1.DeviceId))
 						devicesHashSet.Remove(config1.DeviceId);
 				}
                 if (configurations.Length > 0 && gotAction != null)
                     gotAction(configurations);
                 count--;
-            } while (configurations.Length != 0 && count != 0 && devicesHashSet.Count > 0);
+            } while (configurations.Length != 0 && count != 0 && (devicesHashSet == null || devicesHashSet.Count > 0));
 		}
 
         private void RefreshStates(DeviceId[] devicesId, bool isNotify)
@@ -596,19 +607,19 @@ namespace ScoutConfig.Transport.Transport {
             const int countOptions = 50;
             var options = countOptions;
 
-            if (devicesId == null || devicesId.Length > 500)
+            if (devicesId != null && devicesId.Length > 500)
                 return;
-            var devicesHashSet = new HashSet<DeviceId>(devicesId);
+            var devicesHashSet = devicesId == null ? null : new HashSet<DeviceId>(devicesId);
 
             // выполняем действия до тех пор пока их количество не уменьшится до 0
             // в то же время выполняем не более 50 проверок во избежание зацикливания
             DeviceState[] states;
             do
             {
-                states = service.GetDevicesStates(devicesHashSet.ToArray(), privousStateChangeDate, token);
+                states = service.GetDevicesStates(devicesHashSet?.ToArray(), privousStateChangeDate, token);
                 foreach (var state1 in states)
                 {
-                    if (devicesHashSet.Contains(state1.DeviceId))
+                    if (devicesHashSet != null && devicesHashSet.Contains(state1.DeviceId))
                         devicesHashSet.Remove(state1.DeviceId);
 
                     if (state1.ChangeDate > privousStateChangeDate)
@@ -661,7 +672,7 @@ namespace ScoutConfig.Transport.Transport {
                     devicesStates.AddOrUpdate(state1.DeviceId.GetDeviceHashCode(), state1, (oldId, oldValue) => state1);
                 }
                 options--;
-            } while (states.Length != 0 && options != 0 && devicesHashSet.Count > 1);
+            } while (states.Length != 0 && options != 0 && (devicesHashSet == null || devicesHashSet.Count > 1));
         }
 
         /// <summary>
