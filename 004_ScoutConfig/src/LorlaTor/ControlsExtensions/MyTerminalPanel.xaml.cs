@@ -151,6 +151,11 @@ DependencyProperty.Register("RestoreDeviceProfileComand", typeof(RelayCommand), 
         {
             try
             {
+                if (this.Dispatcher.Thread != Thread.CurrentThread)
+                {
+                    this.Dispatcher.BeginInvoke(new Action(() => UpdateButtonChangeWorkMode(workMode)));
+                    return;
+                }
                 Uri uri = null;
                 object tag = null;
                 string tooltip = "";
@@ -176,8 +181,7 @@ DependencyProperty.Register("RestoreDeviceProfileComand", typeof(RelayCommand), 
                 // tooltip and image.
                 if (uri != null)
                 {
-                    // The image is created on the calling thread but is later assigned on the UI
-                    // thread.
+                    // The image is created and assigned on the UI thread.
                     BitmapImage bmp = new BitmapImage(uri);
 
                     var img = new System.Windows.Controls.Image
