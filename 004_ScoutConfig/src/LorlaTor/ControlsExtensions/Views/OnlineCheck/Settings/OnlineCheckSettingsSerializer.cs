@@ -47,6 +47,7 @@ namespace LorlaTor.ControlsExtensions.Views.OnlineCheck.Settings
             var path = Directory.GetCurrentDirectory() + @"\Settings";
             var fileName = path + @"\Online_Сheck.bs";
 
+            Directory.CreateDirectory(path);
             using (var writer = new BinaryWriter(new FileStream(fileName, FileMode.OpenOrCreate)))
             {
                 writer.Write(Version);
