@@ -386,7 +386,7 @@ namespace LorlaTor.StandManagerPanel {
 							// passed through as they are.
 							if (Int32.TryParse(valueOfParam, out indexOfValue))
 							{
-								if (indexOfValue < sensorParam.Type.AllowableValues.Count)
+								if (indexOfValue >= 0 && indexOfValue < sensorParam.Type.AllowableValues.Count)
 									tSensorParamB["value"] = sensorParam.Type.AllowableValues[indexOfValue].ToString();
 								else
 									tSensorParamB["value"] = sensorParam.Value.ToString();
