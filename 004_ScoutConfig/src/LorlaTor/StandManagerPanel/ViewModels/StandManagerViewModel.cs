@@ -462,8 +462,15 @@ namespace LorlaTor.StandManagerPanel.ViewModels
 
                         // The first line of a saved script is a Lua comment holding the name and
                         // optional icon path separated by ';', followed by the script body.
-                        File.WriteAllText(saveFileDialog1.FileName, $"-- {description1};{description2}\r\n{this.ScriptText}", System.Text.Encoding.GetEncoding(1251));
-                        savedScriptFile = new ScriptFile(saveFileDialog1.FileName);
+                        try
+                        {
+                            File.WriteAllText(saveFileDialog1.FileName, $"-- {description1};{description2}\r\n{this.ScriptText}", System.Text.Encoding.GetEncoding(1251));
+                            savedScriptFile = new ScriptFile(saveFileDialog1.FileName);
+                        }
+                        catch (Exception ex)
+                        {
+                            _luaAdapter_OnPrintLog(Drawing.Color.Red, ex.ToString());
+                        }
                     }
                 }
             }
