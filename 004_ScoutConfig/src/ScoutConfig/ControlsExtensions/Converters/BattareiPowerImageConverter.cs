@@ -25,11 +25,11 @@ namespace ScoutConfig.ControlsExtensions.Converters
                 // the 3.4 to 3.8 band and shows bat2.
                 double val = (pack.SourceValue.HasValue ? pack.SourceValue.Value : pack.Value.HasValue ? pack.Value.Value : 0) * type_st.Factor;
                 Uri uri;
-                if (val < 3.0) uri = new Uri("Resources/bat0.png");
-                else if (val < 3.4) uri = new Uri("Resources/bat1.png");
-                else if (val < 3.8) uri = new Uri("Resources/bat2.png");
-                else if (val < 4.1) uri = new Uri("Resources/bat3.png");
-                else uri = new Uri("Resources/bat4.png");
+                if (val < 3.0) uri = new Uri("Resources/bat0.png", UriKind.Relative);
+                else if (val < 3.4) uri = new Uri("Resources/bat1.png", UriKind.Relative);
+                else if (val < 3.8) uri = new Uri("Resources/bat2.png", UriKind.Relative);
+                else if (val < 4.1) uri = new Uri("Resources/bat3.png", UriKind.Relative);
+                else uri = new Uri("Resources/bat4.png", UriKind.Relative);
                 BitmapImage ret = new BitmapImage(uri);
                 return ret;
             }
