@@ -11,9 +11,9 @@ namespace ScoutConfig.ControlsExtensions.Converters {
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture) {
 			var converter = value as DataTypesWithCaption;
 			if (converter != null) {
-				// The precision is appended after the decimal point, so a precision of 2 gives
-				// "#,##0.2". The result is a format string, not a formatted value.
-				return string.Format("#,##0.{0}", converter.Precision);
+				// One zero placeholder per digit of precision is appended after the decimal point, so a precision of 2 gives
+				// "#,##0.00". The result is a format string, not a formatted value.
+				return "#,##0." + new string('0', System.Convert.ToInt32(converter.Precision));
 			}
 			else {
 				return "";
