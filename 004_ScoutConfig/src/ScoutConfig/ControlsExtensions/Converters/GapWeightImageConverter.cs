@@ -21,15 +21,15 @@ namespace ScoutConfig.ControlsExtensions.Converters
             {
                 byte val = pack.State;
                 // Default for state bytes that match neither Off nor On.
-                Uri uri = new Uri("Resources/kz_0.png");
+                Uri uri = new Uri("Resources/kz_0.png", UriKind.Relative);
 
                 switch ((GapWeightPack.GapWeightStates)val)
                 {
                     case GapWeightPack.GapWeightStates.Off:
-                        uri = new Uri("Resources/kz_1.png");
+                        uri = new Uri("Resources/kz_1.png", UriKind.Relative);
                         break;
                     case GapWeightPack.GapWeightStates.On:
-                        uri = new Uri("Resources/kz_0.png");
+                        uri = new Uri("Resources/kz_0.png", UriKind.Relative);
                         break;
                 }
                 BitmapImage ret = new BitmapImage(uri);
