@@ -16,7 +16,7 @@ namespace ScoutConfig.ControlsExtensions.Converters
         {
             if (value != null)
             {
-                Uri uri = new Uri("Configurator/net_" + value.ToString().PadLeft(2, '0') + ".png");
+                Uri uri = new Uri("Configurator/net_" + value.ToString().PadLeft(2, '0') + ".png", UriKind.Relative);
                 System.Windows.Media.Imaging.BitmapImage ret = new System.Windows.Media.Imaging.BitmapImage(uri);
                 return ret;
             }
