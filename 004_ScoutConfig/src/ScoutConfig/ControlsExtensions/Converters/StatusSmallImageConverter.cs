@@ -16,7 +16,7 @@ namespace ScoutConfig.ControlsExtensions.Converters
             // Accepts either a raw byte or a DataPackExtension carrying a StatusPack. Anything
             // else maps to code 0, so small_0.png.
             Byte code = value is Byte ? (Byte)value : value is DataPackExtension ? (((DataPackExtension)value).Pack is StatusPack ? ((StatusPack)((DataPackExtension)value).Pack).ImageCode : (Byte)0) : (Byte)0;
-            return new BitmapImage(new Uri(String.Format("Resources/ico/small_{0}.png", code)));
+            return new BitmapImage(new Uri(String.Format("Resources/ico/small_{0}.png", code), UriKind.Relative));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
