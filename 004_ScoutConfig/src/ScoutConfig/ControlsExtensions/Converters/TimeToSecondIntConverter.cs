@@ -15,16 +15,16 @@ namespace ScoutConfig.ControlsExtensions.Converters
                 return 0;
 
             // Only the time of day is kept, as seconds since midnight; 01:02:03 gives 3723. The
-            // result is a double despite the int declared above.
-            return ((DateTime)value).TimeOfDay.TotalSeconds;
+            // result is an int, as declared above.
+            return (int)((DateTime)value).TimeOfDay.TotalSeconds;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (value is DateTime)
                 return value;
-            // Anything that is neither a DateTime nor an int becomes 0 seconds.
-            int time = value is int ? (int)value : 0;
+            // Anything that is neither a DateTime, an int nor a double becomes 0 seconds.
+            int time = value is int ? (int)value : value is double ? (int)(double)value : 0;
 
             // The result is placed on the minimum date, so only its time of day is meaningful.
             return default(DateTime).AddSeconds(time);
