@@ -29,6 +29,8 @@ namespace ScoutConfig.ControlsExtensions.Map
         /// </summary>
         private readonly static GMapControl _gMapControl;
 
+        private static MapView _hostView;
+
 
         private ObservableDictionary<byte, SensorValues> _sensorValuesForSensor;
 
@@ -159,7 +161,8 @@ namespace ScoutConfig.ControlsExtensions.Map
                     if (Map.Parent is Border)
                     {
                         ((Border)Map.Parent).Child = null;
-                        Map.Loaded -= MapLoaded;
+                        if (_hostView != null)
+                            Map.Loaded -= _hostView.MapLoaded;
                     }
                 mapBorder.Child = Map;
 
@@ -168,6 +171,7 @@ namespace ScoutConfig.ControlsExtensions.Map
                 Map.Zoom = 12;
 
                 Map.Loaded += MapLoaded;
+                _hostView = this;
 
                 
 
@@ -186,7 +190,7 @@ namespace ScoutConfig.ControlsExtensions.Map
                 Binding b = new Binding
                 {
                     ElementName = "mapsCombobox",
-                    Path = new PropertyPath("SelectedMapType"),
+                    Path = new PropertyPath("SelectedItem"),
                 };
                 // The map type follows the combo box selection, which is itself two-way bound to
                 // SelectedMapType.
@@ -333,12 +337,16 @@ namespace ScoutConfig.ControlsExtensions.Map
 
             foreach (KeyValuePair<byte, SensorValues> kvp in e.NewItems)
             {
-                // Each added item overwrites SensorValue, so an addition for another sensor clears
-                // it to null.
-                SensorValue = kvp.Key == Sensor.Number ? kvp.Value : null;
+                // Only an addition for the selected sensor replaces SensorValue.
+                if (kvp.Key != Sensor.Number)
+                    continue;
+                if (SensorValue != null)
+                    SensorValue.PropertyChanged -= SensorValue_PropertyChanged;
+                SensorValue = kvp.Value;
                 if (SensorValue == null)
                     continue;
 
+                SensorValue.PropertyChanged += SensorValue_PropertyChanged;
                 SelectedDevice_PropertyChanged();
             }
         }
