@@ -116,12 +116,13 @@ namespace ScoutConfig.ControlsExtensions
                     {
                         Wire = new SensorAndItsWire(wireValues, wireValues.Sensors[0]);
                     }
-                    sensorList.ItemsSource = wireValues.Sensors;
                 }
+                sensorList.ItemsSource = wireValues.Sensors;
                 // Subscribes only once per collection. The field is cleared whenever the source or
                 // its sensors go away, so a later call can attach to the new collection.
-                if (sensors == null)
+                if (sensors != wireValues.Sensors)
                 {
+                    if (sensors != null) sensors.CollectionChanged -= OnSensorCollectionChanged;
                     sensors = wireValues.Sensors;
                     sensors.CollectionChanged += OnSensorCollectionChanged;
                 }
