@@ -386,7 +386,7 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor
                             {
                                 string tt = string.Empty;
                                 if (SourceDataType != null)
-                                    tt = String.Format(@"N1"+SourceDataType.Precision+@" " + SourceDataType.MeasureString, (ds.Value * SourceDataType.Factor));
+                                    tt = String.Format(@"{0:N"+SourceDataType.Precision+@"} " + SourceDataType.MeasureString, (ds.Value * SourceDataType.Factor));
                                 return tt;
                             });
                         }
@@ -413,7 +413,7 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor
                             {
                                 string tt = string.Empty;
                                 if (FilterDataType != null)
-                                    tt = String.Format(@"N1" + FilterDataType.Precision + @" " + FilterDataType.MeasureString, (ds.Value * FilterDataType.Factor));
+                                    tt = String.Format(@"{0:N" + FilterDataType.Precision + @"} " + FilterDataType.MeasureString, (ds.Value * FilterDataType.Factor));
 
                                 return tt;
                             });
