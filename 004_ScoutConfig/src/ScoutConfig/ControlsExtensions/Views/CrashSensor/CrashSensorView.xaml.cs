@@ -82,6 +82,9 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
 	    private static void SensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
 			var v = (CrashSensorView) d;
+			var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+			if (oldValues != null && !ReferenceEquals(oldValues, e.NewValue))
+				oldValues.CollectionChanged -= v.OnSensorValuesCollectionChanged;
 			v.SensorValuesPropertyChanged();
 	    }
 
@@ -107,9 +110,9 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
 				return;
 			}
 			
-			// Only additions are looked at; removals, replacements and resets leave SensorValue as
-			// it was.
-			if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null)
+			// Additions and replacements are matched directly, as they are raised before the
+			// dictionary stores the value; removals and resets recompute SensorValue from it.
+			if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
 			{
 				var sensorValueList = e.NewItems.Cast<KeyValuePair<byte, SensorValues>>();
 				// The first added pair whose key equals Sensor.Number wins; additions for other
@@ -119,6 +122,10 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
 					SensorValue = item.Value;
 					break;
 				}
+			}
+			else
+			{
+				UpdateSensorValue();
 			}
 		}
 
