@@ -284,14 +284,27 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity
                     // With a local connection, the file transfer needs the terminal in a flash
                     // work mode. The mode is switched only if needed and is restored afterwards to
                     // the value read here, even when the transfer fails.
-                    var iWorkMode = (WorkModes)_luaAdapter.LuaGetWorkMode();
-                    if (iWorkMode != WorkModes.DlpFlash && iWorkMode != WorkModes.MainFlash)
+                    try
                     {
-                        _luaAdapter.LuaSetWorkMode((int)(WorkModes.DlpFlash));
+                        var iWorkMode = (WorkModes)_luaAdapter.LuaGetWorkMode();
+                        try
+                        {
+                            if (iWorkMode != WorkModes.DlpFlash && iWorkMode != WorkModes.MainFlash)
+                            {
+                                _luaAdapter.LuaSetWorkMode((int)(WorkModes.DlpFlash));
+                            }
+                            // The write always uses the WHITE type, whatever file type is selected.
+                            result = _luaAdapter.LuaTransferFileData(content, (byte)(TransferFileType.WHITE));
+                        }
+                        finally
+                        {
+                            _luaAdapter.LuaSetWorkMode((int)(iWorkMode));
+                        }
                     }
-                    // The write always uses the WHITE type, whatever file type is selected.
-                    result = _luaAdapter.LuaTransferFileData(content, (byte)(TransferFileType.WHITE));
-                    _luaAdapter.LuaSetWorkMode((int)(iWorkMode));
+                    catch (Exception)
+                    {
+                        result = false;
+                    }
 
                     Dispatcher.Invoke(new Action(() =>
                         MessageBox.Show(result == true ? Resources.IdentityFileViewModel_WriteToDeviceExecute_FileSuccessfullyUploaded : Resources.IdentityFileViewModel_WriteToDeviceExecute_CannotUploadFile,
@@ -462,7 +475,7 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity
             {
                 Title = "",
                 Filter = Resources.All,
-                FileName = String.Format("{0}_whitelist", DateTime.Now)
+                FileName = String.Format("{0:yyyy-MM-dd_HH-mm-ss}_whitelist", DateTime.Now)
             };
 
             var result = openFileDialog.ShowDialog();
