@@ -29,6 +29,8 @@ namespace ScoutConfig.ControlsExtensions.Views.Log.View
                 // here by hand.
                 if (c.PropertyName == "AutoScroll")
                     lstLog.AutoScroll = ViewModel.AutoScroll;
+                else if (c.PropertyName == "FilterPredicate")
+                    lstLog.Items.Refresh();
             };
 
             //диплоим контекст данных

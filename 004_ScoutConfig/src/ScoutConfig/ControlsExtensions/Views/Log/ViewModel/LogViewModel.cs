@@ -71,9 +71,8 @@ namespace ScoutConfig.ControlsExtensions.Views.Log.ViewModel
             set
             {
                 _showOnlyData = value;
-                // Switching the flag replaces the predicate; LogView's Items.Filter reads
-                // FilterPredicate, so a ShowOnlyData change takes effect only when the view
-                // re-applies its filter.
+                // Switching the flag replaces the predicate; LogView re-applies its Items.Filter
+                // on the FilterPredicate change.
                 FilterPredicate = _showOnlyData ? ItemsShowOnlyData : (Predicate<DataLogItem>)ItemsShowAll;
                 OnPropertyChanged("ShowOnlyData");
             }
