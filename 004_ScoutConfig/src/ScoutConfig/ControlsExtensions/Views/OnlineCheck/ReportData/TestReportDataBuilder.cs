@@ -358,8 +358,8 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ReportData
 
             var res = new SubSensor
             {
-                Name = b["name"].ToString(),
-                SubSensorNumber = b["sub_sensor_number"].ToString(),
+                Name = CheckIfTableContainsKey(b, "name") ? b["name"].ToString() : string.Empty,
+                SubSensorNumber = CheckIfTableContainsKey(b, "sub_sensor_number") ? b["sub_sensor_number"].ToString() : string.Empty,
                 SubSensorSetting = tempObject
             };
 
