@@ -318,7 +318,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     txrPack.NetPort = this.Wire.NetNumber;
                     ((Scout.MT600.Packs.DataPacks.DataPack)(txrPack)).NetNumber = this.Device.NetNumber;
                     ((Scout.MT600.Packs.DataPacks.DataPack)(txrPack)).SensorNumber = this.Sensor.Number;
-                    txrPack.Data = System.Text.Encoding.GetEncoding(1251).GetBytes(this.AddValue);
+                    txrPack.Data = System.Text.Encoding.GetEncoding(1251).GetBytes(this.AddValue ?? "");
                     this.InvokeOnCreatePack(new CreatePackDataEventArgs { Pack = txrPack, Device = this.Device });
                     this.Value = "";
                     this.AddValue = "";
