@@ -37,7 +37,7 @@ namespace ScoutConfig.ControlsExtensions.Views.PreferencesTable.Views
         /// </summary>
         private void preferencesTableView_OnAutoGeneratingColumn(object sender, GridViewAutoGeneratingColumnEventArgs e)
         {
-            var cellTemplateSelector = Resources.FindName("Selector") as PreferencesCellTemplateSelector;
+            var cellTemplateSelector = TryFindResource("Selector") as PreferencesCellTemplateSelector;
             e.Column.CellEditTemplateSelector = cellTemplateSelector;
             e.Column.CellTemplateSelector = cellTemplateSelector;
             e.Column.SetBinding(FrameworkContentElement.DataContextProperty, new Binding(e.Column.Name));
