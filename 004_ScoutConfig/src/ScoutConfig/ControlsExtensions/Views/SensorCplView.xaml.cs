@@ -583,7 +583,7 @@ namespace ScoutConfig.ControlsExtensions.Views
         void SourcePoints_DataChanged(object sender, EventArgs e)
         {
             if (!this.IsVisible) return;
-            this.SourceData.RaiseDataChanged();
+            if (this.SourceData != null) this.SourceData.RaiseDataChanged();
         }
 
         /// <summary>
