@@ -66,9 +66,12 @@ namespace ScoutConfig.ControlsExtensions.Views
             StandManagerPanel.LuaAdapter.Instance.TerminalTasks = mainWindow.ViewModel.TerminalTasks;
             // Passes this control's dispatcher to the adapter.
             StandManagerPanel.LuaAdapter.Instance.Dispatcher = Dispatcher;
-            StandManagerPanel.LuaAdapter.Instance.LuaSetTerminalserialId(
-                Device.Identificator.SerialId, 14);
-            StandManagerPanel.LuaAdapter.Instance.TerminalId = Device.Identificator;
+            if (Device != null)
+            {
+                StandManagerPanel.LuaAdapter.Instance.LuaSetTerminalserialId(
+                    Device.Identificator.SerialId, 14);
+                StandManagerPanel.LuaAdapter.Instance.TerminalId = Device.Identificator;
+            }
             StandManagerPanel.LuaAdapter.Instance.Start();
         }
 
