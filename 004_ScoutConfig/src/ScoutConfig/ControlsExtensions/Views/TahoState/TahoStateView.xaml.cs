@@ -121,6 +121,9 @@ namespace ScoutConfig.ControlsExtensions.Views.TahoState
     private static void SensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
       TahoStateView sensorView = (TahoStateView)d;
+      var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+      if (oldValues != null)
+        oldValues.CollectionChanged -= sensorView.SensorValueCollectionChanged;
 
       sensorView.SensorValuesPropertyChanged();
     }
@@ -345,9 +348,12 @@ namespace ScoutConfig.ControlsExtensions.Views.TahoState
       var table = new DataTable();
 
       // When there is no value, no last pack or the pack is not a tachograph state, the method
-      // returns before assigning, so the previous table stays on screen.
+      // clears the table and returns.
       if (this.SensorValue == null || this.SensorValue.LastPack == null || this.SensorValue.LastPack.Pack is TahoStatePack == false)
-       return;
+      {
+        this.Table = null;
+        return;
+      }
 
       // Column names must match the grid's Tip and Value bindings; the captions are blank because
       // the grid defines its own columns.
