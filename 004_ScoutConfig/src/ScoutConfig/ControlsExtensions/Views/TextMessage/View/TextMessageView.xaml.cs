@@ -89,8 +89,9 @@ namespace ScoutConfig.ControlsExtensions.Views.TextMessage.View
         }
 
         /// <summary>
-        /// Only Add actions are handled; removals, replacements and resets leave SensorValue as it
-        /// was until Sensor or SensorValues is set again.
+        /// Add and Replace actions are matched against the new items, as they are raised before
+        /// the dictionary stores the value; removals and resets recompute SensorValue from the
+        /// whole dictionary.
         /// </summary>
         void SensorValues_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -102,7 +103,7 @@ namespace ScoutConfig.ControlsExtensions.Views.TextMessage.View
 
             // New items are read as KeyValuePair<byte, SensorValues>; an item of any other type
             // makes Cast throw.
-            if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null)
+            if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {
                 // The first added entry whose key matches the sensor number wins; for example, an
                 // added entry with key 3 updates SensorValue only when Sensor.Number is 3.
@@ -113,6 +114,10 @@ namespace ScoutConfig.ControlsExtensions.Views.TextMessage.View
                     SensorValue = newSensorValue.Value;
                     break;
                 }
+            }
+            else
+            {
+                UpdateSensorValue();
             }
         }
 
