@@ -160,7 +160,7 @@ namespace ScoutConfig.LogicScriptPanel {
             if (root != null && root.children != null) {
                 foreach (var child in root.children)
                     count += ChildNodeCount(child as ParserRuleContext);
-                count += root.children.Select(b => b is Antlr4.Runtime.Tree.TerminalNodeImpl).Count();
+                count += root.children.Count(b => b is Antlr4.Runtime.Tree.TerminalNodeImpl);
             }
             return count;
         }
@@ -229,8 +229,17 @@ namespace ScoutConfig.LogicScriptPanel {
             if (!dlgResult.HasValue || !dlgResult.Value) {
                 return;
             }
-            // An existing file is deleted before writing. If deletion fails, the save is abandoned
-            // with a message and nothing is written.
+            // The script is first written to a temporary file beside the target. An existing file is
+            // then deleted. If either step fails, the save is abandoned with a message and the
+            // target file is left as it was.
+            var tempFileName = sfd.FileName + ".tmp";
+            try {
+                File.WriteAllText(tempFileName, data);
+            }
+            catch (Exception ex) {
+                MessageBox.Show(ex.Message, "LogicScriptPanel", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
+            }
             if (File.Exists(sfd.FileName)) {
                 try {
                     File.Delete(sfd.FileName);
@@ -242,7 +251,13 @@ namespace ScoutConfig.LogicScriptPanel {
                 }
             }
 
-            File.WriteAllText(sfd.FileName, data);
+            try {
+                File.Move(tempFileName, sfd.FileName);
+            }
+            catch (Exception ex) {
+                MessageBox.Show(ex.Message, "LogicScriptPanel", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return;
+            }
             MessageBox.Show(ScoutConfig.Properties.Resources.Common_Ready, "LogicScriptPanel", MessageBoxButton.OK,
                 MessageBoxImage.Information);
         }
