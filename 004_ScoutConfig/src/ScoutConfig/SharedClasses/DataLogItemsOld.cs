@@ -94,13 +94,13 @@ namespace ScoutConfig.SharedClasses
             var DequeuedItems = new List<DataLogItem>();
             lock (_lock)
             {
-                // A count of zero or less removes nothing and returns an empty list. The index
-                // reported with each immediate Remove event is this loop position.
+                // A count of zero or less removes nothing and returns an empty list. Each
+                // immediate Remove event is reported at index 0, the head of the queue.
                 for (int index = 0; index < count; index++)
                 {
                     DequeuedItems.Add(logItemQueue.Dequeue());
                     if (Dispatcher == null)
-                        OnCollectionChanged(NotifyCollectionChangedAction.Remove, new List<object> {DequeuedItems[DequeuedItems.Count - 1], index});
+                        OnCollectionChanged(NotifyCollectionChangedAction.Remove, new List<object> {DequeuedItems[DequeuedItems.Count - 1], 0});
                 }
                 if (Dispatcher != null)
                 {
@@ -178,7 +178,7 @@ namespace ScoutConfig.SharedClasses
             // exactly 90 items, the computed count is 0 and nothing is removed.
             if (intQueueCapacity <= logItemQueue.Count + logItems.Count)
             {
-                Dequeue(logItemQueue.Count + logItems.Count - intQueueCapacity);
+                Dequeue(Math.Min(logItemQueue.Count, logItemQueue.Count + logItems.Count - intQueueCapacity));
             }
 
             lock (_lock)
@@ -197,8 +197,9 @@ namespace ScoutConfig.SharedClasses
                 }
                 return;
             }
-            // The whole list is reported as a single Add event.
-            OnCollectionChanged(NotifyCollectionChangedAction.Add, logItems);
+            // Each item is reported as its own Add event.
+            foreach (var logItem in logItems)
+                OnCollectionChanged(NotifyCollectionChangedAction.Add, logItem);
         }
         /// <summary>
         /// Returns the live queue. Reading or enumerating it does not take the lock.
@@ -280,20 +281,24 @@ namespace ScoutConfig.SharedClasses
         {
             lock (_lock)
             {
-                // Reset goes out first, then the buffered Adds, then the Removes. Clear() empties
-                // both buffers when it sets the flag, so the only buffered changes left are ones
-                // made after the clear.
+                // A Reset makes views reread the live queue, so when one goes out the buffered
+                // Adds and Removes are dropped; otherwise the Adds go out, then the Removes. Clear()
+                // empties both buffers when it sets the flag, so the only buffered changes left are
+                // ones made after the clear.
                 if (boolQueueCleared)
                 {
                     boolQueueCleared = false;
                     OnCollectionChanged(NotifyCollectionChangedAction.Reset, null);
+                    lstBufferEnqueuedItems.Clear();
+                    lstBufferDequeuedItems.Clear();
                 }
                 if (lstBufferEnqueuedItems.Count > 0)
                 {
-                    OnCollectionChanged(NotifyCollectionChangedAction.Add, lstBufferEnqueuedItems);
-                    // The buffer list itself is passed, not a copy. Clearing it afterwards is only
-                    // valid because the timer runs on the dispatcher thread, so the handler has
-                    // already run synchronously by then.
+                    foreach (var logItem in lstBufferEnqueuedItems)
+                        OnCollectionChanged(NotifyCollectionChangedAction.Add, new List<DataLogItem> { logItem });
+                    // Each item is raised as its own Add event. Clearing the buffer afterwards is
+                    // only valid because the timer runs on the dispatcher thread, so the handlers
+                    // have already run synchronously by then.
                     lstBufferEnqueuedItems.Clear();
                 }
 
@@ -313,13 +318,19 @@ namespace ScoutConfig.SharedClasses
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerator<DataLogItem> GetEnumerator()
         {
-            return logItemQueue.GetEnumerator();
+            lock (_lock)
+            {
+                return new List<DataLogItem>(logItemQueue).GetEnumerator();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return logItemQueue.GetEnumerator();
+            lock (_lock)
+            {
+                return new List<DataLogItem>(logItemQueue).GetEnumerator();
+            }
         }
 
         public string StringValue
