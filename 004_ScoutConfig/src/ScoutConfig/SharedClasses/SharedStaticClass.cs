@@ -264,7 +264,7 @@ namespace ScoutConfig.SharedClasses
 						break;
 					}
 					break;
-				case GroupingEventAction.Move: // show column when moving it in grouping
+				case GroupingEventAction.Remove: // show column when removing it from grouping
 					foreach (var col in radgridview.Columns)
 					{
 						column = col as GridViewColumn;
