@@ -321,6 +321,7 @@ namespace ScoutConfig.StandManagerPanel
                 // Stop. A user closing the window does still stop the script.
                 w.Closing -= OnViewClosing;
                 w.Close();
+                if (ReferenceEquals(_stateWindowView, w)) _stateWindowView = null;
             });
         }
 
@@ -522,7 +523,8 @@ namespace ScoutConfig.StandManagerPanel
                 var fwBytes = new byte[stream.Length];
                 // The image is read in a single Read call sized to the stream length, so files
                 // over int.MaxValue bytes do not fit.
-                stream.Read(fwBytes, 0, (int)stream.Length);
+                using (stream)
+                    stream.Read(fwBytes, 0, (int)stream.Length);
                 
                 ushort blockSize = 1024;
                 var device = GetCurrentDevice() as ScoutDevice;
