@@ -360,9 +360,9 @@ namespace ScoutConfig.StandManagerPanel
 				InvokeInUiThread(new Action(delegate
 				{
 					// If the port does not run the Omnicomm protocol the cast yields null and the
-					// next line throws.
+					// result is false.
 					var omnicommProtocol =  portWire.CurrentProtocol as DpDiscreteOmnicomm;
-					result = omnicommProtocol.IsAirSensorDetect;
+					result = omnicommProtocol != null && omnicommProtocol.IsAirSensorDetect;
 				}));
 
 				return result;
