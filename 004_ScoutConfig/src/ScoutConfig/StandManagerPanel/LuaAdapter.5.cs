@@ -163,10 +163,10 @@ namespace ScoutConfig.StandManagerPanel
                     return false;
                 }
 
-                // The whole file is read into memory in a single call. The stream is not disposed
-                // here.
+                // The whole file is read into memory in a single call.
                 var readBuffer = new byte[fileStream.Length];
-                fileStream.Read(readBuffer, 0, (int)fileStream.Length);
+                using (fileStream)
+                    fileStream.Read(readBuffer, 0, (int)fileStream.Length);
 
                 return LuaTransferFileData(readBuffer, fileType);
             }
@@ -384,9 +384,9 @@ namespace ScoutConfig.StandManagerPanel
                     ConfigurationTasksSignature tasksSignature;
                     if (!dictionaryId.TryGetValue(uniqueTerminalId, out tasksSignature))
                     {
-                        // This is return, not continue: if any terminal has no task signature, no
-                        // callbacks are queued for the terminals that come after it in the array.
-                        return;
+                        // A terminal without a task signature is skipped; the terminals after it
+                        // still get their callbacks.
+                        continue;
                     }
 
                     ConfigurationClientService.Instance.EnqueueOnTaskFinished(tasksSignature, () =>
@@ -671,9 +671,11 @@ namespace ScoutConfig.StandManagerPanel
                     // below and the method returns a failed result.
                     var deviceMiniInfo = DevicesInformation.FindByNetNumber(8);
                     // Unsubscribing here, and subscribing again after the loop, fences the block
-                    // reads. Any exception thrown inside the loop skips the resubscribe, so the
-                    // terminal stays unsubscribed.
+                    // reads. The resubscribe runs in a finally block, so it also happens when an
+                    // exception is thrown inside the loop.
                     ConfigTransport.UnsubscribeTerminalToDataEvents(TerminalId);
+                    try
+                    {
 
                     var iterCount = 0;
                     while (true)
@@ -776,7 +778,11 @@ namespace ScoutConfig.StandManagerPanel
                         }
                     }
 
-                    ConfigTransport.SubscribeTerminalToDataEvents(TerminalId);
+                    }
+                    finally
+                    {
+                        ConfigTransport.SubscribeTerminalToDataEvents(TerminalId);
+                    }
                 }
 
                 // Whatever part of the file has been assembled is returned on every path, even
