@@ -199,7 +199,7 @@ namespace ScoutConfig.StandManagerPanel.Milage
             sb.AppendLine("TerminalId;TerminalType;StartMilageDate;EndMilageDate;StartOlapMilage (km);EndOlapMilage (km);StartSensorMilage (km);EndSensorMilage (km);AllMilage (km);Script");
 
             foreach (var item in milageInfoList)
-                sb.AppendLine(string.Format("{0};{1};{2};{3};{4};{5};{6};{7};{8}",
+                sb.AppendLine(string.Format("{0};{1};{2};{3};{4};{5};;{6};{7};{8}",
                                             item.TerminalId, item.TerminalType, item.MilageDate, item.ComputingDate,
                                             item.StartMilage, item.ComputingMilage, item.SensorMilage, item.ComputingMilage - item.SensorMilage,  item.Script));
 
