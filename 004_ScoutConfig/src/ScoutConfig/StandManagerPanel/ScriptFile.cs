@@ -170,7 +170,7 @@ namespace ScoutConfig.StandManagerPanel
                     // file's folder.
                     ImageNames = GetString(lines[1]);
                     // Все остальное считаем текстом
-                    Text = allText.Substring(lines[0].Length + lines[1].Length + 4);
+                    Text = lines.Length > 2 ? allText.Substring(lines[0].Length + lines[1].Length + 4) : "";
                     SavedText = Text;
                 }
             }
