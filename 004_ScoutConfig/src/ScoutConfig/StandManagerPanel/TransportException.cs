@@ -12,7 +12,7 @@ namespace ScoutConfig.StandManagerPanel
     {
     }
 
-    public TransportException(string message)
+    public TransportException(string message) : base(message)
     {
       Message = message;
     }
