@@ -21,6 +21,8 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
 
         private void OnCloseView()
         {
+            _stopTimers?.Invoke();
+            _stopTimers = null;
             CloseView?.Invoke(Id);
         }
 
@@ -325,6 +327,11 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
             DispatcherTimer timer = new DispatcherTimer();
             timer.Interval = TimeSpan.FromSeconds(1);
             timer.Tick += OnTimerTick;
+            _stopTimers += () =>
+            {
+                timer.Stop();
+                timer.Tick -= OnTimerTick;
+            };
             timer.Start();
         }
 
@@ -353,6 +360,8 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
         #region Private fields
 
         private ICommand _messageButtonCommand;
+
+        private Action _stopTimers;
 
         private byte _keyNumber;
 
