@@ -250,7 +250,7 @@ namespace ScoutConfig.StandManagerPanel.Views
             // pass can leave new pairs behind.
             while (text != text.Replace("  ", ""))
                 text = text.Replace("  ", "");
-            text = text.Replace("= ", "");
+            text = text.Replace("= ", "=");
             string[] lines = text.Split('\n');
 
             foreach (string entryLine in lines)
@@ -321,7 +321,7 @@ namespace ScoutConfig.StandManagerPanel.Views
 
             while (text != text.Replace("  ", ""))
                 text = text.Replace("  ", "");
-            text = text.Replace("= ", "");
+            text = text.Replace("= ", "=");
             string[] lines = text.Split('\n');
 
             foreach (string entryLine in lines)
@@ -333,8 +333,8 @@ namespace ScoutConfig.StandManagerPanel.Views
                     var paramsStart = line.IndexOf("(");
                     var paramsEnd = line.IndexOf(")");
                     // Parameters are the comma-separated names between the first "(" and ")" on a
-                    // line containing "function". Entries that contain any non-alphanumeric
-                    // character, including spaces, are skipped.
+                    // line containing "function". Entries are trimmed, and those that still contain
+                    // any non-alphanumeric character are skipped.
                     if (paramsStart > 0 && paramsEnd - 1 > paramsStart)
                     {
                         string paramsText = line.Substring(paramsStart + 1, paramsEnd - paramsStart - 1);
@@ -342,7 +342,7 @@ namespace ScoutConfig.StandManagerPanel.Views
                         string[] paramsLines = paramsText.Split(',');
                         foreach (var l in paramsLines)
                         {
-                            string word = l;
+                            string word = l.Trim();
                             if (word.Trim() == string.Empty)
                                 continue;
                             bool tag = true;
