@@ -313,10 +313,9 @@ namespace ScoutConfig.Terminal
         /// <returns></returns>
         public object Clone()
         {
-            // The clone reuses the same Wires list instance, so edits to wires on the copy also
-            // change the original; MainPreferences, Capability, Parent and FilesInMemory are not
-            // carried over.
-            var newDevice = new ScoutDevice(this.SignatureSettings.DeviceType, this.Name, this.Tip, this.FwBlockSize, this.SerialId, this.Wires, this.MaxSettingsLenght)
+            // The clone gets its own wire and main preference lists and shares Capability; Parent
+            // and FilesInMemory are not carried over.
+            var newDevice = new ScoutDevice(this.SignatureSettings.DeviceType, this.Name, this.Tip, this.FwBlockSize, this.SerialId, null, this.MaxSettingsLenght)
                             {
                                 SignatureSettings = new SignatureSection()
                                 {
@@ -327,7 +326,12 @@ namespace ScoutConfig.Terminal
                                     HardwareVersion = this.SignatureSettings.HardwareVersion                                    
                                 },
                                 DeviceType = this.SignatureSettings.DeviceType,
+                                Capability = this.Capability,
                             };
+            if (this.Wires != null)
+                newDevice.FillWiresValues(this.Wires.Select<WireValues, Scout.MT600.Configuration.Wire>(b => b).ToList());
+            if (this.MainPreferences != null)
+                newDevice.FillMainPreferences(this.MainPreferences);
 
             return newDevice;
         }
