@@ -199,7 +199,7 @@ namespace ScoutConfig.Terminal
 
         /// <summary>
         /// The batch overload keeps the same capacity rule, but it updates neither point series and
-        /// raises one Add for the whole list rather than a Remove for each dropped item.
+        /// raises one Reset for the whole list rather than an Add for each item.
         /// </summary>
         public void Enqueue(List<DataPackExtension> items)
         {
@@ -237,7 +237,7 @@ namespace ScoutConfig.Terminal
                 if (action == NotifyCollectionChangedAction.Reset)
                     handler(this, new NotifyCollectionChangedEventArgs(action));
                 else
-                    handler(this, new NotifyCollectionChangedEventArgs(action, (System.Collections.IList)items, 0));
+                    handler(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
         public IEnumerator<DataPackExtension> GetEnumerator()
