@@ -406,6 +406,7 @@ namespace ScoutConfig.Windows
         /// </summary>
         private void SetDataToRadGridView()
         {
+            if (_columns.Count < SelectedSensors.Count + 2) return;
             for (var i = 0; i < SelectedSensors.Count; i++)
             {
                 var wire = SelectedSensors[i];
@@ -430,6 +431,15 @@ namespace ScoutConfig.Windows
         /// </summary>
         private void CalibrationWindow_Closing(object sender, CancelEventArgs e)
         {
+            if (_start)
+            {
+                _start = false;
+                if (_configTransport != null) _configTransport.SetWorkMode(_device.Identificator, 2);
+                foreach (var wire in SelectedSensors)
+                {
+                    wire.PropertyChanged -= BufferingValue;
+                }
+            }
             if (MessageBox.Show(Properties.Resources.CalibrationWindow_SendConfigQuestion, "", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
 
@@ -569,6 +579,8 @@ namespace ScoutConfig.Windows
                 for (var i = 0; i < SelectedSensors.Count; i++)
                 {
                     var wire = SelectedSensors[i];
+                    lock (_locker)
+                    {
                     short packVal;
 
                     if (!_sensorAndPack.ContainsKey(wire))
@@ -589,6 +601,7 @@ namespace ScoutConfig.Windows
                     if (_tarirTable.Count != 0)
                     {
                         _tarirTable[_tarirTable.Count - 1][i + 2] = packVal;
+                    }
                     }
                     var lockTaken = false;
                     try
@@ -619,7 +632,7 @@ namespace ScoutConfig.Windows
             }
             else
             {
-                if (SelectedSensors.Count != 0)
+                if (SelectedSensors.Count != 0 && _columns.Count >= SelectedSensors.Count + 2)
                 {
                     var temp = new ObservableCollection<double>();
                     foreach (var column in _columns)
