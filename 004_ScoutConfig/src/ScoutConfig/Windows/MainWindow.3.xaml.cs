@@ -329,14 +329,12 @@ namespace ScoutConfig.Windows
                     foreach (KeyValuePair<UniqueTerminalId, ConfigurationTasksSignature> task in tasks)
                     {
                         var tas = task.Value;
-                        // The callback reboots every terminal whose task has no NextCommand, not
-                        // just the terminal of this task, and it is enqueued once for each created
-                        // task.
+                        var terminalId = task.Key;
+                        // Each completed update task triggers a reboot of only its own terminal.
                         ybaow3EfFH.EnqueueOnTaskFinished(tas, () =>
                         {
                             // выдаем задание "перезагрузка"
-                            var devicesWithOpenTasks = ViewModel.TerminalTasks.Where(p => p.NextCommand == null);
-                            Ft2ovcNpGh.IntrruptFirmwareUpdate(devicesWithOpenTasks.Select(p => UniqueTerminalId.ParseString(p.MtId, 0, 9)).ToArray());
+                            Ft2ovcNpGh.IntrruptFirmwareUpdate(new UniqueTerminalId[] { terminalId });
                         });
                     }
                 }
