@@ -190,6 +190,7 @@ namespace ScoutConfig.Windows
             }
             // Previously received events for this device are cleared before the date check. A
             // request rejected for missing dates still leaves the view empty.
+            if (Ft2ovcNpGh == null) return;
             if (TerminalEvents.ContainsKey(CurrentDevice.Identificator))
                 TerminalEvents[CurrentDevice.Identificator].Clear();
 
