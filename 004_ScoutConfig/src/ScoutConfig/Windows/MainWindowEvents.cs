@@ -536,7 +536,7 @@ namespace ScoutConfig.Windows
         {
             if (this.Dispatcher.Thread == System.Threading.Thread.CurrentThread)
             {
-                action.BeginInvoke(cb => { }, null);
+                this.Dispatcher.BeginInvoke(action);
             }
             else
             {
