@@ -31,7 +31,9 @@ namespace ScoutConfig.Windows
                                                              // profile changes. Otherwise the previous profile's
                                                              // text would stay on screen and a later edit would
                                                              // copy it into the newly selected profile.
+                                                             txtPassword.PasswordChanged -= txtPassword_PasswordChanged;
                                                              txtPassword.Password = "";
+                                                             txtPassword.PasswordChanged += txtPassword_PasswordChanged;
                                                          break;                                                 
                                                      }
                                                  };
@@ -118,9 +120,7 @@ namespace ScoutConfig.Windows
         private void txtPassword_PasswordChanged(object sender, RoutedEventArgs e)
         {
             if (AppPreferences.DefaultServerProfile == null) return;
-            // Each keystroke is copied into the selected profile, and clearing the box on a
-            // profile switch fires this too, setting the newly selected profile's Password to an
-            // empty string.
+            // Each keystroke is copied into the selected profile.
             AppPreferences.DefaultServerProfile.Password = txtPassword.Password;
         }
 
