@@ -190,8 +190,11 @@ namespace ScoutConfig.PetrolX.Views
                 {
                     using (var package = new ExcelPackage(fileStream))
                     {
+                        var sheetName = "ДУТ " + _deviceId + " таблица от " + DateTime.Now.ToString("dd.MM.yy HH-mm");
+                        if (sheetName.Length > 31)
+                            sheetName = sheetName.Substring(0, 31);
                         var sheet =
-                            package.Workbook.Worksheets.Add("ДУТ: " + _deviceId + " таблица от " + DateTime.Now.ToString("dd.MM.yy HH:mm"));
+                            package.Workbook.Worksheets.Add(sheetName);
 
                         // Row 1 holds the column captions and the data starts at row 2, in the
                         // order litres, PrivaDor, frequency, LLS.
