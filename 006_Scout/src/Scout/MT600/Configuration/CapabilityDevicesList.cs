@@ -515,6 +515,7 @@ namespace Scout.MT600.Configuration
                     int maxSettingsLenght = int.Parse(navSelectDevice.GetAttribute("max_settings_size", ""));
                     string deviceTip = navSelectDevice.GetAttribute("tip", "");
                     if (navSelectDevice.MoveToFirstChild())
+                    {
                         do
                         {
                             List<WireCapabilities> wiresCapabilities = new List<WireCapabilities>();
@@ -539,6 +540,7 @@ namespace Scout.MT600.Configuration
                                 debugLogVersion = (byte)0;
                             byte connectorColumnsCount = 3;
                             if (navSelectDevice.MoveToFirstChild())
+                            {
                                 do
                                 {
                                     switch (navSelectDevice.Name)
@@ -749,7 +751,8 @@ namespace Scout.MT600.Configuration
                                             break;
                                     }
                                 } while (navSelectDevice.MoveToNext());
-                            navSelectDevice.MoveToParent();
+                                navSelectDevice.MoveToParent();
+                            }
 
                             DeviceCapability device = new DeviceCapability();
                             device.DeviceType = bType;
@@ -775,6 +778,7 @@ namespace Scout.MT600.Configuration
                             Add(device);
                         } while (navSelectDevice.MoveToNext());
                         navSelectDevice.MoveToParent();
+                    }
 
                 } while (navSelectDevice.MoveToNext());
             navSelectDevice.MoveToParent();
@@ -838,6 +842,7 @@ namespace Scout.MT600.Configuration
                     string deviceTip = navSelectDevice.GetAttribute("tip", "");
 
                     if (navSelectDevice.MoveToFirstChild())
+                    {
                         do
                         {
                             List<WireCapabilities> wiresCapabilities = new List<WireCapabilities>();
@@ -868,6 +873,7 @@ namespace Scout.MT600.Configuration
                             byte connectorColumnsCount = 3;
 
                             if (navSelectDevice.MoveToFirstChild())
+                            {
                                 do
                                 {
                                     switch (navSelectDevice.Name)
@@ -1117,7 +1123,8 @@ namespace Scout.MT600.Configuration
                                             break;
                                     }
                                 } while (navSelectDevice.MoveToNext());
-                            navSelectDevice.MoveToParent();
+                                navSelectDevice.MoveToParent();
+                            }
 
                             DeviceCapability device = new DeviceCapability();
                             device.DeviceType = bType;
@@ -1143,6 +1150,7 @@ namespace Scout.MT600.Configuration
                             Add(device);
                         } while (navSelectDevice.MoveToNext());
                         navSelectDevice.MoveToParent();
+                    }
 
                 } while (navSelectDevice.MoveToNext());
             navSelectDevice.MoveToParent();
@@ -1211,6 +1219,7 @@ namespace Scout.MT600.Configuration
                 // bool.Parse throw.
                 bool isFixedDevice = isFixed != string.Empty && bool.Parse(isFixed);
                 if (navSelectDevice.MoveToFirstChild())
+                {
                     do
                     {
                         List<WireCapabilities> wiresCapabilities = new List<WireCapabilities>();
@@ -1241,6 +1250,7 @@ namespace Scout.MT600.Configuration
                         byte connectorColumnsCount = 3;
 
                         if (navSelectDevice.MoveToFirstChild())
+                        {
                             do
                             {
                                 switch (navSelectDevice.Name)
@@ -1445,7 +1455,8 @@ namespace Scout.MT600.Configuration
                                         break;
                                 }
                             } while (navSelectDevice.MoveToNext());
-                        navSelectDevice.MoveToParent();
+                            navSelectDevice.MoveToParent();
+                        }
 
                         DeviceCapability device = new DeviceCapability();
                         device.DeviceType = bType;
@@ -1471,7 +1482,8 @@ namespace Scout.MT600.Configuration
 
                         Add(device);
                     } while (navSelectDevice.MoveToNext());
-                navSelectDevice.MoveToParent();
+                    navSelectDevice.MoveToParent();
+                }
             } while (navSelectDevice.MoveToNext());
             navSelectDevice.MoveToParent();
 
