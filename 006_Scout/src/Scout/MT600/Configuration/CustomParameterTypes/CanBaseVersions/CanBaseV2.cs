@@ -582,7 +582,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
             bool canBaseFind = false;
             // Stops at the first "model" node whose version attribute is 2. A missing or
             // non-numeric version attribute makes byte.Parse throw.
-            while (xpath.MoveToNext())
+            for (bool hasNode = xpath.MoveToFirstChild(); hasNode; hasNode = xpath.MoveToNext())
             {
                 if (xpath.Name == "model")
                 {
