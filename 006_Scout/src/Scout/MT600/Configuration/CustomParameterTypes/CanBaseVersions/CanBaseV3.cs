@@ -299,9 +299,10 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
             // Finding correct version to use
             bool iter = false;
 
-            // Moves across siblings of "models" looking for a "model" element whose version is 3;
+            // Moves across children of "models" looking for a "model" element whose version is 3;
             // a version that is missing or not a byte throws.
-            while (nav.MoveToNext())
+            bool more = nav.MoveToFirstChild();
+            while (more)
             {
                 if (nav.Name == "model")
                 {
@@ -313,6 +314,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                         break;
                     }
                 }
+                more = nav.MoveToNext();
             }
 
 
