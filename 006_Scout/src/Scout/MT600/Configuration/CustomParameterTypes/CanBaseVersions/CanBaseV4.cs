@@ -97,8 +97,9 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                         // An option counts as a request only when both RequestId and RequestData
                         // are present. WriteToStream applies the same test.
                         var isRequest = sensorOption.RequestId != null && sensorOption.RequestData != null;
-                        var requestTypeSring = isRequest ? "Request" : "Active";
+                        var requestTypeSring = isRequest ? "1" : "0";
                         res.Append(requestTypeSring);
+                        res.Append(ParamsString);
 
                         // The request id and the data length come before the data bytes, so a
                         // reader can size the array before it fills it.
@@ -204,7 +205,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                 {BracketType.MultimodalFormula, 0},
                 {BracketType.BinaryExtruded, 1},
                 {BracketType.UnaryPlus, 2},
-                {BracketType.Division, 3},
+                {BracketType.Division, 4},
                 {BracketType.Multiply, 4},
                 {BracketType.Power, 5},
                 {BracketType.Factorial, 6},
@@ -819,6 +820,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                             {
                                 if (!navigator.MoveToFirstChild())
                                 {
+                                    navigator.MoveToParent();
                                     continue;
                                 }
 
@@ -838,6 +840,8 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                                 {
                                     if (!navigator.MoveToFirstChild())
                                     {
+                                        navigator.MoveToParent();
+                                        navigator.MoveToParent();
                                         continue;
                                     }
 
@@ -866,6 +870,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                                             {
                                                 if (!navigator.MoveToFirstChild())
                                                 {
+                                                    navigator.MoveToParent();
                                                     continue;
                                                 }
 
