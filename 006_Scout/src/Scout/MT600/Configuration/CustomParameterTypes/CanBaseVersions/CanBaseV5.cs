@@ -764,7 +764,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                 foreach (var item in data)
                 {
                     // 数式の項の場合
-                    if (item.StartsWith("%"))
+                    if (item.StartsWith("%") && item.Length > 1)
                     {
                         // A term token "%n" is encoded as the digit n itself. For example "%2"
                         // gives 2. Only the first character after "%" is read.
