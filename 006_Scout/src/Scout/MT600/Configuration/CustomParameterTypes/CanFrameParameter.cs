@@ -117,7 +117,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes
             int pos = 0;
 
             // версия + id + модель + кол-во кадров
-            if (arrItems.Length <= 8)
+            if (arrItems.Length < 4)
             {
                 return new CanFrameParameter();
             }
@@ -154,8 +154,8 @@ namespace Scout.MT600.Configuration.CustomParameterTypes
         
         #region Байтовое представление
         /// <summary>
-        /// Reads only the version, the id length and the id; the sensor list written by
-        /// WriteToStream is not consumed, so the stream is left positioned inside this record. The
+        /// Reads the version, the id length and the id, then reads past the sensor list written by
+        /// WriteToStream, so the stream is left at the end of this record. The
         /// model is matched by id against the library, and if no id matches, the current selection
         /// is kept.
         /// </summary>
@@ -166,6 +166,15 @@ namespace Scout.MT600.Configuration.CustomParameterTypes
             byte modelIdSize = br.ReadByte();
             byte[] modelIdBytes = br.ReadBytes(modelIdSize);
             Guid modelId = new Guid(modelIdBytes);
+
+            byte sensorsCount = br.ReadByte();
+            for (int i = 0; i < sensorsCount; i++)
+            {
+                br.ReadUInt16();
+                br.ReadByte();
+                ushort dataSize = br.ReadUInt16();
+                br.ReadBytes(dataSize);
+            }
 
             if (AllowableModelDatas != null)
             {
@@ -270,15 +279,17 @@ namespace Scout.MT600.Configuration.CustomParameterTypes
                                 {
                                     if (!xPathNavigator.MoveToFirstChild())
                                     {
-                                        // In a do-while, continue jumps to the MoveToNext
-                                        // condition while the navigator sits one level lower, so
-                                        // it moves to the next sibling at the wrong depth.
+                                        // Back on the model element before continue jumps to
+                                        // the MoveToNext condition.
+                                        xPathNavigator.MoveToParent();
                                         continue;
                                     }
                                     if (xPathNavigator.Name == "sensor")
                                     {
                                         if (!xPathNavigator.MoveToFirstChild())
                                         {
+                                            xPathNavigator.MoveToParent();
+                                            xPathNavigator.MoveToParent();
                                             continue;
                                         }
                                         do
