@@ -191,7 +191,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes
 
         public override Type UnderlyingSystemType
         {
-            get { throw new NotImplementedException(); }
+            get { return this; }
         }
         
         protected override bool HasElementTypeImpl()
