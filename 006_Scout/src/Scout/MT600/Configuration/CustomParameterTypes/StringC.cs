@@ -69,8 +69,8 @@ namespace Scout.MT600.Configuration.CustomParameterTypes
         #region Serialization
 
         /// <summary>
-        /// When minValue equals maxValue the field has a fixed width: the value is padded with NUL
-        /// characters to maxValue characters. Example: "ab" with width 4 gives 61 62 00 00.
+        /// When minValue equals maxValue the field has a fixed width: the UTF-8 bytes of the value are
+        /// padded with NUL bytes, or cut, to exactly maxValue bytes. Example: "ab" with width 4 gives 61 62 00 00.
         /// Otherwise one length byte is written, followed by the UTF-8 bytes; an empty value writes
         /// only 00.
         /// </summary>
@@ -79,7 +79,10 @@ namespace Scout.MT600.Configuration.CustomParameterTypes
             var value = StringCValue ?? string.Empty;
             if (maxValue == minValue)
             {
-                bw.Write(Encoding.UTF8.GetBytes(value.PadRight(maxValue, '\0')));
+                var fixedBuff = new byte[maxValue];
+                var valueBytes = Encoding.UTF8.GetBytes(value);
+                Array.Copy(valueBytes, fixedBuff, Math.Min(valueBytes.Length, maxValue));
+                bw.Write(fixedBuff);
             }
             else
             {
