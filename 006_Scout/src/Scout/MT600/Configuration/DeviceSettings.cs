@@ -290,6 +290,7 @@ namespace Scout.MT600.Configuration
 				// The header is a UInt16 firmware field, a UInt16 version and one byte for the
 				// last applied file. The writer emits only one firmware byte before the protocol
 				// block, so it does not produce these five header bytes itself.
+				var skippedSensors = new Dictionary<byte, byte>();
 				ushort supportedProfotolsSize = reader.ReadUInt16();
 				byte[] supportedProfotols = reader.ReadBytes(supportedProfotolsSize);
 
@@ -302,13 +303,17 @@ namespace Scout.MT600.Configuration
 
 							//Выбранный порту протокол работы с датчиком.
 							byte portId = supportedProfotolsReader.ReadByte();
-							// When descriptionWire is null the error is recorded but the Wire is
-							// still built from null, which may throw out of the method.
+							// When descriptionWire is null the error is recorded and the entry is
+							// skipped.
 							var descriptionWire = deviceCapability.Wires.FirstOrDefault(x => x.NetNumber == portId);
 							if (descriptionWire == null)
 							{
 								Exception ex = new Exception(string.Format("Не удалось десериализовать настройки канала '{0}'", portId));
 								exception = exception == null ? ex : new MulticastNotSupportedException(exception.ToString(), ex);
+								supportedProfotolsReader.ReadByte();
+								skippedSensors[portId] = supportedProfotolsReader.ReadByte();
+								supportedProfotolsReader.ReadBytes(skippedSensors[portId] * 2);
+								continue;
 							}
 
 							var wire = new Wire(descriptionWire);
@@ -337,17 +342,19 @@ namespace Scout.MT600.Configuration
 
 				// Parameter blocks are matched to wires by NetNumber, not by position. Their order
 				// therefore may differ from the protocol block, but there must be exactly one
-				// block per wire. After an unknown id the loop continues without reading that
-				// block's sizes, so the following reads go out of step.
-				for (var i = 0; i < wires.Count; i++)
+				// block per wire. The blocks of a wire skipped above are read past; after any
+				// other unknown id the following reads go out of step.
+				for (var i = 0; i < wires.Count + skippedSensors.Count; i++)
 				{
-					// Unlike the wire lookup above, an unknown id here only records an error.
+					// As with the wire lookup above, an unknown id here records an error.
 					byte portId = reader.ReadByte();
 					var wire = wires.FirstOrDefault(x => x.NetNumber == portId);
 					if (wire == null)
 					{
 						Exception ex = new Exception(string.Format("Не удалось десериализовать параметры канала '{0}'", portId));
 						exception = exception == null ? ex : new MulticastNotSupportedException(exception.ToString(), ex);
+						for (var n = 0; skippedSensors.ContainsKey(portId) && n < skippedSensors[portId] + 2; n++)
+							reader.ReadBytes(reader.ReadByte());
 						continue;
 					}
 
@@ -459,6 +466,7 @@ namespace Scout.MT600.Configuration
 				reader.ReadUInt16();
 				reader.ReadByte();	// номер последнего примененного файла конфигурации
 
+				var skippedSensors = new Dictionary<byte, byte>();
 				ushort supportedProfotolsSize = reader.ReadUInt16();
 				byte[] supportedProfotols = reader.ReadBytes(supportedProfotolsSize);
 
@@ -476,6 +484,10 @@ namespace Scout.MT600.Configuration
 							{
 								Exception ex = new Exception(string.Format("Не удалось десериализовать настройки канала '{0}'", portId));
 								exception = exception == null ? ex : new MulticastNotSupportedException(exception.ToString(), ex);
+								supportedProfotolsReader.ReadByte();
+								skippedSensors[portId] = supportedProfotolsReader.ReadByte();
+								supportedProfotolsReader.ReadBytes(skippedSensors[portId] * 2);
+								continue;
 							}
 
 							var wire = new Wire(descriptionWire);
@@ -502,7 +514,7 @@ namespace Scout.MT600.Configuration
 					}
 				}
 
-				for (var i = 0; i < wires.Count; i++)
+				for (var i = 0; i < wires.Count + skippedSensors.Count; i++)
 				{
 					byte portId = reader.ReadByte();
 					var wire = wires.FirstOrDefault(x => x.NetNumber == portId);
@@ -510,6 +522,8 @@ namespace Scout.MT600.Configuration
 					{
 						Exception ex = new Exception(string.Format("Не удалось десериализовать параметры канала '{0}'", portId));
 						exception = exception == null ? ex : new MulticastNotSupportedException(exception.ToString(), ex);
+						for (var n = 0; skippedSensors.ContainsKey(portId) && n < skippedSensors[portId] + 2; n++)
+							reader.ReadBytes(reader.ReadUInt16());
 						continue;
 					}
 
@@ -1101,10 +1115,14 @@ namespace Scout.MT600.Configuration
 						foreach (var wire in wires)
 						{
 							bytesWriter.Write((byte)wire.ProtocolCapability.ProtocolType);
-							// A wire without sensors writes only its protocol byte, with no type
-							// or count. The legacy reader always reads a type and a count, so such
-							// a table does not read back aligned.
-							if (wire.Sensors.Count == 0) continue;
+							// A wire without sensors writes a zero type and a zero count, since
+							// the legacy reader always reads a type and a count.
+							if (wire.Sensors.Count == 0)
+							{
+								bytesWriter.Write((UInt16)0);
+								bytesWriter.Write((byte)0);
+								continue;
+							}
 							bytesWriter.Write((UInt16)wire.Sensors[0].DataType);
 							int parametersCount = 0;
 							if (wire.Sensors[0].Parameters != null)
