@@ -25,7 +25,7 @@ namespace Scout.MT600.Configuration
             // spread to the children here.
             Value = type.DefaultValue;
 
-            if (type.ColumnParameters != null)
+            if (type.ColumnParameters != null && type.ColumnParameters.Count > 0)
             {
                 foreach (MainPreferenceType columnType in type.ColumnParameters)
                 {
