@@ -312,9 +312,11 @@ namespace Scout.MT600.Configuration
                 case "String":
                     if (type.MaxValue == type.MinValue)
                     {
-                        // Padding counts characters, not bytes, so a string with multi-byte UTF-8
-                        // characters comes out longer than MinValue bytes.
-                        bw.Write(System.Text.Encoding.UTF8.GetBytes(value.ToString().PadRight(type.MinValue, '\0')));
+                        // The UTF-8 bytes are cut or NUL-padded to exactly MinValue bytes.
+                        var fixedVals = new byte[type.MinValue];
+                        var strBytes = System.Text.Encoding.UTF8.GetBytes(value.ToString());
+                        Array.Copy(strBytes, fixedVals, Math.Min(strBytes.Length, fixedVals.Length));
+                        bw.Write(fixedVals);
                     }
                     else
                     {
@@ -454,8 +456,17 @@ namespace Scout.MT600.Configuration
                     }
                     return res;
                 case "Byte[]":
-                    // Anything that is not a byte array yields the boxed value true.
-                    return value is Byte[] ? (Byte[])value : (object)true;
+                    // Anything that is not a byte array yields an empty array for defaults and an
+                    // exception otherwise.
+                    if (value is Byte[])
+                    {
+                        return (Byte[])value;
+                    }
+                    if (isSetDefault)
+                    {
+                        return new Byte[0];
+                    }
+                    throw new Exception(Resources.MainPreference_Value_Unknown_type);
                 case "Single":
                     float resSingle;
                     if (value is float)
