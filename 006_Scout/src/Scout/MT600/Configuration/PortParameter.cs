@@ -290,10 +290,11 @@ namespace Scout.MT600.Configuration
         /// <returns>клонированный параметр</returns>
         public PortParameterType Clone()
         {
-            // SupportedProtocols is not carried over: this string constructor leaves the clone
-            // with an empty list, which ProtocolIsSupported treats as all protocols.
+            // This string constructor leaves the clone with an empty protocol list, so
+            // SupportedProtocols is copied from the original right after construction.
             PortParameterType result = new PortParameterType(Name, Caption, Tip, MinValue, MaxValue,
                     MeasuringEnds, Type, DefaultValue == null ? "" : DefaultValue.ToString(), Factor, CanBaseVersion);
+            result.SupportedProtocols = SupportedProtocols == null ? null : new List<Protocols>(SupportedProtocols);
             // These properties are not constructor arguments and must be copied by hand; a new
             // property added to the type needs a line here too.
             result.ReadOnly = ReadOnly;
@@ -313,6 +314,7 @@ namespace Scout.MT600.Configuration
             // the option is shown regardless of the device's base version.
             PortParameterType result = new PortParameterType(Name, Caption, Tip, MinValue, MaxValue,
                     MeasuringEnds, Type, DefaultValue == null ? "" : DefaultValue.ToString(), Factor, canBaseVersion);
+            result.SupportedProtocols = SupportedProtocols == null ? null : new List<Protocols>(SupportedProtocols);
             result.ReadOnly = ReadOnly;
             result.Id = Id;
             result.ListIsEditable = ListIsEditable;
