@@ -108,6 +108,18 @@ namespace Scout.MT600.Configuration
                 {
                     this.ProtocolParameters.Add(new Parameter(param, param.DefaultValue));
                 }
+
+                this.PortParameters.Clear();
+                if (this.SupportedParameters != null)
+                {
+                    foreach (var param in this.SupportedParameters)
+                    {
+                        if (param.SupportedProtocols.Count == 0 || param.SupportedProtocols.Contains(value.ProtocolType))
+                        {
+                            this.PortParameters.Add(new Parameter(param, param.DefaultValue));
+                        }
+                    }
+                }
                 
                 //update displayed things in view
                 this.OnPropertyChanged("ProtocolCapability");
@@ -233,6 +245,8 @@ namespace Scout.MT600.Configuration
         public Wire Clone()
         {
             var clone = new Wire(NetNumber, Name, Tip, SupportedProtocols, ImageName, WireGroupId);
+            // Shares the same list instance as the original; set first so port parameters are built.
+            clone.SupportedParameters = this.SupportedParameters;
             // This must come before the sensors are replaced, because the setter clears Sensors
             // and adds a default sensor.
             clone.ProtocolCapability = this.ProtocolCapability;
