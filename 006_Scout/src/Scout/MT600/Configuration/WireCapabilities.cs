@@ -108,6 +108,7 @@ namespace Scout.MT600.Configuration
         {
             var clone = new WireCapabilities(NetNumber, Name, Tip, SupportedProtocols, ImageName, WireGroupId);
             clone.SupportedParameters = this.SupportedParameters;
+            clone.NumberInConnector = this.NumberInConnector;
             return clone;
         }
          
