@@ -97,9 +97,6 @@ namespace Scout.MT600
             sbInfo.AppendLine("#ifdef AMI_PACK");
             sbInfo.AppendLine("");
             sbInfo.AppendLine("unsigned char AmIBinaryConfigurationZip[] = {");
-            // This "0x" comes before the first line break, so it is not followed by any value in
-            // the output.
-            sbInfo.Append("0x");
             for (int i = 0; i < data.Length; i++)
             {
                 if (i % 16 == 0)
