@@ -119,7 +119,7 @@ namespace Scout.MT600
                                   ? (ushort) ((((temp[0] & 0x7F)) + (temp[1] << 7)))
                                   : temp[0];
 
-                if (size + (twoBytesSize ? 2 : 1) < temp.Length)
+                if (size + (twoBytesSize ? 2 : 1) <= temp.Length)
                     return (temp.Skip(twoBytesSize ? 2 : 1).Take(size)).ToArray();
             }
 
