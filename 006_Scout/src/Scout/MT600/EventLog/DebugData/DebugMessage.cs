@@ -20,7 +20,7 @@ namespace Scout.MT600.EventLog.DebugData
         {
             get
             {
-                if (info.Length > 1 && info[info.Length - 1] == '\r')
+                if (info != null && info.Length > 1 && info[info.Length - 1] == '\r')
                     return info.Substring(0, info.Length - 1);   
                 return info;
             }
@@ -61,7 +61,7 @@ namespace Scout.MT600.EventLog.DebugData
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<byte> GetDataBytes()
         {
-            var textBytes = Encoding.GetEncoding(1251).GetBytes(info);
+            var textBytes = Encoding.GetEncoding(1251).GetBytes(info ?? string.Empty);
 
             var data = new List<byte> { (byte)Type, Crc };
             Size = (ushort)textBytes.Length;
