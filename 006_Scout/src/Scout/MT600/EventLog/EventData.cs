@@ -34,7 +34,8 @@ namespace Scout.MT600.EventLog
             EventData temp;
             foreach (var sEvent in eventStrings)
             {
-                if (sEvent.Length == 0) continue; 
+                if (sEvent.Length == 0) { tempAddress++; continue; }
+                int startAddress = tempAddress;
 
                 temp = new EventData { LogAddress = logAddress == 0 ? 0 : (uint)(logAddress + tempAddress) };
                 try
@@ -79,6 +80,7 @@ namespace Scout.MT600.EventLog
                 }
                 catch (Exception)
                 {
+                    tempAddress = startAddress + sEvent.Length + 1;
                     temp.State = EventErrorState.Error;
                     temp.Protocol = Protocols.Agreggate;
                     temp.Time = DateTime.Now;
@@ -107,7 +109,7 @@ namespace Scout.MT600.EventLog
         {
             bw.Write((byte)State);
             bw.Write((byte)Protocol);
-            bw.Write(Sender);
+            bw.Write(Sender ?? string.Empty);
             bw.Write((uint)UnixTimeConverter.ConvertToUnixTimestamp(Time));
             bw.Write(LogAddress);
             bw.Write(Lenght);
