@@ -12,7 +12,7 @@ namespace Scout.MT600.Packs
 		public override List<byte> GetDataBytes()
 		{
 			// The whole payload is the message text, with no length prefix or terminator.
-			return new List<byte>(Encoding.Default.GetBytes(Message));
+			return new List<byte>(Encoding.GetEncoding(1251).GetBytes(Message));
 		}
 
 		#region Overrides of DataPack
