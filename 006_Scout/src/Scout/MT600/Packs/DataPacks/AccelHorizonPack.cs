@@ -23,12 +23,12 @@ namespace Scout.MT600.Packs.DataPacks
 		}
 
 		/// <summary>
-		/// new hides the inherited method, so a call through a DataPack or BasePack reference runs
-		/// the base version and does not emit the axes.
+		/// Emits the base fields first and the three axes after them, matching ReadFromBinaryReader.
 		/// </summary>
-		public new List<byte> GetDataBytes()
+		public override List<byte> GetDataBytes()
 		{
 			var result = new List<byte>();
+			result.AddRange(base.GetDataBytes());
 			result.AddRange(BitConverter.GetBytes(AxisX));
 			result.AddRange(BitConverter.GetBytes(AxisY));
 			result.AddRange(BitConverter.GetBytes(AxisZ));
