@@ -40,9 +40,9 @@ namespace Scout.MT600.Packs.DataPacks
             ErrocCounterTransmit = br.ReadByte();
             ConnectCounter = br.ReadByte();
 
-            // Only two bytes are read here, while GetDataBytes writes NextConnect with the uint
-            // overload, so a read followed by a write changes the packet length.
-            NextConnect = br.ReadUInt16();
+            // Four bytes are read here, matching GetDataBytes, which writes NextConnect with the uint
+            // overload, so a read followed by a write keeps the packet length.
+            NextConnect = br.ReadUInt32();
 
         }
 
