@@ -26,7 +26,7 @@ namespace Scout.MT600.Packs.DataPacks
         public AccelInfo[] AccelValues { get; set; }
 
         /// <summary>
-        /// Writes no length byte before the samples, so this output does not match the layout
+        /// Writes a length byte before the samples, so this output matches the layout
         /// ReadFromBinaryReader expects.
         /// </summary>
         public override List<byte> GetDataBytes()
@@ -36,6 +36,7 @@ namespace Scout.MT600.Packs.DataPacks
             result.AddRange(ByteArrayConverter.ToByteArray(IndexNumber));
 
             // Throws if AccelValues is null, for example on a pack that was never read.
+            result.Add((byte)(AccelValues.Length * 6));
             foreach (var i in AccelValues)
             {
                 result.AddRange(i.GetDataBytes());
