@@ -179,12 +179,16 @@ namespace Scout.MT600.Packs.DataPacks
             // Coordinates go as hundred-thousandths of a degree; e.g. 37.61745 becomes 3761745.
             var lonBin = (int) (Longitude*100000);
             var latBin = (int) (Latitude*100000);
-            navigationBytes[0] = (byte) ((Altitude) & 0xFF);
+            // Magnitudes go on the wire; the signs travel in their own bits.
+            var lonAbs = Math.Abs(lonBin);
+            var latAbs = Math.Abs(latBin);
+            var altAbs = Math.Abs((int) Altitude);
+            navigationBytes[0] = (byte) ((altAbs) & 0xFF);
             // Longitude's low 3 bits share byte 1 with the high altitude bits.
-            navigationBytes[1] = (byte) ((Altitude >> 8) | (lonBin << 5) & 0xFF);
-            navigationBytes[2] = (byte) ((lonBin >> 3) & 0xFF);
-            navigationBytes[3] = (byte) ((lonBin >> 11) & 0xFF);
-            navigationBytes[4] = (byte) (lonBin >> 19 | latBin << 7 & 0xFF);
+            navigationBytes[1] = (byte) ((altAbs >> 8) | (Altitude < 0 ? 0x10 : 0) | (lonAbs << 5) & 0xFF);
+            navigationBytes[2] = (byte) ((lonAbs >> 3) & 0xFF);
+            navigationBytes[3] = (byte) ((lonAbs >> 11) & 0xFF);
+            navigationBytes[4] = (byte) (lonAbs >> 19 | latAbs << 7 & 0xFF);
             if (lonBin < 0)
             {
                 // Bit 6 of byte 4 marks a negative longitude; the reader multiplies the magnitude
@@ -192,9 +196,9 @@ namespace Scout.MT600.Packs.DataPacks
                 navigationBytes[4] |= 0x40;
             }
 
-            navigationBytes[5] = (byte) ((latBin >> 1) & 0xFF);
-            navigationBytes[6] = (byte) ((latBin >> 9) & 0xFF);
-            navigationBytes[7] = (byte) ((latBin >> 17) & 0xFF);
+            navigationBytes[5] = (byte) ((latAbs >> 1) & 0xFF);
+            navigationBytes[6] = (byte) ((latAbs >> 9) & 0xFF);
+            navigationBytes[7] = (byte) ((latAbs >> 17) & 0xFF);
             if (latBin < 0)
             {
                 // Bit 7 of byte 7 marks a negative latitude.
@@ -247,7 +251,7 @@ namespace Scout.MT600.Packs.DataPacks
             var bytes = br.ReadBytes(12);
             // Altitude magnitude from byte 0 plus bits of byte 1; bit 0x10 of byte 1 then decides
             // the sign.
-            var alt = bytes[0] + ((bytes[1]  & 0x1F) << 8);
+            var alt = bytes[0] + ((bytes[1]  & 0x0F) << 8);
             Altitude = (bytes[1]  & 0x10) > 0 ? (short) -alt : (short) alt;
             var step = (bytes[4]  & 0x40) > 0 ? -0.00001 : 0.00001;
             // The 28-bit magnitude is scaled by 0.00001 with the sign taken from bit 6 of byte 4.
