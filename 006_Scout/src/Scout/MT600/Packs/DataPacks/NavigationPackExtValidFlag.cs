@@ -254,7 +254,7 @@ namespace Scout.MT600.Packs.DataPacks
 
         /// <summary>
         /// The navigation system list is shared with the copy, not duplicated. IsValidLocation is
-        /// not copied, so the clone always starts with false.
+        /// copied along with the other fields.
         /// </summary>
         public NavigationPackExtValidFlag Clone()
         {
@@ -282,6 +282,7 @@ namespace Scout.MT600.Packs.DataPacks
                 Hdop = Hdop,
                 Vdop = Vdop,
                 Pdop = Pdop,
+                IsValidLocation = IsValidLocation,
             };
         }
 
