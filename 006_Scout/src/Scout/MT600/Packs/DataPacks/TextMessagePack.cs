@@ -59,9 +59,9 @@ namespace Scout.MT600.Packs.DataPacks
             var result = base.GetDataBytes();
             if (Message == null)
             {
-                // A null Message returns an empty list, dropping even the base fields; it does not
-                // write a zero length.
-                return new System.Collections.Generic.List<byte>();
+                // A null Message writes a zero length after the base fields.
+                result.Add((byte)0);
+                return result;
             }
 
             var message = Encoding.GetEncoding(1251).GetBytes(Message);
