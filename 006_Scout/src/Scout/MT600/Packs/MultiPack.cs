@@ -28,7 +28,7 @@ namespace Scout.MT600.Packs
 
         #region properties
 
-        public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get { return _packs.Count; } }
+        public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get { return _packs == null ? 0 : _packs.Count; } }
 
         private bool _isSnaphotPack;
         public bool IsSnaphotPack
@@ -93,13 +93,13 @@ namespace Scout.MT600.Packs
                 AddFieldToStringBuilder(sb, Resources.IsSnapshot, Count.ToString());
             }
             AddFieldToStringBuilder(sb, Resources.TotalPacks, Count.ToString());
-            // Throws if raw bytes replaced the packet list, since _packs is then null.
-            foreach (var pack in _packs)
+            // Nothing is listed if raw bytes replaced the packet list, since _packs is then null.
+            foreach (var pack in _packs ?? new List<DataPack>())
             {
                 sb.Append('\n' + pack.ToString()); 
             }
             // The end marker is written only when at least one packet was listed.
-            if (_packs.Count > 0)
+            if (Count > 0)
             {
                 sb.Append('\n' + Resources.MultipackEnd); 
                 sb.Append('\n');
