@@ -68,7 +68,7 @@ namespace Scout.MT600.Packs
             SettingsCrc = br.ReadUInt16();
             WireSettingsCrc = br.ReadUInt16();
             CalibrationTableCrc = br.ReadUInt16();
-            NodeSerialId = br.ReadUInt16();
+            NodeSerialId = br.ReadUInt32();
         }
         /// <summary>
         /// Возвращает байты самого пака без заголовка
