@@ -16,6 +16,7 @@ namespace Scout.MT600.Packs
 		{
 			var result = new List<byte>();
 			result.AddRange(Encoding.Default.GetBytes(Guid));
+			result.Add(0);
 			result.Add(SmsQuantity);
 			return result;
 		}
