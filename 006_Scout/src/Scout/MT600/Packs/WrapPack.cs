@@ -37,9 +37,9 @@ namespace Scout.MT600.Packs
         {
             NetNumber = br.ReadByte();
 
-            // The payload after the net number is treated as size minus 16 bytes; with exactly 16
-            // the dump is empty. A size below 16 makes ReadBytes throw.
-            Dump = size == 16 ? new byte[0] : br.ReadBytes(size - 16);
+            // The payload after the net number is size minus 1 byte; with exactly 1
+            // the dump is empty. A size below 1 makes ReadBytes throw.
+            Dump = size == 1 ? new byte[0] : br.ReadBytes(size - 1);
         }
 
         public override List<byte> GetDataBytes()
