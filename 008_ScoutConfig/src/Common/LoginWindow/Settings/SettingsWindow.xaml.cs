@@ -21,6 +21,8 @@ namespace ScoutConfig.Common.LoginWindow.Settings
 
         #endregion
 
+        private bool _isResettingPassword;
+
         #region Properties (1)
 
         /// <summary>
@@ -72,9 +74,17 @@ namespace ScoutConfig.Common.LoginWindow.Settings
                 case "DefaultServerProfile":
                     // PasswordBox has no bindable Password, so switching profiles must clear it by
                     // hand; otherwise the previous profile's password would stay visible under the
-                    // new profile. The cleared box raises PasswordChanged, which writes an empty
-                    // string into the newly selected profile's Password.
-                    txtPassword.Password = "";
+                    // new profile. The cleared box raises PasswordChanged, which is ignored while
+                    // the reset is in progress so the newly selected profile's Password is kept.
+                    _isResettingPassword = true;
+                    try
+                    {
+                        txtPassword.Password = "";
+                    }
+                    finally
+                    {
+                        _isResettingPassword = false;
+                    }
                     break;
                 default:
                     break;
@@ -187,13 +197,13 @@ namespace ScoutConfig.Common.LoginWindow.Settings
         /// <param name="e">The <see cref="System.Windows.RoutedEventArgs"/> instance containing the event data.</param>
         private void TxtPasswordPasswordChanged(object sender, RoutedEventArgs e)
         {
-            if (AppPreferences.DefaultServerProfile == null)
+            if (AppPreferences.DefaultServerProfile == null || _isResettingPassword)
             {
                 return;
             }
             
             // The password is copied into the profile on every keystroke, since PasswordBox cannot
-            // be bound. Any change of the box's content, including the reset on profile switch,
+            // be bound. Any change of the box's content, except the reset on profile switch,
             // lands in the currently selected profile.
             AppPreferences.DefaultServerProfile.Password = txtPassword.Password;
         }
