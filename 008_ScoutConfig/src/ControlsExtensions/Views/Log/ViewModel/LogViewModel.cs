@@ -285,6 +285,7 @@ namespace ScoutConfig.ControlsExtensions.Views.Log.ViewModel
 
                 if (temp.IsSelected)
                 {
+                    _filteredLogItems.Clear();
                     foreach (DataLogItem item in LogItems)
                     {
                         if (!String.IsNullOrEmpty(FilterText))
