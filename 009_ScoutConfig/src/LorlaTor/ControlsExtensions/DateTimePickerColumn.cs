@@ -104,7 +104,7 @@ namespace ScoutConfig.ControlsExtensions
         private void OnSelectedDateChanged(DateTime selectedDate)
         {
             this.TimePicker.SelectedTime = selectedDate.TimeOfDay;
-            this.Calender.SelectedDate = selectedDate;
+            this.Calender.SelectedDate = selectedDate.Date;
         }
 
         private void OnTimeChanged(object sender, EventArgs e)
