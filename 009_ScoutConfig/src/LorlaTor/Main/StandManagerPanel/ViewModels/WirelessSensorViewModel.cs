@@ -111,6 +111,14 @@ namespace ScoutConfig.Main.StandManagerPanel.ViewModels
             {
                 IsScanningSensors = false;
 
+                if (t.IsFaulted || WirelessSensors == null)
+                {
+                    MessageBox.Show(t.IsFaulted
+                        ? "Ошибка сканирования датчиков: " + t.Exception.GetBaseException().Message
+                        : "Ошибка сканирования датчиков");
+                    return;
+                }
+
                 // A single warning appears when any Id occurs more than once. For example, Ids 5,
                 // 7, 5 give one warning. All the sensors are still shown and cached.
                 if (WirelessSensors.GroupBy(w => w.Id).Where(g => g.Count() > 1).Any())
