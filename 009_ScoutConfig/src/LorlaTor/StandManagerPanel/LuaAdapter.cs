@@ -468,6 +468,7 @@ namespace ScoutConfig.StandManagerPanel
                 // exception, so the calling task is not faulted.
                 if (!answerAccepted) {
                     MessageBox.Show("Не дождались пакета AnswerPack от терминала");
+                    _isSendWirelessCommand = false;
                     return;
                 }
                 answerAccepted = false;
@@ -838,6 +839,8 @@ namespace ScoutConfig.StandManagerPanel
             } catch (Exception ex) {
                 _isSendBluetoothCommand = false;
                 throw ex;
+            } finally {
+                _isSendBluetoothCommand = false;
             }
         }
 
