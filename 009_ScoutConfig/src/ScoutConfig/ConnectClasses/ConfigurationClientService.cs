@@ -1080,6 +1080,8 @@ namespace ScoutConfig.ConnectClasses
             }
             else
             {
+                _mainWindow.DispatcherInvoke(() =>
+                {
                 var terminalEvents = _mainWindow.TerminalEvents.ContainsKey(terminalId)
                     ? _mainWindow.TerminalEvents[terminalId]
                     : new ObservableDictionary<EventInfoEx, ObservableCollection<EventData>>();
@@ -1106,6 +1108,7 @@ namespace ScoutConfig.ConnectClasses
                 // none of its events were attached above.
                 if (!_mainWindow.TerminalEvents.ContainsKey(terminalId))
                     _mainWindow.TerminalEvents.Add(terminalId, terminalEvents);
+                });
             }
         }
 
