@@ -31,7 +31,9 @@ namespace ScoutConfig.ControlsExtensions.Converters
                     if (arrayOfObject.Length == 2 && arrayOfObject[0] is WireValues
                         && arrayOfObject[1] is bool && ((bool)arrayOfObject[1]) == false)
                     {
-                        dataCap = ((WireValues)arrayOfObject[0]).ProtocolCapability.DefaultDataType;
+                        var capability = ((WireValues)arrayOfObject[0]).ProtocolCapability;
+                        if (capability != null)
+                            dataCap = capability.DefaultDataType;
                     }
                 }
 
