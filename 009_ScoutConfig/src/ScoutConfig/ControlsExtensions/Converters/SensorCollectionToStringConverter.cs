@@ -30,9 +30,9 @@ namespace ScoutConfig.ControlsExtensions.Converters
                 return DataTypesWithCaption.DataTypes.Find(x => x.DataType == sensor.DataType).Caption;
             }
 
-            // A collection with more than one sensor gives an empty string. The aggregate below
-            // therefore joins at most one caption.
-            if (sensors.Count > 1)
+            // An empty collection gives an empty string. The aggregate below joins the captions
+            // of all sensors, one per line.
+            if (sensors.Count == 0)
                 return "";
 
             string result = sensors.Aggregate("", (current, sensor) => current + (DataTypesWithCaption.DataTypes.Find(x => x.DataType == sensor.DataType).Caption + "\n"));
