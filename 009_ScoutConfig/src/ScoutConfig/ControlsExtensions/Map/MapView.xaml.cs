@@ -28,6 +28,9 @@ namespace ScoutConfig.ControlsExtensions.Map{
         private readonly GMapMarker _gMapMarker;
         private readonly DependencyMarker _dependencyMarker;
 
+        // Loaded handler of the view that currently holds the shared map.
+        private static RoutedEventHandler _mapLoadedHandler;
+
         public static GMapControl Map{
             get => map;
         }
@@ -44,7 +47,7 @@ namespace ScoutConfig.ControlsExtensions.Map{
                 if (Map.Parent != null && Map.Parent is Border)
                 {
                     ((Border)Map.Parent).Child = null;
-                    Map.Loaded -= MapLoaded;
+                    Map.Loaded -= _mapLoadedHandler;
                 }
 
                 mapBorder.Child = Map;
@@ -52,7 +55,8 @@ namespace ScoutConfig.ControlsExtensions.Map{
                 Map.MaxZoom = 17;
                 Map.Zoom = 12;
 
-                Map.Loaded += MapLoaded;
+                _mapLoadedHandler = MapLoaded;
+                Map.Loaded += _mapLoadedHandler;
 
                 Map.ShowCenter = false;
                 Map.DragButton = MouseButton.Left;
@@ -211,10 +215,19 @@ namespace ScoutConfig.ControlsExtensions.Map{
             {
                 foreach (KeyValuePair<byte, SensorValues> item in e.NewItems)
                 {
-                    SensorValue = item.Key == Sensor.Number ? item.Value : null;
+                    if (item.Key != Sensor.Number)
+                    {
+                        continue;
+                    }
+                    if (SensorValue != null)
+                    {
+                        SensorValue.PropertyChanged -= SensorValuePropertyChanged;
+                    }
+                    SensorValue = item.Value;
 
                     if (SensorValue != null)
                     {
+                        SensorValue.PropertyChanged += SensorValuePropertyChanged;
                         UpdateLastPosition();
                     }
                 }
@@ -233,6 +246,10 @@ namespace ScoutConfig.ControlsExtensions.Map{
                 SensorValue = null;
                 return;
             }
+			if(SensorValue != null)
+			{
+				SensorValue.PropertyChanged -= SensorValuePropertyChanged;
+			}
 			// Lookup by sensor number. A missing key leaves SensorValue null and the marker where
 			// it was.
 			SensorValue = SensorValues.ContainsKey(Sensor.Number) ? SensorValues[Sensor.Number] : null;
