@@ -132,6 +132,11 @@ namespace ScoutConfig.ControlsExtensions.RadGridPager
         /// </returns>
         public virtual bool MoveToPage(int pageIndex)
         {
+            if (pageIndex < -1 || (this.PageSize > 0 && this.TotalItemCount != -1 && pageIndex >= this.PageCount))
+            {
+                return false;
+            }
+
             // OnPageChanging returns true when a handler cancelled. A cancelled move is refused,
             // except that a target of -1 is still applied.
             if (this.OnPageChanging(pageIndex) && pageIndex != -1)
@@ -161,7 +166,7 @@ namespace ScoutConfig.ControlsExtensions.RadGridPager
         /// </returns>
         public virtual bool MoveToPreviousPage()
         {
-            return this.MoveToPage(this.PageIndex - 1);
+            return this.PageIndex > 0 && this.MoveToPage(this.PageIndex - 1);
         }
 
         /// <summary>
