@@ -247,6 +247,9 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor {
                     _firstVerAxis.ConvertFromDouble = d => d * factor;
                     cplSensorValues.MainVerticalAxis = _firstVerAxis;
                     UpdateLines(LineGraphType.Filter);
+#if OTHER_VERSION
+                    UpdateLines(LineGraphType.Source);
+#endif
                 } catch (Exception er) {
                     Scout.MT600.Common.ErrorLog.ErrorLogClass.OnGetError(er);
                 }
