@@ -131,6 +131,7 @@ namespace ScoutConfig.ControlsExtensions.Views.DvrSettingsView.ViewModel
                                                     // reaches this branch through the Length access
                                                     // above.
                                                     this.Status = "Статус: Произошла ошибка. Попробуйте еще раз.";
+                                                    IsEnableCamButtons = true;
                                                 }
 
                                             });
