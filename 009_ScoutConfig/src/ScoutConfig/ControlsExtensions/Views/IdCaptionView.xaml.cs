@@ -97,6 +97,9 @@ namespace ScoutConfig.ControlsExtensions.Views
 
         private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
+            var oldValues = e.OldValue as ObservableDictionary<Byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= (d as IdCaptionView).SensorValuesCollectionChanged;
             (d as IdCaptionView).SensorValuesPropertyChanged();
         }
 
