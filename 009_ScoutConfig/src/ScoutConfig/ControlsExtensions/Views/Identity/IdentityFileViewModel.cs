@@ -295,6 +295,8 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity
             bool result = false;
             Thread thread = new Thread(() =>
             {
+                try
+                {
                 var data = IdentityFile.GetFileData(identificators);                
                 if (_luaAdapter.ConfigTransport is LocalConnect)
                 {                    
@@ -315,8 +317,14 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity
                     }
 #endif
                     
-                    result = _luaAdapter.LuaTransferFileData(data, (byte) SelectedFileType.FileType);                    
-                    _luaAdapter.LuaSetWorkMode((int)currentMode);
+                    try
+                    {
+                        result = _luaAdapter.LuaTransferFileData(data, (byte) SelectedFileType.FileType);
+                    }
+                    finally
+                    {
+                        _luaAdapter.LuaSetWorkMode((int)currentMode);
+                    }
                     Dispatcher.Invoke(new Action(() => MessageBox.Show(result ? "Файл записан" : "Не удалось записать файл", 
                         "Запись файла")));
                 }
@@ -326,6 +334,11 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity
                     // differs.
                     _luaAdapter.SendWhiteListToCurrentDevice(data, (byte)SelectedFileType.FileType);
                     Dispatcher.Invoke(new Action(()=>MessageBox.Show("Установлена задача на запись файла", "Запись файла")));
+                }
+                }
+                catch
+                {
+                    Dispatcher.Invoke(new Action(() => MessageBox.Show("Не удалось записать файл", "Запись файла")));
                 }
             });
             thread.Start();
@@ -363,7 +376,7 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity
             if (_luaAdapter.ConfigTransport is ScoutAppServerConnect
                             || _luaAdapter.ConfigTransport is ServerConnect)
             {
-                _luaAdapter.SendWhiteListToDevice(selectedUniqueTerminalIds, data, (byte)TransferFileType.WhiteList);
+                _luaAdapter.SendWhiteListToDevice(selectedUniqueTerminalIds, data, (byte)SelectedFileType.FileType);
             }
         }
 
