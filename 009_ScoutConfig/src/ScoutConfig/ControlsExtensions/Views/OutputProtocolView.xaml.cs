@@ -196,7 +196,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     pack.State = (control.Name == "DstView_On") ? (byte)1 : (byte)0;
 
                     // Создадим пакет
-                    OnCreatePack(this, new CreatePackDataEventArgs
+                    InvokeOnCreatePack(new CreatePackDataEventArgs
                     {
                         Pack = pack,
                         Device = Device
@@ -221,7 +221,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     pack1.State = (control.Name == "DstView_On") ? (byte)1 : (byte)0;
 
                     // Создадим пакет
-                    OnCreatePack(this, new CreatePackDataEventArgs
+                    InvokeOnCreatePack(new CreatePackDataEventArgs
                     {
                         Pack = pack1,
                         Device = Device
@@ -248,7 +248,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     pack2.ParkState = MechanizmParkState.ParkStates.Park;
 
                     // Создадим пакет
-                    OnCreatePack(this, new CreatePackDataEventArgs
+                    InvokeOnCreatePack(new CreatePackDataEventArgs
                     {
                         Pack = pack2,
                         Device = Device
@@ -279,7 +279,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                         pack3.State = v1;
 
                         // Создадим пакет
-                        OnCreatePack(this, new CreatePackDataEventArgs
+                        InvokeOnCreatePack(new CreatePackDataEventArgs
                         {
                             Pack = pack3,
                             Device = Device
@@ -315,7 +315,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                         pack4.State = v2;
                         
                         // Создадим пакет
-                        OnCreatePack(this, new CreatePackDataEventArgs
+                        InvokeOnCreatePack(new CreatePackDataEventArgs
                         {
                             Pack = pack4,
                             Device = Device
@@ -346,7 +346,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     sms.SendDate = DateTime.Now;
 
                     // Создадим пакет
-                    OnCreatePack(this, new CreatePackDataEventArgs
+                    InvokeOnCreatePack(new CreatePackDataEventArgs
                     {
                         Pack = sms,
                         Device = Device
@@ -374,7 +374,7 @@ namespace ScoutConfig.ControlsExtensions.Views
                     tmz.DateTime = DateTime.Now;
 
                     // Создадим пакет
-                    OnCreatePack(this, new CreatePackDataEventArgs
+                    InvokeOnCreatePack(new CreatePackDataEventArgs
                     {
                         Pack = tmz,
                         Device = Device
@@ -399,10 +399,10 @@ namespace ScoutConfig.ControlsExtensions.Views
                     // The text is encoded as code page 1251, one byte per character, so "Привет"
                     // becomes 6 bytes. Characters outside that code page are replaced by the
                     // encoder's fallback character.
-                    re.Data = Encoding.GetEncoding(1251).GetBytes(AddValue);
+                    re.Data = Encoding.GetEncoding(1251).GetBytes(AddValue ?? String.Empty);
 
                     // Создадим пакет
-                    OnCreatePack(this, new CreatePackDataEventArgs
+                    InvokeOnCreatePack(new CreatePackDataEventArgs
                     {
                         Pack = re,
                         Device = Device
