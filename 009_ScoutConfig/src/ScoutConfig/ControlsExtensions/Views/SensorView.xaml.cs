@@ -72,13 +72,16 @@ namespace ScoutConfig.ControlsExtensions.Views
             LuaAdapter.Instance.DevicesInformation = win.ViewModel.DevicesInformation;
             LuaAdapter.Instance.TerminalTasks = win.ViewModel.TerminalTasks;
             LuaAdapter.Instance.Dispatcher = Dispatcher;
-            // CommandModesEnum belongs to another version; here the terminal's protocol is MT600.
+            if (Device != null)
+            {
+                // CommandModesEnum belongs to another version; here the terminal's protocol is MT600.
 #if OTHER_VERSION
-            LuaAdapter.Instance.LuaSetTerminalserialId(Device.Identificator.SerialId, (int) CommandModesEnum.NextAt);
+                LuaAdapter.Instance.LuaSetTerminalserialId(Device.Identificator.SerialId, (int) CommandModesEnum.NextAt);
 #else
-            LuaAdapter.Instance.LuaSetTerminalserialId(Device.Identificator.SerialId, (int) Scout.Common.Protocols.Enums.ProtocolCode.MT600);
+                LuaAdapter.Instance.LuaSetTerminalserialId(Device.Identificator.SerialId, (int) Scout.Common.Protocols.Enums.ProtocolCode.MT600);
 #endif
-            LuaAdapter.Instance.TerminalId = Device.Identificator;
+                LuaAdapter.Instance.TerminalId = Device.Identificator;
+            }
             LuaAdapter.Instance.Start();
         }
 
