@@ -121,7 +121,7 @@ namespace ScoutConfig.LogicScriptPanel
                     {
                         res += ChildNodeCount(parseTree as ParserRuleContext);
                     }
-                    res += (from x in root.children select x is TerminalNodeImpl).Count();
+                    res += root.children.Count(x => x is TerminalNodeImpl);
                 }
             }
             
@@ -195,8 +195,19 @@ namespace ScoutConfig.LogicScriptPanel
             {
                 return;
             }
-            // An existing file is deleted before writing. If the delete fails, the save is
-            // abandoned.
+            // The script is first written to a temporary file beside the target, then an existing
+            // file is deleted. If either step fails, the save is abandoned and the target is kept.
+            var tempFileName = dlg.FileName + ".tmp";
+            try
+            {
+                File.WriteAllText(tempFileName, res);
+            }
+            catch (Exception exx)
+            {
+                MessageBox.Show("Не удалось записать файл: " + exx.Message, "Запись файла", MessageBoxButton.OK,
+                    MessageBoxImage.Warning);
+                return;
+            }
             if (File.Exists(dlg.FileName))
             {
                 try
@@ -209,7 +220,16 @@ namespace ScoutConfig.LogicScriptPanel
                     return;
                 }
             }
-            File.WriteAllText(dlg.FileName, res);
+            try
+            {
+                File.Move(tempFileName, dlg.FileName);
+            }
+            catch (Exception exx)
+            {
+                MessageBox.Show("Не удалось записать файл: " + exx.Message, "Запись файла", MessageBoxButton.OK,
+                    MessageBoxImage.Warning);
+                return;
+            }
             MessageBox.Show("Файл сохранен", "Запись файла", MessageBoxButton.OK,
                     MessageBoxImage.Asterisk);
         }
