@@ -71,6 +71,11 @@ namespace ScoutConfig.Main.ControlsExtensions.Views.DutErrorFlags.View
         private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var view = (DutErrorFlagsView)d;
+            var oldValues = e.OldValue as ObservableDictionary<byte,SensorValues>;
+            if (oldValues != null)
+            {
+                oldValues.CollectionChanged -= view.SensorValuesCollectionChanged;
+            }
             view.SensorValuesPropertyChanged();
         }
 
@@ -97,15 +102,20 @@ namespace ScoutConfig.Main.ControlsExtensions.Views.DutErrorFlags.View
                 SensorValue = null;
                 return;
             }
-            if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null)
+            if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {
-                // Only added entries whose key equals the sensor number count, and the first match
-                // wins; other change actions leave SensorValue as it is.
+                // Only added or replacing entries whose key equals the sensor number count, as both are
+                // raised before the dictionary stores the value, and the first match wins; removals
+                // and resets reselect SensorValue from the current readings.
                 foreach(KeyValuePair <byte,SensorValues> item in e.NewItems.Cast<KeyValuePair<byte,SensorValues>>().Where(item => item.Key == Sensor.Number))
                 {
                     SensorValue = item.Value;
                     break;
                 }
+            }
+            else
+            {
+                UpdateSensorValue();
             }
         }
 
