@@ -2464,7 +2464,7 @@ namespace ScoutConfig.Main.Windows
 
             // One day is added to the end date so the chosen last day is covered: picking day 5
             // asks up to the start of day 6.
-            _configTransport.GetEventsLog
+            _configTransport?.GetEventsLog
                 (CurrentDevice.Identificator, eventLogView.dpFrom.SelectedDate.Value,
                  eventLogView.dpTo.SelectedDate.Value.AddDays(1));
         }
