@@ -242,6 +242,12 @@ namespace ScoutConfig.StandManagerPanel
                             }
                         }
                     }
+                    ProtocolCapabilities capabilities = wireValue.SupportedProtocols.Find(x => x.ProtocolType == wireValue.Protocol);
+                    wireValue.Sensors.Clear();
+                    foreach (DataType dataType in sensorsOld)
+                    {
+                        wireValue.Sensors.Add(new Sensor(capabilities.SupportedSensors, dataType));
+                    }
                 }
 
             });
