@@ -238,7 +238,7 @@ namespace ScoutConfig.StandManagerPanel
                                         }
                                         else if (currentCheckType == CheckParameterStatusType.Default)
                                         {
-                                            parameter.Value = parameter.Type.DefaultValue;
+                                            parameter.Value = parameter.Type.MinValue;
                                             again = true;
                                             currentCheckType = CheckParameterStatusType.MinValue;
                                         }
