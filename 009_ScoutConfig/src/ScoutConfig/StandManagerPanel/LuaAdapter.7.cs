@@ -243,6 +243,8 @@ namespace ScoutConfig.StandManagerPanel
                     // The terminal is taken off data events for the whole local transfer and
                     // subscribed again once the loop ends.
                     ConfigTransport.UnsubscribeTerminalToDataEvents(TerminalId);
+                    try
+                    {
 
                     int tryCount = 0;
                     bool isAborted = false;
@@ -339,7 +341,11 @@ namespace ScoutConfig.StandManagerPanel
                         }
                     }
 
-                    ConfigTransport.SubscribeTerminalToDataEvents(TerminalId);
+                    }
+                    finally
+                    {
+                        ConfigTransport.SubscribeTerminalToDataEvents(TerminalId);
+                    }
                 }
 
                 // Reached on the local path and on every server-path failure. For a server
@@ -924,11 +930,12 @@ namespace ScoutConfig.StandManagerPanel
             DispatcherInvoke((Action)(() =>
             {
                 // Titles are stored in reverse order of the index read. With three values,
-                // items[0] goes to the last slot and items[2] to the first.
+                // the first item goes to the last slot and the third to the first.
                 string[] buttonTitles = new string[items.Values.Count];
+                int firstKey = items[0] != null ? 0 : 1;
                 for (int i = 0; i < items.Values.Count; ++i)
                 {
-                    buttonTitles[items.Values.Count - 1 - i] = items[i].ToString();
+                    buttonTitles[items.Values.Count - 1 - i] = items[i + firstKey].ToString();
                 }
 
                 var viewModel = new LuaOnlineCheckMessageBoxViewModel()
