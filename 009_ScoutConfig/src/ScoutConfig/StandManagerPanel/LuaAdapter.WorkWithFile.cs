@@ -54,8 +54,11 @@ namespace ScoutConfig.StandManagerPanel
                     return false;
                 }
 
-                data = new byte[fileData.Length];
-                fileData.Read(data, 0, (int) fileData.Length);
+                using (fileData)
+                {
+                    data = new byte[fileData.Length];
+                    fileData.Read(data, 0, (int) fileData.Length);
+                }
 
 
 
@@ -203,7 +206,7 @@ namespace ScoutConfig.StandManagerPanel
                 {
                     ConfigurationTasksSignature curSignature;
                     if (!outTasks.TryGetValue(terminalId, out curSignature))
-                        return;
+                        continue;
 
                     ConnectClasses.ConfigurationClientService.Instance.EnqueueOnTaskFinished(curSignature, () =>
                     {
