@@ -132,7 +132,7 @@ namespace ScoutConfig.StandManagerPanel {
         return;
       if (File.Exists(FileName))
         File.Delete(FileName);
-      File.WriteAllText(FileName, $"{Name}\r\n{ImageNames}\r\n{Text}", Encoding.GetEncoding(1251));
+      File.WriteAllText(FileName, $"--{Name}\r\n--{ImageNames}\r\n{Text}", Encoding.GetEncoding(1251));
       SavedText = Text;
     }
 
