@@ -445,14 +445,14 @@ namespace ScoutConfig.StandManagerPanel.Views
                             }
                             var isRightArgumentName = true;
 
-                            foreach (var ch in from ch in arg where !char.IsLetterOrDigit(ch) select ch)
+                            foreach (var ch in from ch in arg.Trim() where !char.IsLetterOrDigit(ch) select ch)
                             {
                                 isRightArgumentName = false;
                             }
 
                             if (isRightArgumentName)
                             {
-                                result.Add(arg);
+                                result.Add(arg.Trim());
                             }
                         }
                     }
