@@ -245,7 +245,7 @@ namespace ScoutConfig.Terminal
                 }
                 else
                 {
-                    CollectionChanged(this, new NotifyCollectionChangedEventArgs(action, (IList)items, 0));
+                    CollectionChanged(this, new NotifyCollectionChangedEventArgs(action, (IList)items, Math.Max(-1, Count - items.Count)));
                 }
             }
         }
