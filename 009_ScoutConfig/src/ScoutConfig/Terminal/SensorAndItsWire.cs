@@ -66,6 +66,7 @@ namespace ScoutConfig.Terminal
                     // Items are cast as key/value pairs keyed by sensor number.
                     if (!_sensorValues.Contains(((KeyValuePair<byte, SensorValues>)newItem).Value))
                     {
+                        _sensorValues.Add(((KeyValuePair<byte, SensorValues>)newItem).Value);
                         ((KeyValuePair<byte, SensorValues>)newItem).Value.PropertyChanged -= SensorValuePropertyChanged;
                         ((KeyValuePair<byte, SensorValues>)newItem).Value.PropertyChanged += SensorValuePropertyChanged;
                     }
@@ -74,7 +75,7 @@ namespace ScoutConfig.Terminal
 
             if (e.Action == NotifyCollectionChangedAction.Remove)
             {
-                foreach (var newItem in e.NewItems)
+                foreach (var newItem in e.OldItems)
                 {
                     if (_sensorValues.Contains(((KeyValuePair<byte, SensorValues>)newItem).Value))
                     {
