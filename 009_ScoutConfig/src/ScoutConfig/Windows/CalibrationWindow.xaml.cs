@@ -260,6 +260,21 @@ namespace ScoutConfig.Windows
         
 		private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			if (_started)
+			{
+				_started = false;
+
+				if (_configTransport != null)
+				{
+					_configTransport.SetWorkMode(_deviceInfo.Identificator, (Byte)Scout.MT600.Packs.Enums.WorkModes.Wrk);
+				}
+
+				foreach (var wireSensor in SelectedSensors)
+				{
+					wireSensor.PropertyChanged -= SensorPropertyChanged;
+				}
+			}
+
 			if (MessageBox.Show("Записать настройки в устройство?","",MessageBoxButton.YesNo,MessageBoxImage.Question)==MessageBoxResult.Yes)
 			{
 				// Grid edits are copied into the sensor tables first, so the table sent to the
@@ -422,6 +437,8 @@ namespace ScoutConfig.Windows
 				var iIndex = 0;
 				foreach (var wireSensor in SelectedSensors)
 				{
+					lock (_syncLock)
+					{
 					var value = !_lastInputValue.ContainsKey(wireSensor) ? (Int16)0 : 
 							(Int16)_lastInputValue[wireSensor];
 					// The volume is truncated to build the key, so 2.5 L is stored as 2. If two
@@ -435,6 +452,7 @@ namespace ScoutConfig.Windows
 					if (_rows.Count != 0)
 					{
 						_rows[_rows.Count - 1][iIndex + FixedColumnsCount] = value;
+					}
 					}
 					iIndex++;
 					
@@ -462,7 +480,7 @@ namespace ScoutConfig.Windows
 			}
 			else
 			{
-				if (SelectedSensors.Count == 0)
+				if (SelectedSensors.Count == 0 || _columns.Count < SelectedSensors.Count + FixedColumnsCount)
 				{
 					return;
 				}
@@ -693,6 +711,11 @@ namespace ScoutConfig.Windows
 
 		private void FillParametersFromTable()
 		{
+			if (_columns.Count < SelectedSensors.Count + FixedColumnsCount)
+			{
+				return;
+			}
+
 			for (var iIndex = 0; iIndex < SelectedSensors.Count; iIndex++)
 			{
 				var wire = SelectedSensors[iIndex];
