@@ -20,15 +20,15 @@ namespace ScoutConfig.ControlsExtensions.Converters
             if (pack != null)
             {
             byte val = pack.State;
-            Uri uri = new Uri("Resources/zp_0.png");
+            Uri uri = new Uri("Resources/zp_0.png", UriKind.Relative);
 
             switch ((MechanizmParkState.ParkStates)val)
 	            {
                     case MechanizmParkState.ParkStates.NotParck:
-                        uri = new Uri("Resources/zp_0.png");
+                        uri = new Uri("Resources/zp_0.png", UriKind.Relative);
                     break;
                     case MechanizmParkState.ParkStates.Park:
-                        uri = new Uri("Resources/zp_1.png");
+                        uri = new Uri("Resources/zp_1.png", UriKind.Relative);
                     break;
 	            }
             BitmapImage ret = new BitmapImage(uri);

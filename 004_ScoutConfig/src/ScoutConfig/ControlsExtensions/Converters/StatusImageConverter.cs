@@ -48,7 +48,7 @@ namespace ScoutConfig.ControlsExtensions.Converters
                         return new BitmapImage(new Uri("Resources/ico/red.png"));
 #endif
                     case Scout.MT600.EventLog.EventErrorState.Error:
-                        return new BitmapImage(new Uri("Resources/ico/orange.png"));
+                        return new BitmapImage(new Uri("Resources/ico/orange.png", UriKind.Relative));
 #if OTHER_VERSION
                     case Scout.MT600.EventLog.EventErrorState.Warning:
                         return new BitmapImage(new Uri("Resources/ico/yellow.png"));
@@ -56,7 +56,7 @@ namespace ScoutConfig.ControlsExtensions.Converters
                         return new BitmapImage(new Uri("Resources/ico/checked.png"));
 #endif
                     default:
-                        return new BitmapImage(new Uri("Resources/ico/gray.png"));
+                        return new BitmapImage(new Uri("Resources/ico/gray.png", UriKind.Relative));
                 }
             }
             return null;
