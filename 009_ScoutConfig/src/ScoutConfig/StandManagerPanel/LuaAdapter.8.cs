@@ -220,14 +220,14 @@ namespace ScoutConfig.StandManagerPanel
                         var parameterTable = Lua.GetTable(nameKey);
                         parameterTable["DataType"] = parameter.Type.Name;
                         parameterTable["Name"] = parameter.Type.Caption;
-                        // A value that parses as an integer below the count of allowable values is
+                        // A value that parses as an index into the allowable values (0 to count - 1) is
                         // shown as that allowable value's text. Anything else is passed on as
                         // text. Example: "1" with three allowable values gives AllowableValues[1];
                         // "7" stays "7".
                         int intValue;
                         if (int.TryParse(parameter.Value.ToString(), out intValue))
                         {
-                            if (intValue < parameter.Type.AllowableValues.Count)
+                            if (intValue >= 0 && intValue < parameter.Type.AllowableValues.Count)
                             {
                                 parameterTable["Value"] = parameter.Type.AllowableValues[intValue].ToString();
                             }
