@@ -415,8 +415,15 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
                         // The title and image path go in as two Lua comment lines ahead of the
                         // script text, so the file still runs as-is.
                         var view = $"-- {title}\r\n-- {imagePath}\r\n{ScriptText}";
-                        File.WriteAllText(dialog.FileName, view, Encoding.GetEncoding(1251));
-                        newScript = new ScriptFile(dialog.FileName);
+                        try
+                        {
+                            File.WriteAllText(dialog.FileName, view, Encoding.GetEncoding(1251));
+                            newScript = new ScriptFile(dialog.FileName);
+                        }
+                        catch (Exception exception)
+                        {
+                            LuaAdapterOnPrintLog(System.Drawing.Color.Red, exception.ToString());
+                        }
                     }
                 }
             }
