@@ -105,14 +105,13 @@ namespace ScoutConfig.ControlsExtensions
                     {
                         Wire = new SensorAndItsWire(_source, _source.Sensors[0]);
                     }
-                    // An empty sensor list leaves the previous ItemsSource in place.
-                    sensorList.ItemsSource = _source.Sensors;
                 }
+                sensorList.ItemsSource = _source.Sensors;
 
-                // Hooked once per source. _sensors is cleared whenever the source changes, so each
-                // new source gets its own subscription.
-                if (_sensors == null)
+                // Hooked once per collection; a replaced collection is unhooked first.
+                if (_sensors != _source.Sensors)
                 {
+                    if (_sensors != null) _sensors.CollectionChanged -= SensorsCollectionChanged;
                     _sensors = _source.Sensors;
 
                     _sensors.CollectionChanged += SensorsCollectionChanged;
