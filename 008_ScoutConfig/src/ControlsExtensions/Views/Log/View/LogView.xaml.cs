@@ -57,8 +57,8 @@ namespace ScoutConfig.ControlsExtensions.Views.Log.View
             lstLog.AutoScroll = ViewModel.AutoScroll;
             ViewModel.PropertyChanged += ViewModel_PropertyChanged;
 
-            // Runs for every item the list shows. Changing FilterPredicate alone does not re-run
-            // it for items already displayed.
+            // Runs for every item the list shows; a FilterPredicate change re-runs it through
+            // ViewModel_PropertyChanged.
             lstLog.Items.Filter += Filter;
             lstLog.SelectionChanged += LstLog_SelectionChanged;
         }
@@ -77,6 +77,10 @@ namespace ScoutConfig.ControlsExtensions.Views.Log.View
             if (e.PropertyName == "AutoScroll")
             {
                 lstLog.AutoScroll = ViewModel.AutoScroll;
+            }
+            else if (e.PropertyName == "FilterPredicate")
+            {
+                lstLog.Items.Refresh();
             }
         }
         #endregion
