@@ -336,12 +336,10 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ReportData
             {
                 sensorSettings = GetSensorSettings(table["SubSensorSettings"] as LuaTable);
             }
-            // A non-empty sub-sensor table must contain both Name and SubSensorNumber. A missing
-            // key reads as null and ToString would throw.
             return new SubSensor
             {
-                Name = table["Name"].ToString(),
-                SubSensorNumber = table["SubSensorNumber"].ToString(),
+                Name = HasColumnName(table, "Name") ? table["Name"].ToString() : string.Empty,
+                SubSensorNumber = HasColumnName(table, "SubSensorNumber") ? table["SubSensorNumber"].ToString() : string.Empty,
                 SubSensorSetting = sensorSettings,
             };
         }
