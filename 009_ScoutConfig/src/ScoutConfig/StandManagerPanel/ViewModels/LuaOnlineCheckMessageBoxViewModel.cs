@@ -17,6 +17,8 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
         public event Action<string> CloseView;
         private void InvokeCloseView()
         {
+            if (_stopTimers != null) _stopTimers();
+            _stopTimers = null;
             var handler = CloseView;
             if (handler != null)
             {
@@ -43,6 +45,7 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
         string _comment;
         bool _isPressButton;
         string _imageId;
+        Action _stopTimers;
 
         /// <summary>
         /// Признак того, что был вызван метод Close
@@ -258,6 +261,7 @@ namespace ScoutConfig.StandManagerPanel.ViewModels
         {
             DispatcherTimer timer = new DispatcherTimer() { Interval = TimeSpan.FromSeconds(1) };
             timer.Tick += TimerTick;
+            _stopTimers += () => { timer.Stop(); timer.Tick -= TimerTick; };
             timer.Start();
         }
 
