@@ -1304,6 +1304,8 @@ namespace ScoutConfig.ConnectClasses
 			}
 			else
 			{
+				MainWindowInstance.DispatcherInvoke(() =>
+				{
 				var observableCollection = MainWindowInstance.TerminalEvents.ContainsKey(terminalId) ? MainWindowInstance.TerminalEvents[terminalId] : (new ObservableDictionary<EventInfoEx, ObservableCollection<EventData>>());
 				foreach (var targetData in eventDatas)
 				{
@@ -1320,12 +1322,12 @@ namespace ScoutConfig.ConnectClasses
 						observableCollection[info].Add(targetData);
 					}
 				}
-				// A new dictionary is stored only after it has been filled. Its adds, like those
-				// below it, run on the calling thread, not through the dispatcher.
+				// A new dictionary is stored only after it has been filled.
 				if (!MainWindowInstance.TerminalEvents.ContainsKey(terminalId))
 				{
 					MainWindowInstance.TerminalEvents.Add(terminalId, observableCollection);
 				}
+				});
 			}
 		}
 
