@@ -33,9 +33,9 @@ namespace ScoutConfig.ControlsExtensions.Converters
                     object[] array = (object[])parameter;
                     if (array.Length == 2 && array[0] is WireValues && array[1] is bool && !(bool)array[1])
                     {
-                        // Assumes ProtocolCapability is set on the wire values; a null one throws
-                        // here.
-                        dataTypesWithCaption = ((WireValues)array[0]).ProtocolCapability.DefaultDataType;
+                        var capability = ((WireValues)array[0]).ProtocolCapability;
+                        if (capability != null)
+                            dataTypesWithCaption = capability.DefaultDataType;
                     }
                 }
                 if (dataTypesWithCaption == null)
