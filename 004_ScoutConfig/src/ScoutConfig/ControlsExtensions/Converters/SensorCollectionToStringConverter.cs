@@ -24,10 +24,10 @@ namespace ScoutConfig.ControlsExtensions.Converters
                 return sensor != null ? Scout.Common.Enums.DataTypesWithCaption.DataTypes.Find(x => x.DataType == sensor.DataType).Caption : "";
             }
 
-            // A collection of more than one sensor shows no caption at all; only an empty or
-            // single-sensor collection is turned into text.
+            // An empty collection gives an empty string; otherwise every sensor's caption is
+            // joined.
             var coll = value as ObservableCollection<Sensor>;
-            if (coll.Count > 1)
+            if (coll.Count == 0)
                 return "";
 
             // Each caption is followed by ", ", so one sensor gives "Caption, " before trimming.
