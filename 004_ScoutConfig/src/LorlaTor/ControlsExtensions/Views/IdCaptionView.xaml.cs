@@ -81,6 +81,9 @@ namespace LorlaTor.ControlsExtensions.Views
         private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             IdCaptionView c = (IdCaptionView)d;
+            var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= c.SensorValues_CollectionChanged;
             c.SensorValuesPropertyChanged();
         }
 

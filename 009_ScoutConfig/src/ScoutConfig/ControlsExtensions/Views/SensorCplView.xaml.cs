@@ -269,6 +269,9 @@ namespace ScoutConfig.ControlsExtensions.Views
     #region Private Methods
     private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
+      var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+      if (oldValues != null)
+        oldValues.CollectionChanged -= ((SensorCplView)d).SensorValuesCollectionChanged;
       ((SensorCplView)d).SensorValuesPropertyChanged();
     }
 
@@ -296,11 +299,17 @@ namespace ScoutConfig.ControlsExtensions.Views
         this.SensorValue = null;
         return;
       }
-      if (e.Action == NotifyCollectionChangedAction.Add)
+      if (e.Action != NotifyCollectionChangedAction.Add && e.Action != NotifyCollectionChangedAction.Replace)
+      {
+        this.UpdateSensorValue();
+        return;
+      }
+      if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
         if (e.NewItems != null)
         {
-          // Only the first added entry for this sensor's number is used. Removals, replacements
-          // and resets are ignored here.
+          // Only the first added or replacing entry for this sensor's number is used; both are
+          // raised before the dictionary stores the value. Removals and resets reselect
+          // SensorValue from the current readings above.
           foreach (var item in e.NewItems.Cast<KeyValuePair<Byte, SensorValues>>().Where(item => item.Key == this.Sensor.Number))
           {
             this.SensorValue = item.Value;

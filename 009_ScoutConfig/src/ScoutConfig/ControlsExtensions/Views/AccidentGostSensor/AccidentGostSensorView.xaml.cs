@@ -76,6 +76,9 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor {
 
         private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             var self = (AccidentGostSensorView)d;
+            var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= self.SensorValuesCollectionChanged;
             self.SensorValuesPropertyChanged();
         }
 
@@ -95,14 +98,17 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor {
                 return;
             }
 
-            // Only additions are handled, and the first entry whose key matches the sensor number
-            // wins. Removals and replacements leave the current SensorValue as it is.
-            if (e.Action == NotifyCollectionChangedAction.Add
+            // Additions and replacements, raised before the dictionary stores the value, are matched,
+            // and the first entry whose key matches the sensor number wins. Removals and resets
+            // reselect SensorValue from the current readings.
+            if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
                 && e.NewItems != null) {
                 foreach (var item in e.NewItems.Cast<KeyValuePair<byte, SensorValues>>().Where(item => item.Key == Sensor.Number)) {
                     SensorValue = item.Value;
                     break;
                 }
+            } else {
+                UpdateSensorValue();
             }
         }
 

@@ -68,6 +68,9 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
         private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             CrashSensorView instance = (CrashSensorView)d;
+            var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= instance.SensorValuesCollectionChanged;
             instance.SensorValuesPropertyChanged();
         }
 
@@ -88,9 +91,9 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
         }
 
         /// <summary>
-        /// Only Add notifications are handled, and only for entries whose key equals Sensor.Number.
-        /// Removals, replacements and resets leave SensorValue unchanged until the sensor or the
-        /// dictionary is set again.
+        /// Add and Replace notifications (raised before the dictionary stores the value) are matched
+        /// for entries whose key equals Sensor.Number; removals and resets reselect SensorValue
+        /// from the whole dictionary.
         /// </summary>
         private void SensorValuesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -99,7 +102,7 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
                 SensorValue = null;
                 return;
             }
-            if (e.Action == NotifyCollectionChangedAction.Add)
+            if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
             {
 
                 if (e.NewItems != null)
@@ -111,6 +114,10 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
                         SensorValue = item.Value;
                         return;
                     }
+            }
+            else
+            {
+                UpdateSensorValue();
             }
         }
 

@@ -120,6 +120,9 @@ namespace ScoutConfig.ControlsExtensions.Views.ErrorFlags.Views
         private static void SensorValuesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             ErrorFlagsView ctrl = (ErrorFlagsView)d;
+            var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= ctrl.SensorValuesChanged;
             ctrl.SensorValuesPropertyChanged();
         }
 

@@ -86,6 +86,9 @@ namespace ScoutConfig.ControlsExtensions.Views.StateFlags.View
 		static void SensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
             var reporttView = (StateFlagsView)d;
+            var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= reporttView.SensorValuesOnCollectionChanged;
             reporttView.SensorValuesPropertyChanged();
 		}
 

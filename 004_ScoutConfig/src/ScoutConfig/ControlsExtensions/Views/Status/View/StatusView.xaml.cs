@@ -64,6 +64,9 @@ namespace ScoutConfig.ControlsExtensions.Views.Status.View
 		private static void SensorValuesPropertyChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
 		{
 			StatusView view = (StatusView)o;
+			var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+			if (oldValues != null)
+				oldValues.CollectionChanged -= view.SensorValues_CollectionChanged;
 			view.SensorValuesPropertyChanged();
 		}
 

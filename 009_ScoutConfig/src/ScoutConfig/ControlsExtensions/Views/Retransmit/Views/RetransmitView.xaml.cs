@@ -37,7 +37,7 @@ namespace ScoutConfig.ControlsExtensions.Views.Retransmit.Views
         public static DependencyProperty SensorProperty = DependencyProperty.Register("Sensor", typeof(Sensor), typeof(RetransmitView), new FrameworkPropertyMetadata(null, OnSensorPropertyChanged));
         public Sensor Sensor { get { return (Sensor)GetValue(SensorProperty); } set { SetValue(SensorProperty, value); OnPropertyChanged("Sensor"); } }
         private static void OnSensorPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { ((RetransmitView)d).UpdateSensorValue(); }
-        private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { ((RetransmitView)d).SensorValuesPropertyChanged(); }
+        private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>; if (oldValues != null) oldValues.CollectionChanged -= ((RetransmitView)d).SensorValuesCollectionChanged; ((RetransmitView)d).SensorValuesPropertyChanged(); }
         protected void SensorValuesPropertyChanged()
         {
             if (SensorValues != null)
@@ -59,13 +59,16 @@ namespace ScoutConfig.ControlsExtensions.Views.Retransmit.Views
                 return;
             }
 
-            // Only additions are matched; removals, replacements and resets leave SensorValue
-            // unchanged. The first added entry keyed by the sensor number wins.
-            if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null)
+            // Additions and replacements, raised before the dictionary stores the value, are matched,
+            // the first new entry keyed by the sensor number winning; removals and resets reselect
+            // SensorValue from the current readings.
+            if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {
                 foreach (KeyValuePair<byte, SensorValues> item in e.NewItems.Cast<KeyValuePair<byte, SensorValues>>().Where(item => item.Key == Sensor.Number))
                 { SensorValue = item.Value; return; }
             }
+            else
+                UpdateSensorValue();
         }
         protected void UpdateSensorValue()
         {

@@ -66,6 +66,9 @@ namespace ScoutConfig.ControlsExtensions.Views.SignalPower.View
 
 		private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
+			var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+			if (oldValues != null)
+				oldValues.CollectionChanged -= ((SignalPowerView)d).SensorValuesCollectionChanged;
 			((SignalPowerView)d).SensorValuesPropertyChanged();
 		}
 
@@ -91,10 +94,14 @@ namespace ScoutConfig.ControlsExtensions.Views.SignalPower.View
 			    return;
 			}
 
-			// Only Add notifications for the chosen sensor update the reading; removals,
-			// replacements and resets leave SensorValue as it was.
-			if (e.Action != NotifyCollectionChangedAction.Add || e.NewItems == null) 
-                return;
+			// Add and Replace notifications, raised before the dictionary stores the value, are
+			// matched against the new items; removals and resets reselect SensorValue from the
+			// current readings.
+			if ((e.Action != NotifyCollectionChangedAction.Add && e.Action != NotifyCollectionChangedAction.Replace) || e.NewItems == null)
+			{
+				UpdateSensorValue();
+				return;
+			}
 
 		    // NewItems are expected to be KeyValuePair<byte, SensorValues> entries; the first one
 		    // whose key equals Sensor.Number wins.

@@ -36,7 +36,7 @@ namespace ScoutConfig.ControlsExtensions.Views.Sms.View
         public static DependencyProperty SensorProperty = DependencyProperty.Register("Sensor", typeof(Sensor), typeof(SmsView), new FrameworkPropertyMetadata(null, OnSensorPropertyChanged));
         public Sensor Sensor { get { return (Sensor)GetValue(SensorProperty); } set { SetValue(SensorProperty, value); OnPropertyChanged("Sensor"); } }
         private static void OnSensorPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { ((SmsView)d).UpdateSensorValue(); }
-        private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { ((SmsView)d).SensorValuesPropertyChanged(); }
+        private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) { var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>; if (oldValues != null) oldValues.CollectionChanged -= ((SmsView)d).SensorValuesCollectionChanged; ((SmsView)d).SensorValuesPropertyChanged(); }
         protected void SensorValuesPropertyChanged()
         {
             if (SensorValues != null)
@@ -58,13 +58,16 @@ namespace ScoutConfig.ControlsExtensions.Views.Sms.View
                 return;
             }
 
-            // Only additions are matched; removals, replacements and resets leave SensorValue
-            // unchanged. The first added entry keyed by the sensor number wins.
-            if (e.Action == NotifyCollectionChangedAction.Add && e.NewItems != null)
+            // Additions and replacements, raised before the dictionary stores the value, are matched,
+            // the first new entry keyed by the sensor number winning; removals and resets reselect
+            // SensorValue from the current readings.
+            if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {
                 foreach (KeyValuePair<byte, SensorValues> item in e.NewItems.Cast<KeyValuePair<byte, SensorValues>>().Where(item => item.Key == Sensor.Number))
                 { SensorValue = item.Value; return; }
             }
+            else
+                UpdateSensorValue();
         }
         protected void UpdateSensorValue()
         {

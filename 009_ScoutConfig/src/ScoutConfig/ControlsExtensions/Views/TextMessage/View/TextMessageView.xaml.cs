@@ -63,6 +63,9 @@ namespace ScoutConfig.ControlsExtensions.Views.TextMessage.View
 
     private static void OnSensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
+      var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+      if (oldValues != null)
+        oldValues.CollectionChanged -= ((TextMessageView)d).SensorValuesCollectionChanged;
       ((TextMessageView)d).SensorValuesPropertyChanged();
     }
 
@@ -87,12 +90,13 @@ namespace ScoutConfig.ControlsExtensions.Views.TextMessage.View
         SensorValue = null;
         return;
       }
-      if (e.Action == NotifyCollectionChangedAction.Add)
+      if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
       {
         if (e.NewItems != null)
         {
-          // Only the first added pair whose key equals the sensor number is taken. Remove, replace
-          // and reset leave SensorValue as it was.
+          // Only the first added or replacing pair whose key equals the sensor number is taken; both
+          // are raised before the dictionary stores the value. Remove and reset reselect
+          // SensorValue from the current readings.
           foreach (var item in e.NewItems.Cast<KeyValuePair<byte, SensorValues>>().Where(item => item.Key == Sensor.Number))
           {
             SensorValue = item.Value;
@@ -100,6 +104,10 @@ namespace ScoutConfig.ControlsExtensions.Views.TextMessage.View
           }
           return;
         }
+      }
+      else
+      {
+        UpdateSensorValue();
       }
     }
 
