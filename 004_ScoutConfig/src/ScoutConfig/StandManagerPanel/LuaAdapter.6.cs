@@ -369,14 +369,14 @@ namespace ScoutConfig.StandManagerPanel
                                         else
                                         {
                                             // A parameter without allowable values goes to its
-                                            // default value and then to its maximum. num2 is
+                                            // minimum value and then to its maximum. num2 is
                                             // declared once per pass, outside the per-wire and
                                             // per-parameter loops, so these two steps are counted
                                             // for the whole pass, not for each parameter.
                                             switch (num2)
                                             {
                                                 case 0:
-                                                    parameter.Value = parameter.Type.DefaultValue;
+                                                    parameter.Value = (object)parameter.Type.MinValue;
                                                     flag = true;
                                                     num2 = 1;
                                                     continue;
