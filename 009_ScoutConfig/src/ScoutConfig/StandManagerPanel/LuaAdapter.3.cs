@@ -755,9 +755,12 @@ namespace ScoutConfig.StandManagerPanel
             try
             {
                 PrintInfoToLog("Обновление файла прошивки");
-                var fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
-                var firmware = new byte[fs.Length];
-                fs.Read(firmware, 0, (int)fs.Length);
+                byte[] firmware;
+                using (var fs = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+                {
+                    firmware = new byte[fs.Length];
+                    fs.Read(firmware, 0, (int)fs.Length);
+                }
 
                 ushort blockSize = 1024;
                 var device = GetCurrentDevice() as ScoutDevice;
