@@ -50,6 +50,10 @@ namespace Scout.Tests.Common
             var inside = AgroControlAreaCalculation.CountTrackAreaHa(track, 6, segments, out trackSegments);
             Assert.InRange(whole.Value, 0.1, 0.17);
             Assert.InRange(inside.Value, 0.2 * whole.Value, 0.5 * whole.Value);
+
+            // Clipped to the rectangle's strips, whose west and east edges lie on the scan line's ends.
+            var inBox = AgroControlAreaCalculation.CountTrackAreaHa(track, 6, boxSegments, out trackSegments);
+            Assert.InRange(inBox.Value, 0.2 * whole.Value, whole.Value);
             Assert.Null(AgroControlAreaCalculation.CountGeozoneAreaHa(new GeozoneDto { Type = GeozoneType.Tunnel }, out segments));
         }
 

@@ -25,6 +25,15 @@ namespace Scout.Tests.Grammar
         }
 
         [Fact]
+        public void ConditionComplexityCountsItsTokens()
+        {
+            var errors = new List<string>();
+            var condition = Parse("if in1 > 5 & !(in2 | true) then out1 = 1;", errors).command()[0].condition();
+            var view = (ScoutConfig.LogicScriptPanel.LogicScriptViewModel)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(ScoutConfig.LogicScriptPanel.LogicScriptViewModel));
+            Assert.Equal(10, view.ChildNodeCount(condition));
+        }
+
+        [Fact]
         public void ValidScriptParsesToProgWithNoError()
         {
             var errors = new List<string>();

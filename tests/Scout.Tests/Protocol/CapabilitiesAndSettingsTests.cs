@@ -73,5 +73,31 @@ namespace Scout.Tests.Protocol
             var frameText = frames.SelectedModelValue;
             Assert.Equal(frameText, CanFrameParameter.ParseFromString(frameText).SelectedModelValue);
         }
+
+        [Fact]
+        public void WireSettingsSkipAPortTheDeviceLacks()
+        {
+            var device = new CapabilityDevicesList().GetDevice(1, 1, 1);
+            var wires = device.Wires.Select(w => new Wire(w)).ToList();
+            wires.ForEach(w => w.Protocol = w.SupportedProtocols.Last().ProtocolType);
+            wires[0].Sensors[0].Parameters[0].Value = "7500";
+            wires[1].NetNumber = 9;
+            wires.Reverse(0, 2); // the unknown port comes first
+            Exception error;
+            var bytes = DeviceSettings.GetWireConfigTable(wires, device.ParserVersion, device.FirmwareVersion, device);
+            var back = DeviceSettings.ReadDeviceWireParameters(bytes, device, out error);
+            Assert.NotNull(error);
+            Assert.Equal(new[] { "IN1", "OUT1" }, back.Select(w => w.Name));
+            Assert.Equal("7500", back[0].Sensors[0].Parameters[0].Value.ToString());
+        }
+
+        [Fact]
+        public void FixedWidthStringKeepsItsWidth()
+        {
+            var type = new ParameterType("NAME", "", "", 4, 4, "", typeof(string), "", 1, 0);
+            var stream = new MemoryStream();
+            ParameterType.WriteValueToWriter(new BinaryWriter(stream), type, "ёжик", null);
+            Assert.Equal(4, stream.Length);
+        }
     }
 }

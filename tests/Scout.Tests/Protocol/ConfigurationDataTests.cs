@@ -81,6 +81,10 @@ namespace Scout.Tests.Protocol
             var encrypted = CryptoHelper.EncryptBytesWithAesForScoutData(new byte[16], key, data);
             Assert.Equal(0, encrypted.Length % 16);
             Assert.Equal(data, CryptoHelper.DecryptorBytesWithAesForScoutData(new byte[16], key, encrypted));
+            // 15 bytes plus the length byte fill one block exactly.
+            var fifteen = data.Take(15).ToArray();
+            Assert.Equal(fifteen, CryptoHelper.DecryptorBytesWithAesForScoutData(new byte[16], key,
+                CryptoHelper.EncryptBytesWithAesForScoutData(new byte[16], key, fifteen)));
 
             var hash = CryptoHelper.CreateDevicePasswordHash("1234", 100500);
             Assert.Equal(16, hash.Length);

@@ -43,6 +43,15 @@ namespace Scout.Tests.Protocol
         }
 
         [Fact]
+        public void NaviPackRoundTripsSouthWestAndBelowSeaLevel()
+        {
+            var pack = new NaviPack { Type = PackType.NVD, NetNumber = 8, NetPort = 2, SensorNumber = 1, Latitude = -33.86, Longitude = -70.65, Altitude = -15, DateTime = new DateTime(2026, 5, 1, 10, 0, 0) };
+            var body = Unframe(PackTransport.PackToByteArray(pack, new LocalPackTransportInfo(8, 9)));
+            var read = Assert.IsType<NaviPack>(PackTransport.ReadLocalPack(body, PacksFactory.Instance));
+            Assert.Equal(Tuple.Create(-33.86, -70.65, (short)-15), Tuple.Create(Math.Round(read.Latitude, 4), Math.Round(read.Longitude, 4), read.Altitude));
+        }
+
+        [Fact]
         public void ServerDataPackRoundTripsEncryptedAndRejectsBadCrcAndShortPacks()
         {
             var pack = new StateUShortPack { Type = PackType.VLT, NetNumber = 1, NetPort = 2, SensorNumber = 3, State = 12345, DateTime = new DateTime(2026, 5, 1, 10, 0, 0), IsSourceData = true };

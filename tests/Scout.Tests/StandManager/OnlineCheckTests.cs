@@ -98,5 +98,17 @@ namespace Scout.Tests.StandManager
             var sms = _f.Serial.Copy(terminal.SmsSent).First();
             Assert.Equal(Tuple.Create("+79001234567", "7001, A001AA, , "), Tuple.Create(sms.PhoneNumber, sms.Text));
         }
+
+        [Fact]
+        public void SubSensorWithoutNameOrNumberStillGivesTheReport()
+        {
+            using (var lua = new Lua())
+            {
+                lua.DoString("t = { DiscreteSensors = { { Name = 'DIG_IN0', SubSensors = { { SubSensorSettings = {} } } } } }");
+                var sensor = Assert.Single(TestReportDataBuilder.Build((LuaTable)lua["t"]).DiscreteSensors.Sensors);
+                var sub = Assert.Single(sensor.SubSensors);
+                Assert.Equal(Tuple.Create("", ""), Tuple.Create(sub.Name, sub.SubSensorNumber));
+            }
+        }
     }
 }

@@ -73,6 +73,19 @@ namespace Scout.Tests.StandManager
             Assert.Contains("attempt to index", log.Last());
         }
 
+        [Fact]
+        public void ScriptFileSavedAfterAnEditKeepsItsHeaderAsComments()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "stand-" + Guid.NewGuid().ToString("N") + ".lua");
+            // As the constructor leaves a loaded script; the picture lookup of ImageNames is WPF.
+            var script = new ScriptFile { FileName = file, Name = "Stand check", Text = "print(2)" };
+            StandFixture.Set(script, "_imageNames", "none.png");
+            script.SaveChanges();
+            var saved = File.ReadAllText(file);
+            File.Delete(file);
+            Assert.Equal("--Stand check\r\n--none.png\r\nprint(2)", saved);
+        }
+
         /// <summary>
         /// As the scans and binds send their commands: each after the last one's answer (two sent
         /// in the same tick would have the same task signature).

@@ -177,6 +177,23 @@ namespace Scout.Tests.Transport
         }
 
         [Fact]
+        public void AppServerRefreshReportsADisconnect()
+        {
+            terminal.StateChangeDate = DateTime.UtcNow.AddMinutes(-1);
+            using (var client = AppServerClient())
+            {
+                Assert.True(client.Login(out var error), error);
+                var gone = new ManualResetEventSlim();
+                client.TransportInformatorObj.OnDeviceDisconnect += id => { if (id.SerialId == Terminal.SerialId) gone.Set(); };
+                client.RefreshState();
+                terminal.IsConnected = false;
+                terminal.StateChangeDate = DateTime.UtcNow;
+                client.RefreshState();
+                Assert.True(gone.Wait(Wait));
+            }
+        }
+
+        [Fact]
         public void AppServerWrongPasswordGivesLoginError()
         {
             using (var client = AppServerClient("wrong"))
