@@ -151,7 +151,7 @@ namespace Scout.MT600.Packs
     /// Типы файлов пересылки
     /// </summary>
     // Another numbering of TransferFileType, out of the build: the one the program uses stands in
-    // Welmetec/MT600/Packs/TransferFileType.cs.
+    // Packs/TransferFileType.cs.
 #if TRANSFER_FILE_TYPE_OTHER_VERSION
     public enum TransferFileType 
     {
