@@ -240,12 +240,13 @@ namespace ScoutConfig.Windows
             {
                 //прочитать версию файла
                 byte deviceType;
-                byte fwVersion = 1;
-                byte hwVersion;
+                byte hwVersion = 1;
+                byte fwVersion;
                 // This peeks at the first four bytes without moving the reader. Only the value 1
-                // selects the versioned header: a 4-byte version, then device type, firmware and
-                // hardware bytes, 7 bytes in all. Any other value means the older header, which is
-                // just device type and hardware, 2 bytes. In that case fwVersion stays at 1.
+                // selects the versioned header: a 4-byte version, then device type, hardware and
+                // firmware bytes, 7 bytes in all. Any other value means the older header, which is
+                // just device type and one version byte, read as the firmware, 2 bytes. In that case
+                // hwVersion stays at 1.
                 int fileVersion = BitConverter.ToInt32(profileData, 0);
                 if (fileVersion == 1)
                 {
@@ -253,23 +254,23 @@ namespace ScoutConfig.Windows
                     // reader lines up with the device type.
                     mb.ReadInt32();
                     deviceType = mb.ReadByte();
-                    fwVersion = mb.ReadByte();
                     hwVersion = mb.ReadByte();
+                    fwVersion = mb.ReadByte();
                 }
                 else
                 {
                     deviceType = mb.ReadByte();
-                    hwVersion = mb.ReadByte();
+                    fwVersion = mb.ReadByte();
                 }
 
                 // The capability is looked up from the file's own header, not from CurrentDevice.
                 // It drives parsing of the stored blocks and is the source side of any conversion.
                 DeviceCapability capability =
-                    CapabilityDevicesList.Instance.GetDevice(deviceType, hwVersion, fwVersion);
+                    CapabilityDevicesList.Instance.GetDevice(deviceType, fwVersion, hwVersion);
 
                 bool capabilityNotFit = false;
                 StringBuilder answer = new StringBuilder();
-                if (fwVersion != CurrentDevice.Capability.HardwareVersion)
+                if (hwVersion != CurrentDevice.Capability.HardwareVersion)
                 {
                     answer.AppendLine(Resources.MainWindow_OnbtnRestoreDeviceProfile_Click_WrongFirmareVersion);
                     capabilityNotFit = true;
@@ -279,7 +280,7 @@ namespace ScoutConfig.Windows
                     answer.AppendLine(Resources.MainWindow_OnbtnRestoreDeviceProfile_Click_WrongDeviceType);
                     capabilityNotFit = true;
                 }
-                if (hwVersion != CurrentDevice.Capability.FirmwareVersion)
+                if (fwVersion != CurrentDevice.Capability.FirmwareVersion)
                 {
                     answer.AppendLine(Resources.MainWindow_OnbtnRestoreDeviceProfile_Click_WrongFirmareVersion);
                     capabilityNotFit = true;
