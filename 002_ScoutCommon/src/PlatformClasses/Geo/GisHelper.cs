@@ -168,8 +168,7 @@ namespace Scout.Common.PlatformClasses.Geo
                 Square += Math.Sin(Ltd[i])*(lg[(i + 1) % locations.Length] - lg[(i - 1 + locations.Length) % locations.Length]);
             }
 
-            double res = Math.Abs(40680631590769*Square/2)/1000000;
-            return res;
+            return Math.Abs(40680631590769*Square/2)/1000000;
         }
 
         /// <summary>

@@ -376,12 +376,12 @@ namespace ScoutConfig.StandManagerPanel
                                             switch (num2)
                                             {
                                                 case 0:
-                                                    parameter.Value = (object)parameter.Type.MinValue;
+                                                    parameter.Value = parameter.Type.MinValue;
                                                     flag = true;
                                                     num2 = 1;
                                                     continue;
                                                 case 1:
-                                                    parameter.Value = (object)parameter.Type.MaxValue;
+                                                    parameter.Value = parameter.Type.MaxValue;
                                                     flag = true;
                                                     num2 = 2;
                                                     continue;

@@ -234,10 +234,7 @@ namespace ScoutConfig.Terminal
             NotifyCollectionChangedEventHandler handler = CollectionChanged;
             if (handler != null)
             {
-                if (action == NotifyCollectionChangedAction.Reset)
-                    handler(this, new NotifyCollectionChangedEventArgs(action));
-                else
-                    handler(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+                handler(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
         public IEnumerator<DataPackExtension> GetEnumerator()

@@ -834,10 +834,7 @@ namespace ScoutConfig.StandManagerPanel
                         }
                     }
                 } while (!answerAccepted && iterationCount != 0);
-
-                _isSendBluetoothCommand = false;
             } catch (Exception ex) {
-                _isSendBluetoothCommand = false;
                 throw ex;
             } finally {
                 _isSendBluetoothCommand = false;

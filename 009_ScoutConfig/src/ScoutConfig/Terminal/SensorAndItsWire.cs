@@ -75,12 +75,12 @@ namespace ScoutConfig.Terminal
 
             if (e.Action == NotifyCollectionChangedAction.Remove)
             {
-                foreach (var newItem in e.OldItems)
+                foreach (var oldItem in e.OldItems)
                 {
-                    if (_sensorValues.Contains(((KeyValuePair<byte, SensorValues>)newItem).Value))
+                    if (_sensorValues.Contains(((KeyValuePair<byte, SensorValues>)oldItem).Value))
                     {
-                        ((KeyValuePair<byte, SensorValues>)newItem).Value.PropertyChanged -= SensorValuePropertyChanged;
-                        _sensorValues.Remove(((KeyValuePair<byte, SensorValues>)newItem).Value);
+                        ((KeyValuePair<byte, SensorValues>)oldItem).Value.PropertyChanged -= SensorValuePropertyChanged;
+                        _sensorValues.Remove(((KeyValuePair<byte, SensorValues>)oldItem).Value);
                     }
                 }
             }

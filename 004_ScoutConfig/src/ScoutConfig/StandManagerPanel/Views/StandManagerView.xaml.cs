@@ -343,7 +343,7 @@ namespace ScoutConfig.StandManagerPanel.Views
                         foreach (var l in paramsLines)
                         {
                             string word = l.Trim();
-                            if (word.Trim() == string.Empty)
+                            if (word == string.Empty)
                                 continue;
                             bool tag = true;
                             foreach (var c in word)

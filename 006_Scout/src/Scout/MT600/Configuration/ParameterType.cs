@@ -460,7 +460,7 @@ namespace Scout.MT600.Configuration
                     // exception otherwise.
                     if (value is Byte[])
                     {
-                        return (Byte[])value;
+                        return value;
                     }
                     if (isSetDefault)
                     {

@@ -304,18 +304,17 @@ namespace ScoutConfig.ControlsExtensions.Views
         this.UpdateSensorValue();
         return;
       }
-      if (e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
-        if (e.NewItems != null)
+      if (e.NewItems != null)
+      {
+        // Only the first added or replacing entry for this sensor's number is used; both are
+        // raised before the dictionary stores the value. Removals and resets reselect
+        // SensorValue from the current readings above.
+        foreach (var item in e.NewItems.Cast<KeyValuePair<Byte, SensorValues>>().Where(item => item.Key == this.Sensor.Number))
         {
-          // Only the first added or replacing entry for this sensor's number is used; both are
-          // raised before the dictionary stores the value. Removals and resets reselect
-          // SensorValue from the current readings above.
-          foreach (var item in e.NewItems.Cast<KeyValuePair<Byte, SensorValues>>().Where(item => item.Key == this.Sensor.Number))
-          {
-            this.SensorValue = item.Value;
-            return;
-          }
+          this.SensorValue = item.Value;
+          return;
         }
+      }
     }
 
     protected void UpdateSensorValue()

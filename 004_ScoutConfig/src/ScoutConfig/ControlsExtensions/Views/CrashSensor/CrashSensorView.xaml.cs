@@ -83,7 +83,7 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
         {
 			var v = (CrashSensorView) d;
 			var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
-			if (oldValues != null && !ReferenceEquals(oldValues, e.NewValue))
+			if (oldValues != null)
 				oldValues.CollectionChanged -= v.OnSensorValuesCollectionChanged;
 			v.SensorValuesPropertyChanged();
 	    }

@@ -97,8 +97,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                         // An option counts as a request only when both RequestId and RequestData
                         // are present. WriteToStream applies the same test.
                         var isRequest = sensorOption.RequestId != null && sensorOption.RequestData != null;
-                        var requestTypeSring = isRequest ? "1" : "0";
-                        res.Append(requestTypeSring);
+                        res.Append(isRequest ? "1" : "0");
                         res.Append(ParamsString);
 
                         // The request id and the data length come before the data bytes, so a
