@@ -63,9 +63,14 @@ namespace Scout.Tests.Protocol
                 Assert.Equal(text, CanBaseParameter.ParseFromString(text, 5).SelectedModelValue);
 
                 var stream = new MemoryStream();
-                canBase.WriteToStream(new BinaryWriter(stream));
-                var read = CanBaseParameter.GetFromStream(new BinaryReader(new MemoryStream(stream.ToArray())), 5);
+                var writer = new BinaryWriter(stream);
+                canBase.WriteToStream(writer);
+                // A value that follows in the same stream is read from where the record ends.
+                writer.Write((byte)0x5A);
+                var reader = new BinaryReader(new MemoryStream(stream.ToArray()));
+                var read = CanBaseParameter.GetFromStream(reader, 5);
                 Assert.Equal(text, read.SelectedModelValue);
+                Assert.Equal(0x5A, reader.ReadByte());
             }
 
             var frames = new CanFrameParameter();

@@ -489,8 +489,8 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
 
 
         /// <summary>
-        /// Only the version byte and model GUID are read. The sensor data that WriteToStream emits
-        /// after them is not consumed here.
+        /// Only the version byte and model GUID are used. The sensor data that WriteToStream emits
+        /// after them is read past.
         /// </summary>
         public void ReadFromStream(BinaryReader br)
         {
@@ -500,6 +500,16 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
             // The Guid(byte[]) constructor needs exactly 16 bytes, so any other length byte makes
             // it throw.
             Guid canBaseGuid = new Guid(br.ReadBytes(guidLength));
+            for (int sensor = br.ReadByte(); sensor > 0; sensor--)
+            {
+                br.ReadUInt16();
+                for (int option = br.ReadByte(); option > 0; option--)
+                {
+                    br.ReadUInt16();
+                    br.ReadBytes(br.ReadUInt16());
+                    br.ReadByte();
+                }
+            }
 
             if (this.AllowableModelDatas != null)
             {

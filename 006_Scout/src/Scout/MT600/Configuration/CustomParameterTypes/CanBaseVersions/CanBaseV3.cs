@@ -194,6 +194,22 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
             // The id is prefixed by its byte count, which WriteToStream sets to 16 for a Guid.
             byte length = br.ReadByte();
             Guid id = new Guid(br.ReadBytes(length));
+            br.ReadBytes(2);
+            for (int sensor = br.ReadByte(); sensor > 0; sensor--)
+            {
+                br.ReadUInt16();
+                for (int option = br.ReadByte(); option > 0; option--)
+                {
+                    br.ReadUInt16();
+                    br.ReadBytes(br.ReadUInt16());
+                    br.ReadByte();
+                    if (br.ReadByte() == 1)
+                    {
+                        br.ReadUInt16();
+                        br.ReadBytes(br.ReadUInt16());
+                    }
+                }
+            }
 
             if (AllowableModelDatas != null)
             {

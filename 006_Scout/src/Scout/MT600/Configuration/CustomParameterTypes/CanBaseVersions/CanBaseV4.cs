@@ -664,6 +664,22 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
             br.ReadByte();
             var modelIdIndex = br.ReadByte();
             Guid modelId = new Guid(br.ReadBytes(modelIdIndex));
+            br.ReadBytes(2);
+            for (int sensor = br.ReadByte(); sensor > 0; sensor--)
+            {
+                br.ReadUInt16();
+                for (int option = br.ReadByte(); option > 0; option--)
+                {
+                    br.ReadUInt16();
+                    br.ReadBytes(br.ReadUInt16());
+                    br.ReadByte();
+                    if (br.ReadByte() == 1)
+                    {
+                        br.ReadUInt16();
+                        br.ReadBytes(br.ReadUInt16());
+                    }
+                }
+            }
             if (this.AllowableModelDatas != null)
             {
                 // Every model is checked, so if several share the id, the last one wins. When no

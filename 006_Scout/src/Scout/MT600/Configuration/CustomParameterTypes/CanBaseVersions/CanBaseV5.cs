@@ -172,8 +172,8 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
         }
 
         /// <summary>
-        /// Reads the layout that WriteToStream produces, but only as far as the model GUID.
-        /// Everything after the GUID is left unread in the stream.
+        /// Reads the layout that WriteToStream produces. Only the model GUID is used; the rest of
+        /// the record is read past.
         /// </summary>
         public void ReadFromStream(BinaryReader br)
         {
@@ -185,6 +185,23 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
             Byte[] modelById = br.ReadBytes(modelIdLength);
             // The Guid(byte[]) constructor throws unless exactly 16 bytes were read.
             Guid modelGuid = new Guid(modelById);
+            br.ReadBytes(2);
+            for (int sensor = br.ReadByte(); sensor > 0; sensor--)
+            {
+                br.ReadUInt16();
+                for (int option = br.ReadByte(); option > 0; option--)
+                {
+                    br.ReadUInt16();
+                    br.ReadBytes(br.ReadUInt16());
+                    br.ReadByte();
+                    if (br.ReadByte() == 1)
+                    {
+                        br.ReadUInt16();
+                        br.ReadBytes(br.ReadUInt16());
+                    }
+                    br.ReadUInt16();
+                }
+            }
 
             if (AllowableModelDatas != null)
             {
