@@ -64,6 +64,9 @@ namespace ScoutConfig.ControlsExtensions.Views
         static void OnSensorValuesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var factView = (SensorCplView)d;
+            var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= factView.SensorValues_CollectionChanged;
             factView.SensorValuesPropertyChanged();
         }
 

@@ -91,6 +91,9 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor
         private static void OnSensorValuesChanged(DependencyObject dep, DependencyPropertyChangedEventArgs e)
         {
             var obj = (AccidentGostSensorView)dep;
+            var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= obj.SensorValuesKeyAdded;
             obj.SensorValuesPropertyChanged();
         }
         

@@ -74,6 +74,9 @@ namespace ScoutConfig.ControlsExtensions.Views.Sms.View
 		static void SensorValuesPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
             var reporttView = (SmsView)d;
+            var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= reporttView.SensorValuesOnCollectionChanged;
             reporttView.SensorValuesPropertyChanged();
 		}
 

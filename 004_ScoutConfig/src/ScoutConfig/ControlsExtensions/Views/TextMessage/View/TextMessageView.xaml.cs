@@ -69,6 +69,9 @@ namespace ScoutConfig.ControlsExtensions.Views.TextMessage.View
         private static void SensorValuesPropertyChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
         {
             TextMessageView view = (TextMessageView)o;
+            var oldValues = e.OldValue as ObservableDictionary<byte, SensorValues>;
+            if (oldValues != null)
+                oldValues.CollectionChanged -= view.SensorValues_CollectionChanged;
             view.SensorValuesPropertyChanged();
         }
 
