@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using Scout.Common.Libraries.Data;
@@ -329,7 +330,8 @@ namespace ScoutConfig.Transport.Informator
                                     ConfigurationTerminalInfo[] list_terminalinfo;
                                     using (var stream = new MemoryStream(@event.Data))
                                     {
-                                        var formatter = new BinaryFormatter();
+                                        // The list comes from the server, so only its own types are bound.
+                                        var formatter = new BinaryFormatter { Binder = new TerminalListBinder() };
                                         list_terminalinfo = formatter.Deserialize(stream) as ConfigurationTerminalInfo[];
                                         stream.Close();
                                     }
@@ -380,6 +382,36 @@ namespace ScoutConfig.Transport.Informator
                     {
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Binds only what a terminal list holds: the project's own types, primitives, strings,
+        /// dates and the generic collections of them. Any other type named in the bytes is refused.
+        /// </summary>
+        private sealed class TerminalListBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName, true);
+                if (!IsTerminalListType(type))
+                {
+                    throw new SerializationException("A terminal list does not hold " + typeName);
+                }
+                return type;
+            }
+
+            private static bool IsTerminalListType(Type type)
+            {
+                if (type.IsArray)
+                {
+                    return IsTerminalListType(type.GetElementType());
+                }
+                if (type.IsGenericType)
+                {
+                    return type.Namespace == "System.Collections.Generic" && type.GetGenericArguments().All(IsTerminalListType);
+                }
+                return type.IsPrimitive || type == typeof(string) || type == typeof(DateTime) || (type.Namespace ?? "").StartsWith("Scout");
             }
         }
     }
