@@ -19,13 +19,16 @@ namespace ScoutConfig.ControlsExtensions.Views.Identity.TerminalList
             set => _terminalId = value;
         }
         /// <summary>
-        /// Raises no change notice, so code that sets it, like the header checkbox handlers, is not
-        /// reflected by bound cells until they are rebuilt.
+        /// Raises a change notice, so the header checkbox handlers that set it show in the bound cells.
         /// </summary>
         public bool IsSelected
         {
             get => _isSelected;
-            set => _isSelected = value;
+            set
+            {
+                _isSelected = value;
+                OnPropertyChanged(nameof(IsSelected));
+            }
         }
         #endregion Properties
 
