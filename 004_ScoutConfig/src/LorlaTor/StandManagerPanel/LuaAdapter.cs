@@ -53,12 +53,11 @@ namespace LorlaTor.StandManagerPanel
                 // matches only the reply to this command.
                 d1PgGtpptL.Clear();
                 OsQeHdn2uK.SendCommand(TerminalId, (ushort)snapshotPack.Type, snapshotPack.GetDataBytes().ToArray());
-                // The snapshot is read right after sending and before the acknowledgement wait, so
-                // this can return a snapshot that was already stored rather than the new one.
-                var snapshot = LuaGetLastSnapshot();
                 WaitForTaskResult(ConfigurationTasksType.AckQuestion,
                     ProtectedStrings.Get(0x0000b274),
                     ProtectedStrings.Get(0x0000b2c4), 5000);
+                // The snapshot is read after the acknowledgement wait, so it is the new one.
+                var snapshot = LuaGetLastSnapshot();
                 return snapshot;
             }
             catch (Exception ex)
