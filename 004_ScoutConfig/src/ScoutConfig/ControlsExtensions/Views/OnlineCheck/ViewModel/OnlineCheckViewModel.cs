@@ -314,11 +314,10 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
                 #region Save MainPreference if changed
                 if(_isConfigChanged)
                 {
-                    EditDeviceConfig();
-                    // The flag is cleared whether or not the password dialog was confirmed or the
-                    // write succeeded. Edits made on screen remain in the preference objects,
-                    // though.
-                    _isConfigChanged = false;
+                    // The flag stays set while the password dialog is cancelled or the write
+                    // fails, so the next check writes the edits again.
+                    if (EditDeviceConfig())
+                        _isConfigChanged = false;
                 }
                 #endregion
             }
@@ -474,7 +473,7 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
         #endregion
 
         #region ConfigurationService
-        private void EditDeviceConfig()
+        private bool EditDeviceConfig()
         {
             // The device is fetched again at write time rather than taken from Init, so the config
             // table comes from whatever device is current now.
@@ -513,19 +512,21 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
                     // by the full config table, in that order.
                     var passwordsAndTable = CryptoHelper.CreateDevicePasswordHash(pass, serId).ToList();
                     passwordsAndTable.AddRange(configTable);
-                    MainWindow.Instance.ConfigTransport.SendMainConfig(terminalId, passwordsAndTable.ToArray(), out ConfigurationTasksSignature tasks);
+                    bool sent = MainWindow.Instance.ConfigTransport.SendMainConfig(terminalId, passwordsAndTable.ToArray(), out ConfigurationTasksSignature tasks);
                     // The terminal reset is queued to run only after the configuration tasks
                     // report finished, so the new table is written before the device restarts.
                     ConfigurationClientService.Instance.EnqueueOnTaskFinished(tasks, () =>
                     {
                         MainWindow.Instance.ConfigTransport.TerminalReset(terminalId);
                     });
+                    return sent;
                 }
                 catch (Exception ex)
                 {
                     ErrorLogClass.OnGetError(ex);
                 }
             }
+            return false;
         }
         #endregion
 
@@ -601,13 +602,11 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
             set
             {
                 _phoneNumber = value;
-                // A leading character other than '+' is overwritten, not prefixed. For example,
-                // "79001234567" becomes "+9001234567". A null or empty number is stored unchanged.
+                // A missing leading '+' is added: "79001234567" becomes "+79001234567". A null or
+                // empty number is stored unchanged.
                 if (_phoneNumber != null && _phoneNumber.Length > 0 && _phoneNumber[0] != '+')
                 {
-                    char[] charArr = _phoneNumber.ToCharArray();
-                    charArr[0] = '+';
-                    _phoneNumber = new string(charArr);
+                    _phoneNumber = "+" + _phoneNumber;
                 }
                 OnPropertyChanged(Vocabulary.PhoneNumber);
                 SendSmsCommand?.RaiseCanExecuteChanged();

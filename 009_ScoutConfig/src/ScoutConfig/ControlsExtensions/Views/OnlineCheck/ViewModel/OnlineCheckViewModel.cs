@@ -352,8 +352,10 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
                 // read.
                 if (IsChanged)
                 {
-                    SaveReferenceInfoToDevice();
-                    IsChanged = false;
+                    // The flag stays set while the write is cancelled or fails, so the next run
+                    // writes the edits again.
+                    if (SaveReferenceInfoToDevice())
+                        IsChanged = false;
                 }
             }
             // The installer's details are saved on every run, whether or not device settings were
@@ -526,7 +528,7 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
             }
         }
 
-        private void SaveReferenceInfoToDevice()
+        private bool SaveReferenceInfoToDevice()
         {
             ScoutDevice device = LuaAdapter.Instance.GetCurrentDevice() as ScoutDevice;
             ToInputBoxWindow toInputBoxWindow = new ToInputBoxWindow();
@@ -574,7 +576,7 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
                     var terminalId = device.Identificator;
 
                     ConfigurationTasksSignature tasksSignature;
-                    MainWindow.Instance.ConfigTransport.SendMainConfig(
+                    bool sent = MainWindow.Instance.ConfigTransport.SendMainConfig(
                         terminalId,
                         bufferSend.ToArray(),
                         out tasksSignature);
@@ -588,6 +590,7 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
                             MainWindow.Instance.ConfigTransport.TerminalReset(terminalId);
                         }
                     );
+                    return sent;
                 }
                 catch (Exception ex)
                 {
@@ -596,6 +599,7 @@ namespace ScoutConfig.ControlsExtensions.Views.OnlineCheck.ViewModel
                     ErrorLogClass.OnGetError(ex);
                 }
             }
+            return false;
         }
 
         private bool CanAddExecute()
