@@ -62,7 +62,8 @@ namespace ScoutConfig
                 if (File.Exists(_fileName))
                     File.Delete(_fileName);
 
-                _fileStream = File.Create(_fileName);
+                // Others may read the file while it is written, so Save can copy it while open.
+                _fileStream = new FileStream(_fileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read);
                 _pSerTest = new BinaryWriter(_fileStream);
                 var binFormat = new BinaryFormatter();
                 var mStream = new MemoryStream();
@@ -148,13 +149,17 @@ namespace ScoutConfig
         }
 
         /// <summary>
-        /// Copies the file while it may still be open for writing; File.Copy throws if the target
-        /// already exists.
+        /// Copies the file while it may still be open for writing, with what is written so far;
+        /// throws if the target already exists.
         /// </summary>
         public void Save(string fileName)
         {
+            if (!_isDispose)
+                _pSerTest?.Flush();
             if (File.Exists(_fileName))
-                File.Copy(_fileName, fileName);
+                using (var source = new FileStream(_fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                using (var target = new FileStream(fileName, FileMode.CreateNew))
+                    source.CopyTo(target);
         }
 
         #endregion

@@ -126,8 +126,11 @@ namespace Scout.Tests.Main
                     transport.TransportInformatorObj.OnAddedDataPacks -= logger.Logger_OnAddedDataPacks;
                     transport.TransportInformatorObj.OnDeviceConnect -= logger.Logger_OnDeviceConnect;
                     transport.TransportInformatorObj.OnDeviceDisconnect -= logger.Logger_OnDeviceDisconnect;
+                    // Saved while still open, with what is written so far, and after the stop.
+                    logger.Save(Path.Combine(folder, "open.SPack"));
                     logger.Dispose();
                     logger.Save(Path.Combine(folder, "report.SPack"));
+                    Assert.Equal(File.ReadAllBytes(Path.Combine(folder, "report.SPack")), File.ReadAllBytes(Path.Combine(folder, "open.SPack")));
                 }
 
                 // The saved report replays through the emulator connection.
