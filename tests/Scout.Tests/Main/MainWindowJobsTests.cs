@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -185,10 +187,20 @@ namespace Scout.Tests.Main
             var flags = new StateFlagsPack { Type = PackType.SFlags, NetNumber = 8, NetPort = 2, SensorNumber = 5, DateTime = time };
             flags.StatusFlags.AddRange(new[] { StateFlagsPack.StatusType.Ignition, StateFlagsPack.StatusType.Moving });
             _f.Terminal.Values.Add(flags);
+            // The views read the dictionary when it tells of an added reading: it holds it by then.
+            var heldWhenTold = new List<bool>();
+            node.Wires[2].SensorValues.CollectionChanged += (sender, e) =>
+            {
+                if (e.Action == NotifyCollectionChangedAction.Add)
+                    heldWhenTold.Add(node.Wires[2].SensorValues.ContainsKey(((KeyValuePair<byte, SensorValues>)e.NewItems[0]).Key));
+            };
             Pick(node);
             try
             {
                 SerialTerminalTests.Until(() => _f.Model.Read(() => node.Wires[2].SensorValues.Count == 5 && node.Wires[1].SensorValues.ContainsKey(0)));
+                var told = _f.Model.Read(() => heldWhenTold.ToArray());
+                Assert.NotEmpty(told);
+                Assert.All(told, Assert.True);
                 var voltage = node.Wires[1].SensorValues[0];
                 Assert.Equal(12345, voltage.LastPack.GetFiltererOrSourceValue());
                 Assert.Equal(12345, voltage.LastDataPacks.FilterPoints.Collection.Last().Value);

@@ -533,7 +533,7 @@ namespace ScoutConfig.SharedClasses
                             Dictionary.Add(item);
                 }
                 else
-                    _Dictionary = new Dictionary<TKey, TValue>(items);
+                    _Dictionary = new Dictionary<TKey, TValue>(items, ((Dictionary<TKey, TValue>)Dictionary).Comparer);
 
                 // One Add event carries all the new pairs as a single list. For example, adding
                 // two pairs raises one collection event with two items, plus one Count and one
@@ -567,23 +567,26 @@ namespace ScoutConfig.SharedClasses
                 throw new ArgumentNullException("key");
 
             TValue oldValue;
+            var replaced = Dictionary.TryGetValue(key, out oldValue);
 
-            if (Dictionary.TryGetValue(key, out oldValue))
+            if (replaced)
             {
                 if (add)
                     throw new ArgumentException("An item with the same key has already been added");
                 else
                     if (Equals(oldValue, value))
                         return;
-                    else
-                        OnCollectionChanged(NotifyCollectionChangedAction.Replace, new KeyValuePair<TKey, TValue>(key, value), new KeyValuePair<TKey, TValue>(key, oldValue));
             }
-            else
-                OnCollectionChanged(NotifyCollectionChangedAction.Add, new KeyValuePair<TKey, TValue>(key, value));
 
             // Only reached for a new key or a changed value. A duplicate add has already thrown,
-            // and an unchanged value has already returned.
+            // and an unchanged value has already returned. The value is stored before the event,
+            // so handlers read the new Count and value.
             Dictionary[key] = value;
+
+            if (replaced)
+                OnCollectionChanged(NotifyCollectionChangedAction.Replace, new KeyValuePair<TKey, TValue>(key, value), new KeyValuePair<TKey, TValue>(key, oldValue));
+            else
+                OnCollectionChanged(NotifyCollectionChangedAction.Add, new KeyValuePair<TKey, TValue>(key, value));
         }
 
         /// <summary>

@@ -98,8 +98,7 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor {
                 return;
             }
 
-            // Additions and replacements, raised before the dictionary stores the value, are matched,
-            // and the first entry whose key matches the sensor number wins. Removals and resets
+            // Additions and replacements are matched, and the first entry whose key matches the sensor number wins. Removals and resets
             // reselect SensorValue from the current readings.
             if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
                 && e.NewItems != null) {

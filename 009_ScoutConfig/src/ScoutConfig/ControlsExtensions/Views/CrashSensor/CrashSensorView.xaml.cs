@@ -91,8 +91,7 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
         }
 
         /// <summary>
-        /// Add and Replace notifications (raised before the dictionary stores the value) are matched
-        /// for entries whose key equals Sensor.Number; removals and resets reselect SensorValue
+        /// Add and Replace notifications are matched for entries whose key equals Sensor.Number; removals and resets reselect SensorValue
         /// from the whole dictionary.
         /// </summary>
         private void SensorValuesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

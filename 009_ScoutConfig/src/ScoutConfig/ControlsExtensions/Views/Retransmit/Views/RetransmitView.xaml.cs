@@ -59,8 +59,7 @@ namespace ScoutConfig.ControlsExtensions.Views.Retransmit.Views
                 return;
             }
 
-            // Additions and replacements, raised before the dictionary stores the value, are matched,
-            // the first new entry keyed by the sensor number winning; removals and resets reselect
+            // Additions and replacements are matched, the first new entry keyed by the sensor number winning; removals and resets reselect
             // SensorValue from the current readings.
             if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {

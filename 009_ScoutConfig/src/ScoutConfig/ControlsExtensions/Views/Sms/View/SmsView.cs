@@ -58,8 +58,7 @@ namespace ScoutConfig.ControlsExtensions.Views.Sms.View
                 return;
             }
 
-            // Additions and replacements, raised before the dictionary stores the value, are matched,
-            // the first new entry keyed by the sensor number winning; removals and resets reselect
+            // Additions and replacements are matched, the first new entry keyed by the sensor number winning; removals and resets reselect
             // SensorValue from the current readings.
             if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {

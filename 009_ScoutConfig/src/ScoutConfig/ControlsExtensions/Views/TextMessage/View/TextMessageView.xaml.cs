@@ -94,9 +94,8 @@ namespace ScoutConfig.ControlsExtensions.Views.TextMessage.View
       {
         if (e.NewItems != null)
         {
-          // Only the first added or replacing pair whose key equals the sensor number is taken; both
-          // are raised before the dictionary stores the value. Remove and reset reselect
-          // SensorValue from the current readings.
+          // Only the first added or replacing pair whose key equals the sensor number is taken.
+          // Remove and reset reselect SensorValue from the current readings.
           foreach (var item in e.NewItems.Cast<KeyValuePair<byte, SensorValues>>().Where(item => item.Key == Sensor.Number))
           {
             SensorValue = item.Value;

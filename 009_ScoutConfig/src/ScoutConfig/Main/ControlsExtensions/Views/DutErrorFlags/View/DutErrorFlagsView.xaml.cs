@@ -104,9 +104,8 @@ namespace ScoutConfig.Main.ControlsExtensions.Views.DutErrorFlags.View
             }
             if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {
-                // Only added or replacing entries whose key equals the sensor number count, as both are
-                // raised before the dictionary stores the value, and the first match wins; removals
-                // and resets reselect SensorValue from the current readings.
+                // Only added or replacing entries whose key equals the sensor number count, and the
+                // first match wins; removals and resets reselect SensorValue from the current readings.
                 foreach(KeyValuePair <byte,SensorValues> item in e.NewItems.Cast<KeyValuePair<byte,SensorValues>>().Where(item => item.Key == Sensor.Number))
                 {
                     SensorValue = item.Value;
