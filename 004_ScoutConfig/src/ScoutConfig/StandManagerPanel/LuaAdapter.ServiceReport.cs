@@ -398,9 +398,8 @@ namespace ScoutConfig.StandManagerPanel
                 }
                 this.Lua["SeedSetOfPortPreferences"] = (object)first.ToArray();
                 this.Lua["SetPortPreferencesResults"] = (object)second.ToArray();
-                // This holds the wire count, not the number of results.
-                // NumberOfPortPreferencesResults holds the result count.
-                this.Lua["NumberOfSetPortPreferencesResults"] = (object)currentDevice.Wires.Count;
+                // The length of SetPortPreferencesResults.
+                this.Lua["NumberOfSetPortPreferencesResults"] = (object)second.Count;
                 // The validity flag and the result count are set only when at least one snapshot
                 // exists; otherwise they keep the reset values above.
                 if (second.Count > 0)
