@@ -73,6 +73,10 @@ namespace Scout.Tests.Protocol
                 Assert.Equal(0x5A, reader.ReadByte());
             }
 
+            // A formula constant past 127 has no code, so writing it fails rather than wrap.
+            var bigConstant = CanBaseParameter.ParseFromString("3;" + Guid.NewGuid() + ";M;1;0;1;1;T;1;2024;X1 * 200;1000;1;0;", 3);
+            Assert.Throws<ArgumentOutOfRangeException>(() => bigConstant.WriteToStream(new BinaryWriter(new MemoryStream())));
+
             var frames = new CanFrameParameter();
             frames.SelectedModel = frames.AllowableModelDatas.First();
             var frameText = frames.SelectedModelValue;

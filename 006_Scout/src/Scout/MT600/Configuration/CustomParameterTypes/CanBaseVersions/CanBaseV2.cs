@@ -300,7 +300,9 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                     if (byte.TryParse(token, out number))
                     {
                         // Constants are offset by 128 so they cannot collide with variable indices
-                        // or operator codes. "5" packs as 133.
+                        // or operator codes. "5" packs as 133; past 127 there is no code.
+                        if (number >= 128)
+                            throw new ArgumentOutOfRangeException(nameof(tokens), token, "A formula constant must be 0..127");
                         result.Add((byte)(number + 128));
                     }
                     Op op = GetOpFromToken(token);

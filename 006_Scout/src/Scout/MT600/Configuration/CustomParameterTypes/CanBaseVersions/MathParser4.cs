@@ -16,8 +16,7 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
         private static readonly byte NumPushToken = 0x01;
 
         /// <summary>
-        /// Numbers 0..255 are stored as value + 128, so 5 becomes 133; values that overflow the
-        /// byte wrap.
+        /// Numbers 0..127 are stored as value + 128, so 5 becomes 133; a bigger one has no code.
         /// </summary>
         private const byte NumberOffset = 128;
 
@@ -110,6 +109,9 @@ namespace Scout.MT600.Configuration.CustomParameterTypes.CanBaseVersions
                     // output.
                     if (byte.TryParse(token, out numVal))
                     {
+                        // Past 127 the code would wrap into the variable and operator codes.
+                        if (numVal >= NumberOffset)
+                            throw new System.ArgumentOutOfRangeException(nameof(array), token, "A formula constant must be 0..127");
                         bytes.Add((byte)(numVal + NumberOffset));
                     }
 
