@@ -261,6 +261,9 @@ namespace Scout.MT600.Configuration
             }
             // The setter does not renumber, so the cloned sensors keep their original numbers.
             clone.Sensors = clonedSensors;
+            // The parameters keep their values, not the defaults the protocol setter gave them.
+            clone.ProtocolParameters = new ObservableCollection<Parameter>(this.ProtocolParameters.Select(param => param.Clone()));
+            clone.PortParameters = new ObservableCollection<Parameter>(this.PortParameters.Select(param => param.Clone()));
 
             return clone;
         }
