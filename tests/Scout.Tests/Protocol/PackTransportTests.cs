@@ -80,6 +80,17 @@ namespace Scout.Tests.Protocol
             var first = new byte[2] { bytes[0], 0 };
             var fromStream = PackTransport.ReadServerPack(first, stream, PacksFactory.Instance, transport, out outData);
             Assert.Equal(12345, Assert.IsType<StateUShortPack>(fromStream).State);
+
+            // A network stream may hand the body over a byte at a time.
+            fromStream = PackTransport.ReadServerPack(first, new ByteAtATimeStream(bytes.Skip(1).ToArray()), PacksFactory.Instance, transport, out outData);
+            Assert.Equal(12345, Assert.IsType<StateUShortPack>(fromStream).State);
+        }
+
+        private sealed class ByteAtATimeStream : MemoryStream
+        {
+            public ByteAtATimeStream(byte[] data) : base(data) { }
+            public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 1));
+            public override int Read(Span<byte> buffer) => base.Read(buffer.Slice(0, Math.Min(buffer.Length, 1)));
         }
 
         [Fact]

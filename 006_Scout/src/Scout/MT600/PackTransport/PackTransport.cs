@@ -26,7 +26,8 @@ namespace Scout.MT600.PackTransport
             }
             var l = pl ? (ushort) ((inputBuffer[0] & 127) + (inputBuffer[1]<<7)) : inputBuffer[0];
             var pd = new byte[l - 1];
-            ns.Read(pd, 0, l - 1);
+            // A network stream may hand the body over in several reads.
+            ns.ReadExactly(pd, 0, l - 1);
             outPackData = pd;
             var qc = (byte) ns.ReadByte();
             if (qc != Crc8.Calculate(pd))
