@@ -141,9 +141,10 @@ namespace ScoutConfig.StandManagerPanel
       var testRepotDataResult = TestReportDataBuilder.Build(table);
 
       StiReport report = new StiReport();
-      report.RegData(Resources.OnlineCheck_Report_ModelName, testRepotDataResult);
-      // The data is registered before the template is loaded; both must happen before Render.
       report.Load(Resources.OnlineCheckReportTemplate);
+      // The data is registered after the template is loaded, which would reset it; both must
+      // happen before Render.
+      report.RegData(Resources.OnlineCheck_Report_ModelName, testRepotDataResult);
 
 
       var settings = new StiPdfExportSettings();

@@ -572,8 +572,9 @@ namespace ScoutConfig.StandManagerPanel
                 }    
                  {
                      var report = new StiReport();
-                     report.RegData("ReportData", reportData);
                     report.Load(ScoutConfig.Main.Properties.Resources.OnlineCheckReportTemplate);
+                    // Registered after the template is loaded, which would reset it.
+                    report.RegData("ReportData", reportData);
 
                     var pdfSettings = new StiPdfExportSettings();
                     // Sets 300 dpi for images in the exported PDF.
