@@ -154,9 +154,10 @@ namespace ScoutConfig.Transport.Core
                 // The handler is detached first so that no event fires while the port is being
                 // torn down.
                 this.serialPort.DataReceived -= this.SerialPort_DataReceived;
-                this.serialPort.BaseStream.Dispose();
+                // BaseStream throws on a port that is not open, so it is disposed only while open.
                 if (this.serialPort.IsOpen)
                 {
+                    this.serialPort.BaseStream.Dispose();
                     this.serialPort.Close();
                 }
 

@@ -12,6 +12,7 @@ using Scout.MT600.Packs.DataPacks;
 using Scout.MT600.Packs.Enums;
 using Scout.MT600.PackTransport;
 using ScoutConfig.Transport.ConfigurationService;
+using ScoutConfig.Transport.Core;
 using ScoutConfig.Transport.Helpers;
 using ScoutConfig.Transport.Informator;
 using ScoutConfig.Transport.Transport;
@@ -123,6 +124,11 @@ namespace Scout.Tests.Transport
                 Assert.False(connect.Login(out error));
                 Assert.False(connect.IsConnected);
             }
+            // The port itself is released after its failed open.
+            var port = new MySerialPort("/dev/no-such-port", System.IO.Ports.Handshake.None);
+            Assert.ThrowsAny<Exception>(() => port.Open());
+            port.Dispose();
+            Assert.False(port.IsOpen);
         }
     }
 }
