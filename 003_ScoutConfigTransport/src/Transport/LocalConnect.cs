@@ -41,9 +41,10 @@ namespace ScoutConfig.Transport.Transport
         ~LocalConnect()
         {
             // Runs only when Dispose was never completed. Dispose then executes on the finalizer
-            // thread.
+            // thread, where no error is raised: a throwing subscriber there would end the process.
             if (!_disposed)
             {
+                OnError = null;
                 Dispose();
             }
         }
