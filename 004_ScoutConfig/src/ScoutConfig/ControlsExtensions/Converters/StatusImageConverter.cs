@@ -19,7 +19,7 @@ namespace ScoutConfig.ControlsExtensions.Converters
             // Same code extraction as the small icon converter. Other values fall back to code 0,
             // giving unit_state_0.png.
             Byte code = value is Byte ? (Byte)value : value is DataPackExtension ? (((DataPackExtension)value).Pack is StatusPack ? ((StatusPack)((DataPackExtension)value).Pack).ImageCode : (Byte)0) : (Byte)0;
-            return new BitmapImage(new Uri(String.Format("Resources/ico/unit_state_{0}.png", code)));
+            return new BitmapImage(new Uri(String.Format("Resources/ico/unit_state_{0}.png", code), UriKind.Relative));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
