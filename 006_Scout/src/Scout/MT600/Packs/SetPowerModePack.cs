@@ -16,7 +16,7 @@ namespace Scout.MT600.Packs
         /// <value>
         /// The power mode.
         /// </value>
-        private PowerMode Mode { get; set; }
+        public PowerMode Mode { get; set; }
 
         /// <summary>
         /// Прочитать пакет из потока бинарных данных
