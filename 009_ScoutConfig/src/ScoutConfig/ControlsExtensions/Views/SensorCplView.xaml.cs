@@ -126,10 +126,12 @@ namespace ScoutConfig.ControlsExtensions.Views
         OnPropertyChanged("SensorValue");
         if (value != null)
         {
-          if (this._sensorValue.LastSourcePack != null)
-            this.SourceDataType = this._sensorValue.LastSourcePack.Pack.DataType;
+          // The filter type goes first, so the source lines see three-axis filter data and stay
+          // hidden.
           if (this._sensorValue.LastFilterPack != null)
             this.FilterDataType = this._sensorValue.LastFilterPack.Pack.DataType;
+          if (this._sensorValue.LastSourcePack != null)
+            this.SourceDataType = this._sensorValue.LastSourcePack.Pack.DataType;
           value.LastDataPacks.SourcePoints.DataChanged += this.SourcePoints_DataChanged;
           value.LastDataPacks.FilterPoints.DataChanged += this.FilterPoints_DataChanged;
           value.PropertyChanged += this.SensorValuePropertyChanged;
@@ -306,9 +308,8 @@ namespace ScoutConfig.ControlsExtensions.Views
       }
       if (e.NewItems != null)
       {
-        // Only the first added or replacing entry for this sensor's number is used; both are
-        // raised before the dictionary stores the value. Removals and resets reselect
-        // SensorValue from the current readings above.
+        // Only the first added or replacing entry for this sensor's number is used. Removals and
+        // resets reselect SensorValue from the current readings above.
         foreach (var item in e.NewItems.Cast<KeyValuePair<Byte, SensorValues>>().Where(item => item.Key == this.Sensor.Number))
         {
           this.SensorValue = item.Value;
