@@ -98,8 +98,9 @@ namespace ScoutConfig.ControlsExtensions.Views.AccidentGostSensor {
                 return;
             }
 
-            // Additions and replacements are matched, and the first entry whose key matches the sensor number wins. Removals and resets
-            // reselect SensorValue from the current readings.
+            // Additions and replacements are matched, and the first entry whose key matches the
+            // sensor number wins. Removals and resets reselect SensorValue from the current
+            // readings.
             if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace)
                 && e.NewItems != null) {
                 foreach (var item in e.NewItems.Cast<KeyValuePair<byte, SensorValues>>().Where(item => item.Key == Sensor.Number)) {

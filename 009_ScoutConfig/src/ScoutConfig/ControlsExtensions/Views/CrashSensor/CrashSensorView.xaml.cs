@@ -91,8 +91,8 @@ namespace ScoutConfig.ControlsExtensions.Views.CrashSensor
         }
 
         /// <summary>
-        /// Add and Replace notifications are matched for entries whose key equals Sensor.Number; removals and resets reselect SensorValue
-        /// from the whole dictionary.
+        /// Add and Replace notifications are matched for entries whose key equals Sensor.Number;
+        /// removals and resets reselect SensorValue from the whole dictionary.
         /// </summary>
         private void SensorValuesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {

@@ -94,8 +94,8 @@ namespace ScoutConfig.ControlsExtensions.Views.SignalPower.View
 			    return;
 			}
 
-			// Add and Replace notifications are matched against the new items; removals and resets reselect SensorValue from the
-			// current readings.
+			// Add and Replace notifications are matched against the new items; removals and resets
+			// reselect SensorValue from the current readings.
 			if ((e.Action != NotifyCollectionChangedAction.Add && e.Action != NotifyCollectionChangedAction.Replace) || e.NewItems == null)
 			{
 				UpdateSensorValue();

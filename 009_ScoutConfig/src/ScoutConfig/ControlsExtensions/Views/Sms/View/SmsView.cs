@@ -58,8 +58,8 @@ namespace ScoutConfig.ControlsExtensions.Views.Sms.View
                 return;
             }
 
-            // Additions and replacements are matched, the first new entry keyed by the sensor number winning; removals and resets reselect
-            // SensorValue from the current readings.
+            // Additions and replacements are matched, the first new entry keyed by the sensor
+            // number winning; removals and resets reselect SensorValue from the current readings.
             if ((e.Action == NotifyCollectionChangedAction.Add || e.Action == NotifyCollectionChangedAction.Replace) && e.NewItems != null)
             {
                 foreach (KeyValuePair<byte, SensorValues> item in e.NewItems.Cast<KeyValuePair<byte, SensorValues>>().Where(item => item.Key == Sensor.Number))
