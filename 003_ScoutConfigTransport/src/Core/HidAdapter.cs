@@ -351,16 +351,28 @@ namespace ScoutConfig.Transport.Core
                 throw new ArgumentException(ConfigurationManager.LoadConfig(784));
             }
 
+            // A closed device (never opened, closed, or dropped by the reader) refuses the write
+            // with an IOException, as the port's callers expect of a port that is already closed.
+            if (this.isClosed)
+            {
+                throw new IOException();
+            }
+
             try
             {
                 if (this.fsStream != null)
                 {
-                    // Write returns after the write completes or after 200 ms, whichever comes
-                    // first. It does not report which one happened.
+                    // Write waits at most 200 ms for the write to complete: a write still pending
+                    // then throws a TimeoutException, and one that failed throws its IOException.
                     var tsk = Task.Factory.FromAsync((buf, offs, c, cb, @object) => this.fsStream.BeginWrite(buf, offs, c, cb, @object), this.fsStream.EndWrite, buffer, offset, count, null);
 
                     // For monitoring task cancellation.
-                    Task.WaitAny(new Task[] { tsk, HidAdapter.MyTask(200) }, this.cancellationTokenSource.Token);
+                    if (Task.WaitAny(new Task[] { tsk, HidAdapter.MyTask(200) }, this.cancellationTokenSource.Token) != 0)
+                    {
+                        throw new TimeoutException();
+                    }
+
+                    tsk.GetAwaiter().GetResult();
                 }
             }
             catch (ArgumentNullException)

@@ -129,6 +129,8 @@ namespace Scout.Tests.Transport
             Assert.ThrowsAny<Exception>(() => port.Open());
             port.Dispose();
             Assert.False(port.IsOpen);
+            // A write to a HID port that is not open fails instead of passing for sent.
+            Assert.Throws<IOException>(() => new HidAdapter().Write(new byte[1], 0, 1));
         }
     }
 }
